@@ -1,0 +1,12 @@
+/// <summary>
+/// Codes count from zero, so kCountErr is 5.
+/// </summary>
+public enum MakeItemResult
+{
+	kSuccess,
+	kFail,
+	kNotEnoughMaterials,
+	kNotEnoughGem,
+	kInvenOver,
+	kCountErr
+}

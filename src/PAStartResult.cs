@@ -1,0 +1,9 @@
+/// <summary>
+/// kInvalidSession is 2.
+/// </summary>
+public enum PAStartResult
+{
+	kSuccess,
+	kPvpRoomFull,
+	kInvalidSession
+}

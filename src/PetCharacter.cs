@@ -1,0 +1,7 @@
+/// <summary>
+/// No behaviour beyond Character.
+/// </summary>
+public class PetCharacter : Character
+{
+
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// kWaitTime is 1.
+/// </summary>
+public enum SendFriendshipPointResult
+{
+	kSuccess,
+	kWaitTime
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+using Bson;
+
+/// <summary>
+/// Empty component with no fields or message handlers.
+/// </summary>
+public class ShopManager : MonoBehaviour
+{
+}

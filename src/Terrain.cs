@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class Terrain : MonoBehaviour {
+
+	void Start () {
+	
+	}
+
+    private void Update()
+    {
+     
+    }
+
+    void OnMouseDown()
+    {
+    }
+}

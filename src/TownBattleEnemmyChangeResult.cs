@@ -1,0 +1,5 @@
+public enum TownBattleEnemmyChangeResult
+{
+	kSuccess,
+	kNotEnoughGold
+}

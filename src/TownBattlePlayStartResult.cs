@@ -1,0 +1,7 @@
+public enum TownBattlePlayStartResult
+{
+	kSuccess,
+	kNotEnoughPP,
+	kNotEnoughBuff,
+	kNotEnoughGold
+}

@@ -1,0 +1,7 @@
+public enum TownBattleRevengeStartResult
+{
+	kSuccess,
+	kRevenged,
+	kTargetUserConnecting,
+	kActiveProtection
+}

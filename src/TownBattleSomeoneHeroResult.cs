@@ -1,0 +1,5 @@
+public enum TownBattleSomeoneHeroResult
+{
+	kSuccess,
+	kNotFoundUserUID
+}

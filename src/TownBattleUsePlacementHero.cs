@@ -1,0 +1,6 @@
+public enum TownBattleUsePlacementHero
+{
+	kSuccess,
+	kNotEnoughGem,
+	kMaxUse
+}

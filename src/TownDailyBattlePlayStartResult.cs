@@ -1,0 +1,5 @@
+public enum TownDailyBattlePlayStartResult
+{
+	kSuccess,
+	kNotEnoughPP
+}

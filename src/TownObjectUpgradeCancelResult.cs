@@ -1,0 +1,5 @@
+public enum TownObjectUpgradeCancelResult
+{
+	kSuccess,
+	kAlreadyCompleate
+}
