@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using GameEntityInfo;
 
 /// <summary>
 /// Popup that shows a reward item and closes itself after three seconds or on the close button.

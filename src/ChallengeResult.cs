@@ -1,5 +1,4 @@
 using UnityEngine;
-using pbstream;
 
 /// <summary>
 /// Result screen for a cleared tower floor; it reads the floor from the last start reply held by

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using pbstream;
 using System.Collections.Generic;
 
 /// <summary>

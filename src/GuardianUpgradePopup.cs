@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using SimpleLegendPacket;
 
 /// <summary>
 /// Popup that confirms either a companion level-up (paid in an item) or a grade upgrade (paid in

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using GameEntityInfo;
 
 /// <summary>
 /// Upgrade result screen: shows the guardian model, its stars and the skills gained over the grade

@@ -3,7 +3,6 @@ using System.Xml;
 
 using System.Xml.Serialization;
 
-using UnityEngine.UI;
 
 [XmlRoot("GuildLevelTable")]
 public class GuildLevelTable : Table<GuildLevelTableData>

@@ -1,10 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using ClientCommon;
-using ClientEnum;
-using ClientDataTable;
-using ClientInfomation;
 
 public class HeroCard : MonoBehaviour
 {

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using DataTable;
-using Network;
 using System;
 
 public class HeroCharacter : Character

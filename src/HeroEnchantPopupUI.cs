@@ -1,4 +1,3 @@
-using SimpleDebugLoger;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using SimpleDebugLoger;
 
 /// <summary>
 /// Result popup for hero evolution. It shows the outcome through a HeroMixPopupSub.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using SimpleLegendPacket;
 
 /// <summary>
 /// Result panel for a craft request: shows failure, or the crafted hero, item or equipment with its

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using SimpleLegendPacket;
 
 /// <summary>
 /// Crafting screen: lists recipes of the selected tab in rows, shows the chosen recipe's materials

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using GameMessage;
 using System;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using System.Xml.Serialization;
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// 약탈전쟁 개편 마스터 데이터 테이블 파일

@@ -1,7 +1,4 @@
 using UnityEngine;
-using SimpleJSON;
-using SMLibrary;
-using ProbabilityTable;
 using System.Runtime.CompilerServices;
 using System.Linq;
 /// <summary>

@@ -1,7 +1,4 @@
 using UnityEngine;
-using NetsDK.Core;
-using NetsDK.PDServer;
-using NetsDK.PDServer.GAME;
 
 /// <summary>
 /// One hero's card: icon, level, enchant, grade stars, attribute, skill and equipment slots, and a

@@ -1,7 +1,5 @@
 using UnityEngine;
-using MsgPackSample;
 using System;
-using SimpleJSON;
 using System.Linq;
 using System.Collections.Generic;
 

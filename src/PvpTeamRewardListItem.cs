@@ -1,6 +1,4 @@
 using UnityEngine;
-using MsgPackSample;
-using SimpleJSON;
 
 /// <summary>
 /// One row of the reward list, filled either from a rank reward or from a participation-count

@@ -1,7 +1,5 @@
 using UnityEngine;
-using MsgPackSample;
 using System;
-using SimpleJSON;
 
 /// <summary>
 /// Season result popup that sums up team PvP, solo arena and guild rank. Each section shows its

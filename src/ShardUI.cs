@@ -1,11 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using LitJson;
-using PROTOCOL;
-using PROTOCOL.BAS;
-using PROTOCOL.GAME;
-using BasicFrame;
 
 public class ShardUI : MonoBehaviour 
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Bson;
 
 /// <summary>
 /// Empty component with no fields or message handlers.
