@@ -332,7 +332,7 @@ public class ArenaSocket : MonoBehaviour
 
             // Reads into the free space after the unparsed bytes. If a partial packet fills the
             // whole buffer, the size passed is 0.
-            recvedSize = sock.Receive(recvBuffer, _recvPos, remainBuffSize, SocketFlags.Partial);
+            recvedSize = sock.Receive(recvBuffer, _recvPos, remainBuffSize, SocketFlags.None);
             if (recvedSize > 0)
             {
                 _recvPos += recvedSize;

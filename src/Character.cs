@@ -1464,7 +1464,7 @@ public class Character : MonoBehaviour
         }
     }
 
-    public GameObject CharacterAddEffect(EffectID effectID, bool attach)
+    public GameObject CharacterAddEffect(EffectID effectID, bool attach = true)
     {
         EffectInfo effect = EffectInfoTable.GetPropertyFromEffectID(effectID);
         if (_navAgent == null)
@@ -1577,7 +1577,7 @@ public class Character : MonoBehaviour
         }
     }
 
-    public GameObject CharacterAddEffectOnTop(EffectID effectID, bool attach)
+    public GameObject CharacterAddEffectOnTop(EffectID effectID, bool attach = true)
     {
         EffectInfo effect = EffectInfoTable.GetPropertyFromEffectID(effectID);
         if (effect != null)

@@ -898,7 +898,7 @@ public class ClientSocket : MonoBehaviour
             int nRecvBytes = 0;
 
             
-            nRecvBytes = sock.Receive(recvBuffer, _recvPos, recvWillByte, SocketFlags.Partial);
+            nRecvBytes = sock.Receive(recvBuffer, _recvPos, recvWillByte, SocketFlags.None);
             if (nRecvBytes > 0)
             {
                 _recvPos += nRecvBytes;

@@ -328,7 +328,7 @@ public class EquipEnchantPopupUI : MonoBehaviour {
 			_lblEnchantA[OPTION_VALUE].text = string.Format("+{0}", equipA.enchant);
 			// 1. Prefix
 			if(equipA.prefix_table_id > 0 && equipA.prefixTableData != null && 
-			   equipA.prefixTableData.Attribute_Type != OptionTypeEnum.NONE) {
+			   equipA.prefixTableData.Attribute_Type != OptionTypeEnum.kNONE_OPTION) {
 				optionData = OptionTable.GetPropertyFromOptionType(equipA.prefixTableData.Attribute_Type);
 				if(optionData != null) {
 					_OptionAs[iOption][OPTION_TITLE].gameObject.SetActive(true);
@@ -341,7 +341,7 @@ public class EquipEnchantPopupUI : MonoBehaviour {
 				}
 			}
 			// 2. Main
-			if(equipA.main_option != OptionTypeEnum.NONE) {
+			if(equipA.main_option != OptionTypeEnum.kNONE_OPTION) {
 				optionData = OptionTable.GetPropertyFromOptionType(equipA.main_option);
 				if(optionData != null) {
 					_OptionAs[iOption][OPTION_TITLE].gameObject.SetActive(true);
@@ -380,7 +380,7 @@ public class EquipEnchantPopupUI : MonoBehaviour {
 			
 			// 1. Prefix
 			if(equipB.prefix_table_id > 0 && equipB.prefixTableData != null && 
-			   equipB.prefixTableData.Attribute_Type != OptionTypeEnum.NONE) {
+			   equipB.prefixTableData.Attribute_Type != OptionTypeEnum.kNONE_OPTION) {
 				optionData = OptionTable.GetPropertyFromOptionType(equipB.prefixTableData.Attribute_Type);
 				if(optionData != null) {
 					_OptionBs[iOption][OPTION_TITLE].gameObject.SetActive(true);
@@ -410,7 +410,7 @@ public class EquipEnchantPopupUI : MonoBehaviour {
 				}
 			}
 			// 2. Main
-			if(equipB.main_option != OptionTypeEnum.NONE) {
+			if(equipB.main_option != OptionTypeEnum.kNONE_OPTION) {
 				optionData = OptionTable.GetPropertyFromOptionType(equipB.main_option);
 				if(optionData != null) {
 					_OptionBs[iOption][OPTION_TITLE].gameObject.SetActive(true);
@@ -427,7 +427,7 @@ public class EquipEnchantPopupUI : MonoBehaviour {
 								: iValue.ToString("N0"));
 						}
 					}
-					else if(equipA.main_option == OptionTypeEnum.NONE) {
+					else if(equipA.main_option == OptionTypeEnum.kNONE_OPTION) {
 						// 원본장비에 주옵션이 없으면 보너스 옵션
 						_OptionBs[iOption][OPTION_TITLE].text = string.Format(_strBonusOption, _OptionBs[iOption][OPTION_TITLE].text);
 						_OptionBs[iOption][OPTION_VALUE].text = string.Format(_strBonusOption, _OptionBs[iOption][OPTION_VALUE].text);

@@ -287,7 +287,7 @@ public class EquipEnchantUI : ManagementBase
 					int lblIndex = 0;
 
 					// 메인
-					if(equipInfo.main_option != OptionTypeEnum.kNone)
+					if(equipInfo.main_option != OptionTypeEnum.kNONE_OPTION)
 					{
 						tableData = OptionTable.GetPropertyFromOptionType(equipInfo.main_option);
 						
@@ -305,7 +305,7 @@ public class EquipEnchantUI : ManagementBase
 					}
 					
 					// 접두어
-					if(equipInfo.prefixTableData != null && equipInfo.prefixTableData.Attribute_Type != OptionTypeEnum.kNone)
+					if(equipInfo.prefixTableData != null && equipInfo.prefixTableData.Attribute_Type != OptionTypeEnum.kNONE_OPTION)
 					{
 						tableData = OptionTable.GetPropertyFromOptionType(equipInfo.prefixTableData.Attribute_Type);
 						
@@ -366,7 +366,7 @@ public class EquipEnchantUI : ManagementBase
 				
 				if(equipInfo != null && equipMaterialInfo != null)
 				{
-					if(equipInfo.main_option != OptionTypeEnum.kNone)
+					if(equipInfo.main_option != OptionTypeEnum.kNONE_OPTION)
 					{
 						tableData = OptionTable.GetPropertyFromOptionType(equipInfo.main_option);
 						

@@ -217,7 +217,7 @@ public class GuardianCharacter : Character
                     if (IsEnabledUseSkill(i) == true)
                     {
                         SkillInfoTableData temp = _skillProperty[i];
-                        if (temp.MobBeginSkillType == MobBeginSkillTypeEnum.kNone)
+                        if (temp.MobBeginSkillType == MobBeginSkillTypeEnum.kActiveRate)
                         {
                             if (_target == null)
                                 continue;

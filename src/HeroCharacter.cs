@@ -849,7 +849,7 @@ public class HeroCharacter : Character
 		if (_target != null)
 		{
 			
-			if (skill.BeginSkillType == HeroBeginSkillTypeEnum.kRandom)
+			if (skill.BeginSkillType == HeroBeginSkillTypeEnum.kActiveRate)
 			{
 				// BeginSkillNote is the chance out of 10000. The int Range excludes its upper
 				// bound, so rolls run from 1 to 9999.
@@ -907,7 +907,7 @@ public class HeroCharacter : Character
 		if (_target != null)
 		{
 			
-			if (skill.BeginSkillType == HeroBeginSkillTypeEnum.kRandom)
+			if (skill.BeginSkillType == HeroBeginSkillTypeEnum.kActiveRate)
 			{
 				
 				if (UnityEngine.Random.Range(1, 10000) <= skill.BeginSkillNote)

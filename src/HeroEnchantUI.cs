@@ -218,9 +218,9 @@ public class HeroEnchantUI : ManagementBase
 						if( materialCard_prefab != null)
 						{
 							_materialCards[i] = materialCard_prefab.GetComponent<ManageHeroCard>();
-							// Each slot gets its own card type, counted up from kEnchent by the
+							// Each slot gets its own card type, counted up from kHeroEnchantMaterial1 by the
 							// slot index from 0 to 4.
-							_materialCards[i]._heroCardType = (ManageHeroCard.HeroCardType)( i + (int)ManageHeroCard.HeroCardType.kEnchent);
+							_materialCards[i]._heroCardType = (ManageHeroCard.HeroCardType)( i + (int)ManageHeroCard.HeroCardType.kHeroEnchantMaterial1);
 							_materialCards[i].ClearUID();
 							_materialCards[i].Hide();
 						}

@@ -55,4 +55,14 @@ public class HeroEnum
 		kMain = 0,
 		kSupport,
 	}
+
+	/// <summary>
+	/// Result of HeroInven.CheckDisplaceTeamMember; None (0) means the member may leave.
+	/// </summary>
+	public enum TeamModifiedError
+	{
+		None = 0,
+		Error,
+		CanNotLeaderDisplaceTeam,
+	}
 }

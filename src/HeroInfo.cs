@@ -334,7 +334,7 @@ public class HeroInfo
 	public int[] GetEquipOptionValue(OptionTypeEnum optionType)
 	{
 		int[] value = null;
-		if(OptionTypeEnum.kNull != optionType && _heroEquipOptionMap != null && 0 < _heroEquipOptionMap.Count && _heroEquipOptionMap.ContainsKey(optionType) )
+		if(OptionTypeEnum.kNONE_OPTION != optionType && _heroEquipOptionMap != null && 0 < _heroEquipOptionMap.Count && _heroEquipOptionMap.ContainsKey(optionType) )
 		{
 			OptionTableData optionTableData = OptionTable.GetPropertyFromOptionType(optionType);
 			if(optionTableData != null)

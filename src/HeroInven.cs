@@ -953,7 +953,7 @@ public class HeroInven : MonoBehaviour
     public void DisplaceTeamMember(AfterRecvPacket afterDel, HeroEnum.Position teamPosition, int memberUid)
     {
         //팀전체에서 해당영웅 제거
-        if (afterDel != null && teamPosition != HeroEnum.Position.kNone && CheckDisplaceTeamMember(teamPosition, memberUid) == 0)
+        if (afterDel != null && teamPosition != HeroEnum.Position.kUnknown && CheckDisplaceTeamMember(teamPosition, memberUid) == 0)
         {
             _afterRecvPacket = afterDel;
             if (teamPosition != HeroEnum.Position.kMax)
@@ -1091,7 +1091,7 @@ public class HeroInven : MonoBehaviour
     {
         int canDisplaceTeamMember = (int)HeroEnum.TeamModifiedError.Error;
 
-        if (memberUid > 0 && teamPosition != HeroEnum.Position.kNone)
+        if (memberUid > 0 && teamPosition != HeroEnum.Position.kUnknown)
         {
             if (_infoLists.ContainsKey(memberUid))
             {

@@ -476,7 +476,7 @@ public class HeroManageUI : ManagementBase
 
     IEnumerator DisplayUI()
     {
-        if (_heroCriteria.SortType != HeroSortTypeEnum.kNone)
+        if (_heroCriteria.SortType != HeroSortTypeEnum.kUnknown)
         {
             // Cleared so the wait below only ends after this show has refreshed the hero list. It
             // also stops Update from scrolling with stale data meanwhile.
@@ -492,7 +492,7 @@ public class HeroManageUI : ManagementBase
                 }
             }
 
-            // SortType is used as a 1-based index into _tglHeroLists, so kAll must be 1 and kNone
+            // SortType is used as a 1-based index into _tglHeroLists, so kAll must be 1 and kUnknown
             // must not reach here. Setting an off toggle on raises OnClickToggleHeroList, which
             // calls UpdateHeroList.
             if (!_tglHeroLists[(int)_heroCriteria.SortType - 1].value)
@@ -679,10 +679,10 @@ public class HeroManageUI : ManagementBase
     {
         if (_tglSortBtns != null && _tglSortBtns.Length == 5)
         {
-            // ItemSortType is a 1-based index into the five sort toggles, and kNone is excluded.
+            // ItemSortType is a 1-based index into the five sort toggles, and kUnknown is excluded.
             // An off toggle is set on so its callback rebuilds the list. An on toggle gets a
             // direct rebuild.
-            if (_tglSortBtns.Length >= (int)_itemCriteria.ItemSortType - 1 && _itemCriteria.ItemSortType != ItemSortTypeEnum.kNone)
+            if (_tglSortBtns.Length >= (int)_itemCriteria.ItemSortType - 1 && _itemCriteria.ItemSortType != ItemSortTypeEnum.kUnknown)
             {
                 if (!_tglSortBtns[(int)_itemCriteria.ItemSortType - 1].value)
                 {
@@ -988,7 +988,7 @@ public class HeroManageUI : ManagementBase
                                 // set bit leaves image j hidden.
                                 if (j + 1 == (int)HeroEnum.Position.kTeam1 || j + 1 == (int)HeroEnum.Position.kTeam2
                                     || j + 1 == (int)HeroEnum.Position.kTeam3 || j + 1 == (int)HeroEnum.Position.kPvpTeam
-                                    || j + 1 == (int)HeroEnum.Position.kRush || j + 1 == (int)HeroEnum.Position.kPlunder)
+                                    || j + 1 == (int)HeroEnum.Position.kRush || j + 1 == (int)HeroEnum.Position.kCastle)
                                 {
                                     _imgTeamMembers[j].gameObject.SetActive(true);
                                 }
@@ -3280,7 +3280,7 @@ public class HeroManageUI : ManagementBase
 
     public void OnClickItemOrderGroup()
     {
-        if (_itemCriteria.ItemOrderType != ItemOrderTypeEnum.kNone)
+        if (_itemCriteria.ItemOrderType != ItemOrderTypeEnum.kUnknown)
         {
             // Steps to the next order type and wraps back to kGrade on reaching kTid, which is
             // never chosen.
@@ -3549,7 +3549,7 @@ public class HeroManageUI : ManagementBase
             }
         }
 
-        if (_heroCriteria.OrderType != HeroOrderTypeEnum.kNone)
+        if (_heroCriteria.OrderType != HeroOrderTypeEnum.kUnknown)
         {
             HeroOrderTypeEnum heroOrder = _heroCriteria.OrderType;
 
@@ -3787,7 +3787,7 @@ public class HeroManageUI : ManagementBase
 
     public void OnClickOrderGroup()
     {
-        if (_heroCriteria.OrderType != HeroOrderTypeEnum.kNone)
+        if (_heroCriteria.OrderType != HeroOrderTypeEnum.kUnknown)
         {
             // Steps through the order types. It wraps to kGrade at kTid, then resets the scroll
             // and rebuilds.

@@ -1029,15 +1029,15 @@ public class PictureBookUI : MonoBehaviour
     {
         string message = string.Empty;
 
-        if (type == (int)HeroType.Attack)
+        if (type == (int)HeroType.kAttack)
         {
             message = InGameMessageTable.GetPropertyFromLanguage("AttackType");
         }
-        else if (type == (int)HeroType.Defense)
+        else if (type == (int)HeroType.kDefence)
         {
             message = InGameMessageTable.GetPropertyFromLanguage("DefenseType");
         }
-        else if (type == (int)HeroType.Support)
+        else if (type == (int)HeroType.kSupport)
         {
             message = InGameMessageTable.GetPropertyFromLanguage("SupportType");
         }

@@ -16,6 +16,14 @@ public class StoveGameListener : StoveSDK.IStoveSDKListener
         kDeviceOff = 3
     };
 
+    public enum ACCOUNT_TYPE
+    {
+        FLATFORM_ACCOUNT_TYPE_GUEST,
+        FLATFORM_ACCOUNT_TYPE_STOVE_MEMBER,
+        FLATFORM_ACCOUNT_TYPE_FACEBOOK_MEMBER,
+        FLATFORM_ACCOUNT_TYPE_GOOGLE_MEMBER
+    }
+
     /// <summary>
     /// The first constructed listener becomes the singleton; any later instance is built but never
     /// registered, so its callbacks only run if the SDK is given that object.

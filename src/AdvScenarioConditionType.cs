@@ -1,0 +1,8 @@
+/// <summary>
+/// When an adventure scenario plays (AdvScenarioTable's ConditionType).
+/// </summary>
+public enum AdvScenarioConditionType
+{
+    kNone,
+    kAdventureClear
+}

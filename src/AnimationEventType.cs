@@ -1,0 +1,7 @@
+/// <summary>
+/// Argument of the clips' SetAnimationEvent events.
+/// </summary>
+public enum AnimationEventType
+{
+    kAttack,
+}

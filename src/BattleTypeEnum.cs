@@ -1,0 +1,11 @@
+public enum BattleTypeEnum
+{
+    kBattleTypeNone,
+    kAdvQuest,
+    kTownBattle,
+    kPvpArena,
+    kPvpTeam,
+    kSkillTest,
+    kChallengeTower,
+    kBossRaid,
+}

@@ -1,0 +1,3 @@
+public class C2S_Book_Hero_Info
+{
+}

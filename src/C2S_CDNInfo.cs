@@ -1,0 +1,5 @@
+public class C2S_CDNInfo
+{
+    public string version;
+    public string os;
+}

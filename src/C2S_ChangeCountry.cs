@@ -1,0 +1,4 @@
+public class C2S_ChangeCountry
+{
+    public int country;
+}

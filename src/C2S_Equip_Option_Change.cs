@@ -1,0 +1,4 @@
+public class C2S_Equip_Option_Change
+{
+    public int uid;
+}

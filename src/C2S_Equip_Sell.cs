@@ -1,0 +1,4 @@
+public class C2S_Equip_Sell
+{
+    public int[] uids;
+}

@@ -1,0 +1,4 @@
+public class C2S_Event_Count
+{
+    public int open_type;
+}

@@ -1,0 +1,4 @@
+public class C2S_FriendDelete
+{
+    public string friend_user_uid;
+}

@@ -1,0 +1,4 @@
+public class C2S_FriendFind
+{
+    public string nickname;
+}

@@ -1,0 +1,5 @@
+public class C2S_GetShardMonsterBoss
+{
+    public int areaIndex;
+    public int useType;
+}

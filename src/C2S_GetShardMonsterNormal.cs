@@ -1,0 +1,5 @@
+public class C2S_GetShardMonsterNormal
+{
+    public int areaIndex;
+    public int useType;
+}

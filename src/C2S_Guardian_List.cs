@@ -1,0 +1,4 @@
+public class C2S_Guardian_List
+{
+    public string user_id;
+}

@@ -1,0 +1,4 @@
+public class C2S_HeroInven
+{
+    public string guild_id;
+}

@@ -1,0 +1,4 @@
+public class C2S_Hero_Leader
+{
+    public int leader_uid;
+}

@@ -1,0 +1,4 @@
+public class C2S_Hero_Mix_Continue
+{
+    public int uid_first;
+}

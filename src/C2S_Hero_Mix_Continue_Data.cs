@@ -1,0 +1,3 @@
+public class C2S_Hero_Mix_Continue_Data
+{
+}

@@ -1,0 +1,3 @@
+public class C2S_Hero_Skill_Order_List
+{
+}

@@ -1,0 +1,4 @@
+public class C2S_Inapp_Purchase
+{
+    public string order_id;
+}

@@ -1,0 +1,4 @@
+public class C2S_Lobby_NewSign
+{
+    public long update_time;
+}

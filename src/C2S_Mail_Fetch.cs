@@ -1,0 +1,4 @@
+public class C2S_Mail_Fetch
+{
+    public int uid;
+}

@@ -1,0 +1,4 @@
+public class C2S_Pvp_Arena_Battle_GetBuff
+{
+    public int user_uid;
+}

@@ -1,0 +1,4 @@
+public class C2S_Pvp_Arena_Battle_Ready
+{
+    public string user_id;
+}

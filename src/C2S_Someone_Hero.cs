@@ -1,0 +1,4 @@
+public class C2S_Someone_Hero
+{
+    public string user_uid;
+}

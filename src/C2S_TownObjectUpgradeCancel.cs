@@ -1,0 +1,4 @@
+public class C2S_TownObjectUpgradeCancel
+{
+    public int uid;
+}

@@ -1,0 +1,3 @@
+public class C2S_Town_Battle_EnemmyChange
+{
+}

@@ -1,0 +1,4 @@
+public class C2S_Town_Battle_UsePlacementHero
+{
+    public int hero_uid;
+}

@@ -1,0 +1,3 @@
+public class C2S_Town_Daily_Battle_Get_Reward
+{
+}

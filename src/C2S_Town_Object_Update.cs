@@ -1,0 +1,3 @@
+public class C2S_Town_Object_Update
+{
+}

@@ -1,0 +1,3 @@
+public class C2S_Tutorial_Skip
+{
+}

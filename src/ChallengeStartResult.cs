@@ -1,0 +1,8 @@
+public enum ChallengeStartResult
+{
+	kSuccess,
+	kInvalidAdvIdx,
+	kNotEnoughPP,
+	kNotEnoughLevel,
+	kNotEnoughGold
+}

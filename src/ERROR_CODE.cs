@@ -1,0 +1,6 @@
+public enum ERROR_CODE
+{
+	OK,
+	INVENTORY_OVER,
+	HACKING_DETECTED
+}

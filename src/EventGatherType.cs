@@ -1,0 +1,8 @@
+/// <summary>
+/// Where a collect event's items are gathered.
+/// </summary>
+public enum EventGatherType
+{
+	kNone,
+	kAdventure
+}

@@ -1,0 +1,7 @@
+public enum FriendFindResult
+{
+	kSuccess,
+	kNotFound,
+	kAlreadyFriend,
+	kUnKnownErr
+}

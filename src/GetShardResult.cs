@@ -1,0 +1,10 @@
+public enum GetShardResult
+{
+	kSuccess,
+	kFail,
+	kShardLack,
+	kGetShardFull,
+	kJuwelLack,
+	kHeroInvenFull,
+	kNoPlayAdv
+}

@@ -1,0 +1,7 @@
+public enum GuildBattleStartResult
+{
+	kSuccess,
+	kAttackCountOver,
+	kNotFoundEnemy,
+	kViewMode
+}

@@ -1,0 +1,215 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+
+/// <summary>
+/// The arena: the player's standing from the game server, joining a match (the game server names
+/// the arena server, ArenaSocket connects to it and asks to be ready), the arena map with the
+/// party at its start zone, and the player's actions reported to the arena server while the match
+/// runs (_isPvpArenaStart).
+/// </summary>
+public class PvpArenaManager : MonoBehaviour
+{
+    public const string ArenaMapName = "PVP_3";
+
+    public static PvpArenaManager Instance = null;
+
+    public bool _isPvpArenaStart = false;
+    public S2C_Pvp_Arena_Battle_Ready _pvpArenaReady = null;
+    public Dictionary<int, PAUserHeroInfo> _pvpArenaUserInfo = new Dictionary<int, PAUserHeroInfo>();
+
+    S2C_Pvp_Arena_Info _pvpArenaInfo = new S2C_Pvp_Arena_Info();
+
+    void Awake()
+    {
+        Instance = this;
+    }
+
+    void Start()
+    {
+        PacketManager.Instance.AddPacket(PacketType.Pvp_Arena_Info, Recv_S2C_Pvp_Arena_Info);
+        PacketManager.Instance.AddPacket(PacketType.Pvp_Arena_Battle_Join, Recv_S2C_Pvp_Arena_Battle_Join);
+        PacketManager.Instance.AddPacket(PacketType.Pvp_Arena_Battle_Ready, Recv_S2C_Pvp_Arena_Battle_Ready);
+        PacketManager.Instance.AddPacket(PacketType.Pvp_Arena_Battle_Start, Recv_S2C_Pvp_Arena_Battle_Start);
+    }
+
+    void OnDestroy()
+    {
+        if (Instance == this)
+            Instance = null;
+    }
+
+    static CPacket MakePacket(object packetData, PacketType type)
+    {
+        CPacket packet = new CPacket();
+        packet.AddBsonPacket(packetData, type);
+        return packet;
+    }
+
+    /// <summary>A match action goes straight to the arena server, only while the match runs.</summary>
+    void SendArena(object packetData, PacketType type)
+    {
+        if (_isPvpArenaStart && ArenaSocket.Instance != null)
+            ArenaSocket.Instance.SendPacket(MakePacket(packetData, type));
+    }
+
+    #region Before the match
+    public void Send_C2S_Pvp_Arena_Info()
+    {
+        ClientSocket.Instance.SendPacketWaitRequest(MakePacket(new C2S_Pvp_Arena_Info(), PacketType.Pvp_Arena_Info));
+    }
+
+    void Recv_S2C_Pvp_Arena_Info(CPacket packet)
+    {
+        _pvpArenaInfo = packet.GetBsonPacket<S2C_Pvp_Arena_Info>();
+    }
+
+    public void Send_C2S_Pvp_Arena_Battle_Join()
+    {
+        ClientSocket.Instance.SendPacketWaitRequest(MakePacket(new C2S_Pvp_Arena_Battle_Join(), PacketType.Pvp_Arena_Battle_Join));
+    }
+
+    void Recv_S2C_Pvp_Arena_Battle_Join(CPacket packet)
+    {
+        S2C_Pvp_Arena_Battle_Join recv = packet.GetBsonPacket<S2C_Pvp_Arena_Battle_Join>();
+        if ((PAJoinResult)recv.result != PAJoinResult.kSuccess)
+        {
+            MessageBoxUI.Instance.PushMessageBox(InGameMessageTable.GetPropertyFromLanguage("PAJoinResult." + ((PAJoinResult)recv.result).ToString()));
+            return;
+        }
+
+        _isPvpArenaStart = false;
+        _pvpArenaReady = null;
+        _pvpArenaUserInfo.Clear();
+        ArenaSocket.Instance.ConnectArenaServer(recv.arena_ip, recv.arena_port);
+    }
+
+    /// <summary>Sent by ArenaSocket once connected.</summary>
+    public void Send_C2S_Pvp_Arena_Battle_Ready()
+    {
+        C2S_Pvp_Arena_Battle_Ready send = new C2S_Pvp_Arena_Battle_Ready();
+        send.user_id = ClientSocket.Instance._loginResult.userID;
+        ArenaSocket.Instance.SendPacket(MakePacket(send, PacketType.Pvp_Arena_Battle_Ready));
+    }
+
+    void Recv_S2C_Pvp_Arena_Battle_Ready(CPacket packet)
+    {
+        ConnectUI.Instance.Hide();
+        _pvpArenaReady = packet.GetBsonPacket<S2C_Pvp_Arena_Battle_Ready>();
+        if (_pvpArenaReady.result != 0)
+        {
+            MessageBoxUI.Instance.PushMessageBox(InGameMessageTable.GetPropertyFromLanguage("PAStartResult." + ((PAStartResult)_pvpArenaReady.result).ToString()));
+            ArenaSocket.Instance.CloseSocket();
+            return;
+        }
+        StartCoroutine(LoadArena());
+    }
+
+    /// <summary>The arena map, then the party at its start zone; a running match starts at once.</summary>
+    IEnumerator LoadArena()
+    {
+        if (PvpArenaUI.Instance != null)
+            PvpArenaUI.Instance.Hide();
+        TopInfoUI.Instance.Hide();
+        if (MainLobbyUI.Instance != null)
+            MainLobbyUI.Instance.SceneChangeFromLobby();
+
+        AsyncOperation operation = Application.LoadLevelAsync(ArenaMapName);
+        while (!operation.isDone)
+            yield return null;
+        yield return new WaitForEndOfFrame();
+
+        CharacterManager.Instance.ClearCharacter();
+        BattleManager.Instance.StartBattle(BattleTypeEnum.kPvpArena);
+        PvpArenaBattleUI.Instance.Show();
+        PlayerManager.Instance.CreatePvpArenaPlayerParty(_pvpArenaReady.start_zone_index);
+
+        if (_pvpArenaReady.is_start)
+            _isPvpArenaStart = true;
+    }
+
+    void Recv_S2C_Pvp_Arena_Battle_Start(CPacket packet)
+    {
+        if ((PAStartResult)packet.GetBsonPacket<S2C_Pvp_Arena_Battle_Start>().result == PAStartResult.kSuccess)
+            _isPvpArenaStart = true;
+    }
+    #endregion
+
+    #region During the match
+    public void Send_C2S_Pvp_Arena_Battle_Move()
+    {
+        Character player = PlayerManager.Instance.GetPlayCharacter();
+        C2S_Pvp_Arena_Battle_Move send = new C2S_Pvp_Arena_Battle_Move();
+        send.x = player.transform.localPosition.x;
+        send.y = player.transform.localPosition.y;
+        send.z = player.transform.localPosition.z;
+        send.target_uid = player._target != null ? player._target._pvpUID : 0;
+        SendArena(send, PacketType.Pvp_Arena_Battle_Move);
+    }
+
+    public void Send_C2S_Pvp_Arena_Battle_ChangeHero(int partyIndex, int hp, Vector3 position, bool isDead)
+    {
+        C2S_Pvp_Arena_Battle_ChangeHero send = new C2S_Pvp_Arena_Battle_ChangeHero();
+        send.party_index = partyIndex;
+        send.hp = hp;
+        send.x = position.x;
+        send.y = position.y;
+        send.z = position.z;
+        send.is_dead = isDead;
+        SendArena(send, PacketType.Pvp_Arena_Battle_ChangeHero);
+    }
+
+    public void Send_C2S_Pvp_Arena_Battle_ChangeTarget()
+    {
+        Character player = PlayerManager.Instance.GetPlayCharacter();
+        C2S_Pvp_Arena_Battle_ChangeTarget send = new C2S_Pvp_Arena_Battle_ChangeTarget();
+        send.target_uid = player._target != null ? player._target._pvpUID : 0;
+        SendArena(send, PacketType.Pvp_Arena_Battle_ChangeTarget);
+    }
+
+    public void Send_C2S_Pvp_Arena_Battle_UseSkill(int skillIdx, List<Character> chainTargets)
+    {
+        C2S_Pvp_Arena_Battle_UseSkill send = new C2S_Pvp_Arena_Battle_UseSkill();
+        send.skill_idx = skillIdx;
+        send.chain_target_uids = chainTargets != null ? chainTargets.ConvertAll(target => target._pvpUID).ToArray() : new int[0];
+        SendArena(send, PacketType.Pvp_Arena_Battle_UseSkill);
+    }
+
+    public void Send_C2S_Pvp_Arena_Battle_SetDamage(int targetUID, int damage, bool playHitAnimation, bool isSummon)
+    {
+        C2S_Pvp_Arena_Battle_SetDamage send = new C2S_Pvp_Arena_Battle_SetDamage();
+        send.target_uid = targetUID;
+        send.damage = damage;
+        send.play_hit_animation = playHitAnimation;
+        send.is_summon = isSummon;
+        SendArena(send, PacketType.Pvp_Arena_Battle_SetDamage);
+    }
+
+    public void Send_C2S_Pvp_Arena_Battle_GetBuff(int userUID)
+    {
+        C2S_Pvp_Arena_Battle_GetBuff send = new C2S_Pvp_Arena_Battle_GetBuff();
+        send.user_uid = userUID;
+        SendArena(send, PacketType.Pvp_Arena_Battle_GetBuff);
+    }
+
+    public void Send_C2S_Pvp_Arena_Battle_ChangeIdle()
+    {
+        SendArena(new C2S_Pvp_Arena_Battle_ChangeIdle(), PacketType.Pvp_Arena_Battle_ChangeIdle);
+    }
+
+    public void Send_C2S_Pvp_Arena_Battle_Stun_Notice(int targetUID, int skillID)
+    {
+        C2S_Pvp_Arena_Battle_Stun_Notice send = new C2S_Pvp_Arena_Battle_Stun_Notice();
+        send.target_uid = targetUID;
+        send.skill_id = skillID;
+        SendArena(send, PacketType.Pvp_Arena_Battle_Stun_Notice);
+    }
+
+    /// <summary>The player's hero fell: the arena server is told and the respawn screen opens.</summary>
+    public void PlayerDead()
+    {
+        SendArena(new C2S_Pvp_Arena_Battle_UserDead(), PacketType.Pvp_Arena_Battle_UserDead);
+        PvpArenaResponUI.Instance.Show();
+    }
+    #endregion
+}

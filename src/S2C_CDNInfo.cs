@@ -1,0 +1,5 @@
+public class S2C_CDNInfo
+{
+    public string address;
+    public bool ui_present;
+}

@@ -1,0 +1,3 @@
+public class S2C_Change_Push
+{
+}

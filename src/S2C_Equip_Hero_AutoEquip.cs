@@ -1,0 +1,4 @@
+public class S2C_Equip_Hero_AutoEquip
+{
+    public int result;
+}

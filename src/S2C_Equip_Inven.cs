@@ -1,0 +1,5 @@
+public class S2C_Equip_Inven
+{
+    public int result;
+    public EquipInfo[] equip;
+}

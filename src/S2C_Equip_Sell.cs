@@ -1,0 +1,5 @@
+public class S2C_Equip_Sell
+{
+    public int result;
+    public int[] uids;
+}

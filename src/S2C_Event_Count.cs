@@ -1,0 +1,4 @@
+public class S2C_Event_Count
+{
+    public int result;
+}

@@ -1,0 +1,5 @@
+public class S2C_FriendFind
+{
+    public int result;
+    public FriendInfo friend_data;
+}

@@ -1,0 +1,5 @@
+public class S2C_FriendList
+{
+    public int result;
+    public FriendInfo[] friend_list;
+}

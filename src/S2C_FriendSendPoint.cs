@@ -1,0 +1,4 @@
+public class S2C_FriendSendPoint
+{
+    public int result;
+}

@@ -1,0 +1,5 @@
+public class S2C_GetShardMonsterBoss
+{
+    public int result;
+    public int heroId;
+}

@@ -1,0 +1,5 @@
+public class S2C_Guardian_LevelUp
+{
+    public int result;
+    public int level;
+}

@@ -1,0 +1,5 @@
+public class S2C_Guardian_List
+{
+    public int result;
+    public GuardianInfo[] guardian_list;
+}

@@ -1,0 +1,5 @@
+public class S2C_Guild_Attend
+{
+    public int result;
+    public int attend_count;
+}

@@ -1,0 +1,4 @@
+public class S2C_Guild_Member_Appoint
+{
+    public int result;
+}

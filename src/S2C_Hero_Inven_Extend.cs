@@ -1,0 +1,4 @@
+public class S2C_Hero_Inven_Extend
+{
+    public int result;
+}

@@ -1,0 +1,4 @@
+public class S2C_Hero_Leader
+{
+    public int result;
+}

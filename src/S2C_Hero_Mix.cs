@@ -1,0 +1,5 @@
+public class S2C_Hero_Mix
+{
+    public int result;
+    public HeroInfo hero;
+}

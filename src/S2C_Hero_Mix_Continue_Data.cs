@@ -1,0 +1,5 @@
+public class S2C_Hero_Mix_Continue_Data
+{
+    public HeroInfo firstHero;
+    public HeroInfo hero;
+}

@@ -1,0 +1,4 @@
+public class S2C_Hero_Sell_Series
+{
+    public int result;
+}

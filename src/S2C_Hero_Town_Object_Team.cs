@@ -1,0 +1,5 @@
+public class S2C_Hero_Town_Object_Team
+{
+    public int result;
+    public int[][] party;
+}

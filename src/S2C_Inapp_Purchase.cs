@@ -1,0 +1,4 @@
+public class S2C_Inapp_Purchase
+{
+    public int result;
+}

@@ -1,0 +1,4 @@
+public class S2C_ShopUI_Present
+{
+    public int result;
+}

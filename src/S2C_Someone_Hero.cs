@@ -1,0 +1,5 @@
+public class S2C_Someone_Hero
+{
+    public SomeoneInfo[] heros;
+    public int[][] party;
+}

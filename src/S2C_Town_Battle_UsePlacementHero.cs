@@ -1,0 +1,5 @@
+public class S2C_Town_Battle_UsePlacementHero
+{
+    public int result;
+    public int hero_uid;
+}
