@@ -17,7 +17,11 @@ public class Table<T> where T : BaseProperty
     public static T[] DataList
     {
         get { return m_table.ToArray(); }
-        set { m_table = new List<T>(value); }
+        set
+        {
+            m_table.Clear();
+            m_table.AddRange(value);
+        }
     }
 
     /// <summary>

@@ -6,8 +6,9 @@
 // are made, a star reward the AdvClearPointRewardTable row; a hero levels up while its EXP reaches
 // LevelTable's LevelUpExp for its grade; a boss shard gives ShardTable's BossID hero, a normal one
 // the lowest-grade hero of the hero table, for the row's shard count or GetJewelCount gems; the
-// account gets no EXP of its own from a run; PvP has no other players, so ranks list the player
-// alone and seasons end without rewards.
+// account gets no EXP of its own from a run; PvP has no other players: team battles are fought
+// against the "rival" entry's heroes (a win adds its win_trophy to the season points), arena rooms
+// are always full, ranks list the player alone and seasons end without rewards.
 using System;
 using System.Linq;
 using Newtonsoft.Json.Linq;
@@ -105,6 +106,40 @@ namespace GameServer
                     User["challenge_floor"] = clear.challengeIdx;
                 return new S2C_ChallengeClear { Result = clear.auth_key == _authKey ? 0 : 3, clear_time = clear.clear_time, isFirst = first, isBest = first };
             });
+            Entry(PacketType.Pvp_Team_Info, "pvp_team");
+            Entry(PacketType.Pvp_Arena_Info, "pvp_arena");
+            On(PacketType.Pvp_Team_PreInfo, p => new JObject { ["result"] = 0, ["pre_season_reward_items"] = new JObject { ["group"] = new JArray(), ["total"] = new JArray() } });
+            On(PacketType.Pvp_Team_Reward_List, p => new JObject { ["result"] = 0, ["received_reward_ids"] = new JArray() });
+            On(PacketType.Pvp_Team_Battle_Start, p =>
+            {
+                JObject team = (JObject)Account["pvp_team"];
+                if (Read<C2S_Pvp_Team_Battle_Start>(p).is_jewel)
+                {
+                    if ((int)User["gem"] < (int)team["pvp_Jewel_Count"])
+                        return Result((int)PvpTeamStartResult.kNotEnoughJewel);
+                    User["gem"] = (int)User["gem"] - (int)team["pvp_Jewel_Count"];
+                }
+                else if ((int)team["pvp_play_point"] <= 0)
+                    return Result((int)PvpTeamStartResult.kNotEnoughPlaypoint);
+                else
+                    team["pvp_play_point"] = (int)team["pvp_play_point"] - 1;
+                _authKey = Guid.NewGuid().ToString("N");
+                return new JObject { ["result"] = 0, ["auth_key"] = _authKey, ["end_time_seconds"] = 180, ["match_user_nickname"] = Rival["nickname"], ["match_heroes"] = Rival["heroes"]?.DeepClone() ?? new JArray() };
+            });
+            On(PacketType.Pvp_Team_Battle_End, p =>
+            {
+                C2S_Pvp_Team_Battle_End end = Read<C2S_Pvp_Team_Battle_End>(p);
+                JObject team = (JObject)Account["pvp_team"];
+                string count = end.is_win > 0 ? "cur_season_win_count" : "cur_season_lose_count";
+                team[count] = (int)team[count] + 1;
+                team["cur_season_play_count"] = (int)team["cur_season_play_count"] + 1;
+                team["cur_season_point"] = (int)team["cur_season_point"] + (end.is_win > 0 ? (int)Rival["win_trophy"] : 0);
+                return Result(end.auth_key == _authKey ? 0 : ServerError);
+            });
+            // Arena battles are real time between players; the join points the arena socket back
+            // here, where the room is always full (there are no other players).
+            On(PacketType.Pvp_Arena_Battle_Join, p => new S2C_Pvp_Arena_Battle_Join { result = 0, arena_ip = "127.0.0.1", arena_port = Port });
+            On(PacketType.Pvp_Arena_Battle_Ready, p => Result((int)PAStartResult.kPvpRoomFull));
             On(PacketType.PvP_Reward, p => Result(0));
             On(PacketType.Pvp_Team_Reward_Check, p => Result(0));
             foreach (PacketType rank in new[] { PacketType.Pvp_Team_Rank_All, PacketType.Pvp_Team_Rank_Group, PacketType.Pvp_Arena_Rank_All, PacketType.Pvp_Arena_Rank_Group })
@@ -158,7 +193,7 @@ namespace GameServer
             JObject area = (JObject)((JArray)User["adv_area_info"])[stage.AreaType - 1];
             JObject grade = (JObject)(area["levelGetStarCount"][stage.DifficultyGrade.ToString()] ?? (area["levelGetStarCount"][stage.DifficultyGrade.ToString()] = new JObject()));
             grade[advIdx.ToString()] = Math.Max((int?)grade[advIdx.ToString()] ?? 0, Math.Min(stars, stage.GetClearPoint));
-            area["getMyStarCount"] = area["levelGetStarCount"].Values<JObject>().Sum(g => g.Values<int>().Sum());
+            area["getMyStarCount"] = area["levelGetStarCount"].Children<JProperty>().Sum(g => g.Value.Children<JProperty>().Sum(s => (int)s.Value));
             return reply;
         }
 

@@ -89,6 +89,7 @@ namespace GameServer
                 };
                 return new JObject { ["heros"] = new JArray(hero), ["party"] = new JArray(new JArray(1, 0, 0), new JArray(0, 0, 0), new JArray(0, 0, 0)) };
             });
+            On(PacketType.Book_Hero_Assess_Data, p => new S2C_Book_Hero_Assess_Data { result = 0, hero_table_id = Read<C2S_Book_Hero_Assess_Data>(p).hero_table_id, assess_list = new HeroAssessInfo[0] });
             On(PacketType.Achieve_List, p => new JObject { ["infos"] = Account.List("achievements").DeepClone(), ["update_time"] = Now });
             On(PacketType.Achieve_List_Extend, p => new JObject
             {

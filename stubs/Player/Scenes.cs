@@ -26,12 +26,16 @@ public static partial class Scenes
 
     static Dictionary<string, int> arrays;
 
+    // Scene builders of other parts of the game, each in its own Scenes.<Part>.cs file.
+    static partial void RegisterMaps();
+
     public static void Register()
     {
         Engine.RegisterScene("Login", BuildLogin);
         Engine.RegisterScene("UIScene", BuildUIScene);
         Engine.RegisterScene("LobbyBridge", () => { Add<LobbyBridge>("LobbyBridge"); Lobby(); });
         Engine.RegisterScene("main_lobby_01", Lobby);
+        RegisterMaps();
     }
 
     static void BuildLogin()
@@ -64,7 +68,14 @@ public static partial class Scenes
         Find<HeroUIManager>()._states = Enum.GetNames(typeof(HeroUIConst.StateType))
             .Select(n => typeof(Main).Assembly.GetType("HeroUI" + n.Substring(1)))
             .Select(t => t == null ? null : UnityEngine.Object.FindObjectOfType(t) as HeroUIStateBase).ToArray();
+        // Screens start hidden, after their Awake has run; the lobby's own parts and the managers stay.
+        List<GameObject> screens = root.Cast<Transform>().Select(t => t.gameObject)
+            .Where(g => g.GetComponents<MonoBehaviour>().Any(c => Hidden(c.GetType()))).ToList();
+        Engine.Post(() => screens.ForEach(g => g.SetActive(false)));
     }
+
+    static readonly string[] Shown = { "TopInfoUI", "AccountUI", "LoadingUI", "MainLobbyUI", "HeroUIValidation" };
+    static bool Hidden(Type t) { return !Shown.Contains(t.Name) && !t.Name.EndsWith("Manager"); }
 
     static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
 
@@ -89,17 +100,17 @@ public static partial class Scenes
         GameObject g = new GameObject(name);
         if (parent != null) g.transform.SetParent(parent, false);
         Component c = g.AddComponent(t);
-        FillArrays(c);
+        FillArrays(c, g.transform);
         return c;
     }
 
     // As the scene gives each array field the length its inspector had.
-    static void FillArrays(Component c)
+    static void FillArrays(object o, Transform owner)
     {
         if (arrays == null)
             arrays = File.ReadLines(Path.Combine(AppContext.BaseDirectory, "scene-arrays.txt")).Select(l => l.Split(' '))
                 .ToDictionary(p => p[0], p => int.Parse(p[1]));
-        for (Type t = c.GetType(); t != null && t.Assembly == typeof(Main).Assembly; t = t.BaseType)
+        for (Type t = o.GetType(); t != null && t.Assembly == typeof(Main).Assembly; t = t.BaseType)
             foreach (FieldInfo f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
             {
                 if (!arrays.TryGetValue(t.Name + "." + f.Name, out int n)) continue;
@@ -107,28 +118,32 @@ public static partial class Scenes
                 IList list = f.FieldType.IsArray ? Array.CreateInstance(e, n) : (IList)Activator.CreateInstance(f.FieldType);
                 for (int i = 0; i < n; i++)
                 {
-                    object item = Element(c, e, f.Name + i);
+                    object item = Element(owner, e, f.Name + i);
                     if (list is Array a) a.SetValue(item, i); else list.Add(item);
                 }
-                f.SetValue(c, list);
+                f.SetValue(o, list);
             }
     }
 
-    static object Element(Component owner, Type e, string name)
+    static object Element(Transform owner, Type e, string name)
     {
+        object o;
         if (e == typeof(GameObject) || typeof(Component).IsAssignableFrom(e))
         {
             GameObject g = new GameObject(name);
-            g.transform.SetParent(owner.transform, false);
+            g.transform.SetParent(owner, false);
             if (e == typeof(GameObject)) return g;
-            Component c = g.AddComponent(e);
-            FillArrays(c);
-            return c;
+            o = g.AddComponent(e);
+            owner = g.transform;
         }
-        object o = Activator.CreateInstance(e);
-        foreach (FieldInfo f in e.GetFields())
-            if (f.GetValue(o) == null && (f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType)))
-                f.SetValue(o, Element(owner, f.FieldType, name + "_" + f.Name));
+        else
+        {
+            o = Activator.CreateInstance(e);
+            foreach (FieldInfo f in e.GetFields())
+                if (f.GetValue(o) == null && (f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType)))
+                    f.SetValue(o, Element(owner, f.FieldType, name + "_" + f.Name));
+        }
+        FillArrays(o, owner);
         return o;
     }
 }

@@ -26,7 +26,7 @@ namespace UnityEngine
         static List<(Object obj, float at)> doomed = new List<(Object, float)>();
         static List<Action> posted = new List<Action>();
         static List<(string name, Action build)> scenes = new List<(string, Action)>();
-        static int pendingLevel = -1, tick;
+        static int pendingLevel = -1;
         static List<AsyncOperation> pendingOps = new List<AsyncOperation>();
         static Dictionary<string, int> layers = new Dictionary<string, int>();
         static Dictionary<(Type, string, bool), MethodInfo> methods = new Dictionary<(Type, string, bool), MethodInfo>();
@@ -128,7 +128,6 @@ namespace UnityEngine
 
         // ---- scenes ----
         internal static int SceneIndex(string name) => scenes.FindIndex(s => s.name == name);
-        internal static string SceneName(int i) => i >= 0 && i < scenes.Count ? scenes[i].name : null;
         internal static bool RequestLevel(int index, AsyncOperation op)
         {
             if (index < 0 || index >= scenes.Count) { Debug.LogError("Level couldn't be loaded: no scene builder registered"); return false; }
@@ -364,7 +363,7 @@ namespace UnityEngine
         }
         static GameObject CloneTree(GameObject src, Dictionary<Object, Object> map)
         {
-            GameObject g = new GameObject(src.name) { layer = src.layer, tag = src.tag, placeholder = src.placeholder };
+            GameObject g = new GameObject(src.name) { layer = src.layer, tag = src.tag, placeholder = src.placeholder, scene = src.scene };
             g.self = src.self;
             map[src] = g; map[src.transform] = g.transform;
             Transform s = src.transform, d = g.transform;
@@ -453,7 +452,7 @@ namespace UnityEngine
         }
         static GameObject Child(Component c, string name)
         {
-            GameObject g = new GameObject(name) { layer = c.gameObject.layer };
+            GameObject g = new GameObject(name) { layer = c.gameObject.layer, scene = true };
             g.transform.SetParent(c.transform, false);
             return g;
         }

@@ -43,8 +43,8 @@ namespace UnityEngine
         [ThreadStatic] internal static GameObject adding;
         internal readonly List<Component> comps = new List<Component>();
         // self: activeSelf; live: the active state last acted on (Awake/OnEnable/OnDisable sent);
-        // asset: a loaded prefab, outside the scene; keep: DontDestroyOnLoad; placeholder: see GetComponent.
-        internal bool self = true, live, asset, keep, placeholder;
+        // asset: a loaded prefab, outside the scene; keep: DontDestroyOnLoad; placeholder, scene: see GetComponent.
+        internal bool self = true, live, asset, keep, placeholder, scene = Engine.building > 0;
         internal int serial = ++Engine.serial;
         public int layer;
         public string tag = "Untagged";
@@ -91,11 +91,12 @@ namespace UnityEngine
             return c;
         }
 
-        // A placeholder prefab (or a clone of one) gets the component asked for, as the prefab would have held it.
+        // A placeholder prefab (or a clone of one) gets the component asked for, as the prefab would have held it;
+        // an object made by a scene builder or the inspector wiring gets the engine or NGUI component asked for.
         public Component GetComponent(Type type)
         {
             foreach (Component c in comps) if (type.IsInstanceOfType(c) && !c.destroyed) return c;
-            if (placeholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract) return Add(type, true);
+            if ((placeholder || (scene && Engine.IsWidget(type))) && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract) return Add(type, true);
             return null;
         }
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));

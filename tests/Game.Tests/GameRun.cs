@@ -1,0 +1,33 @@
+// Runs the game as the Player joins it, headless and in-process: a fresh engine, the game server
+// stand-in on a free loopback port, scene 0 loaded; commands as the Player takes them.
+using System;
+using System.IO;
+using UnityEngine;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+public sealed class GameRun : IDisposable
+{
+    public GameRun()
+    {
+        Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", Path.GetTempFileName());
+        Engine.Reset();
+        PlayerHost.Start(0);
+    }
+
+    public GameServer.Account Account => PlayerHost.Server.Account;
+
+    // Runs frames (faster than real time) until the condition holds, at most the given real seconds.
+    public bool Until(Func<bool> condition, float seconds = 20) => Engine.RunUntil(condition, seconds);
+
+    public bool InLobby() => Until(() => MainLobbyUI.Instance && MainLobbyUI.Instance.gameObject.activeInHierarchy);
+
+    // Player commands; returns what they printed.
+    public string Do(params string[] commands) => PlayerHost.Run(commands);
+
+    public void Dispose()
+    {
+        PlayerHost.Stop();
+        Engine.Reset();
+    }
+}
