@@ -42,15 +42,5 @@ namespace GameServer
             int max = Data.Descendants().OfType<JProperty>().Where(p => p.Name == "uid" && p.Value.Type == JTokenType.Integer).Select(p => (int)p.Value).DefaultIfEmpty(0).Max();
             return max + 1;
         }
-
-        public int Int(string key)
-        {
-            return Data.Value<int?>(key) ?? 0;
-        }
-
-        public void Add(string key, int amount)
-        {
-            Data[key] = Int(key) + amount;
-        }
     }
 }

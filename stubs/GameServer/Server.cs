@@ -25,16 +25,6 @@ namespace GameServer
         readonly List<TcpClient> _clients = new List<TcpClient>();
         readonly Dictionary<PacketType, Func<CPacket, object>> _handlers = new Dictionary<PacketType, Func<CPacket, object>>();
 
-        /// <summary>GAME_SERVER_PORT, else 15001.</summary>
-        public static int DefaultPort
-        {
-            get
-            {
-                int port;
-                return int.TryParse(Environment.GetEnvironmentVariable("GAME_SERVER_PORT"), out port) ? port : 15001;
-            }
-        }
-
         public Server(string accountFile = null)
         {
             Account = new Account(accountFile ?? Path.Combine(AppContext.BaseDirectory, "account.json"));

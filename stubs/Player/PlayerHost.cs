@@ -108,7 +108,7 @@ public static class PlayerHost
         catch (Exception e)
         {
             if (e is TargetInvocationException && e.InnerException != null) e = e.InnerException;
-            Console.Error.WriteLine("error: " + line + ": " + e.Message);
+            Console.Error.WriteLine("error: " + line + ": " + e.Message); if (Environment.GetEnvironmentVariable("BT_TRACE") != null) Console.Error.WriteLine(e.StackTrace); // BT-TEMP
         }
         for (int i = 0; i < SettleFrames && !Engine.QuitRequested; ++i) Engine.Step();
         return !Engine.QuitRequested;

@@ -26,16 +26,13 @@ public static partial class Scenes
 
     static Dictionary<string, int> arrays;
 
-    // Scene builders of other parts of the game, each in its own Scenes.<Part>.cs file.
-    static partial void RegisterMaps();
-
     public static void Register()
     {
         Engine.RegisterScene("Login", BuildLogin);
         Engine.RegisterScene("UIScene", BuildUIScene);
         Engine.RegisterScene("LobbyBridge", () => { Add<LobbyBridge>("LobbyBridge"); Lobby(); });
         Engine.RegisterScene("main_lobby_01", Lobby);
-        RegisterMaps();
+        // Scene builders of other parts of the game, each in its own Scenes.<Part>.cs file:
     }
 
     static void BuildLogin()
@@ -68,6 +65,7 @@ public static partial class Scenes
         Find<HeroUIManager>()._states = Enum.GetNames(typeof(HeroUIConst.StateType))
             .Select(n => typeof(Main).Assembly.GetType("HeroUI" + n.Substring(1)))
             .Select(t => t == null ? null : UnityEngine.Object.FindObjectOfType(t) as HeroUIStateBase).ToArray();
+        WireHeroScreens();
         // Screens start hidden, after their Awake has run; the lobby's own parts and the managers stay.
         List<GameObject> screens = root.Cast<Transform>().Select(t => t.gameObject)
             .Where(g => g.GetComponents<MonoBehaviour>().Any(c => Hidden(c.GetType()))).ToList();
