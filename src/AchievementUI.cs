@@ -45,7 +45,7 @@ public class AchievementUI : MonoBehaviour
 			_sprite_RewardIcon.spriteName = data.RewardIcon_1;
 			_label_RewardText.text = data.RewardText_1;
 			_rewardButton.isEnabled = info.reward;
-			_completeObj.SetActive(info.status == 2 && !info.reward);
+			_completeObj.SetActive(IsDone(info) && !info.reward);
 		}
 
 		public void OnClickReward()
@@ -121,7 +121,7 @@ public class AchievementUI : MonoBehaviour
 	/// </summary>
 	bool IsInTab(AchieveInfo info)
 	{
-		if (info == null || info.Data == null || info.status == 0)
+		if (info == null || info.Data == null)
 			return false;
 
 		MissionTypeEnum type = (MissionTypeEnum)info.Data.MissionType;
@@ -143,7 +143,13 @@ public class AchievementUI : MonoBehaviour
 	{
 		if (info.reward)
 			return 0;
-		return info.status == 2 ? 2 : 1;
+		return IsDone(info) ? 2 : 1;
+	}
+
+	/// <summary>Reached its condition count, as AchieveStorage counts a completion.</summary>
+	static bool IsDone(AchieveInfo info)
+	{
+		return info.Data.ConditionCount <= info.count;
 	}
 
 	public void UpdateItemList()
@@ -178,7 +184,7 @@ public class AchievementUI : MonoBehaviour
 		List<AchieveInfo> list = AchieveStorage.Instance.InfoList != null
 			? AchieveStorage.Instance.InfoList.FindAll(IsInTab)
 			: new List<AchieveInfo>();
-		int done = list.FindAll(val => val.status == 2).Count;
+		int done = list.FindAll(IsDone).Count;
 		_label_Progress.text = string.Format("{0}/{1}", done, list.Count);
 		_sprite_ProgressBar.fillAmount = list.Count > 0 ? (float)done / list.Count : 0f;
 	}

@@ -82,7 +82,7 @@ public class CharacterManager : MonoBehaviour
         return GetFindAttackTargetDistance(me, float.MaxValue);
     }
 
-    /// <summary>The nearest opponent within distance, or null.</summary>
+    /// <summary>The nearest opponent within distance, else for a hero the warp zone of a cleared step, or null.</summary>
     public Character GetFindAttackTargetDistance(Character me, float distance)
     {
         Character result = null;
@@ -98,6 +98,9 @@ public class CharacterManager : MonoBehaviour
                 result = other;
             }
         }
+        // A hero whose step is cleared heads for the step's warp zone.
+        if (result == null && !me._isEnemy && AllDeadCurrentStepMonster())
+            result = GetCharacters().Find(other => other._isPortal && other._isEnemy && IsInStep(me, other));
         return result;
     }
 

@@ -160,6 +160,7 @@ public class QuestManager : MonoBehaviour
         if (MainLobbyUI.Instance != null)
             MainLobbyUI.Instance.SceneChangeFromLobby();
 
+        CharacterManager.Instance.ClearCharacter();
         AsyncOperation operation = Application.LoadLevelAsync(mapName);
         while (!operation.isDone)
             yield return null;
@@ -169,12 +170,13 @@ public class QuestManager : MonoBehaviour
         while (GameObject.Find(string.Format("Step{0}", _lastStep + 1)) != null)
             _lastStep++;
 
-        CharacterManager.Instance.ClearCharacter();
         BattleManager.Instance.StartBattle(_battleType);
         AdvQuestUI.Instance.ShowQuestUIPanel();
         PlayerManager.Instance.CreatePlayerParty();
         PlayerManager.Instance.AllJoinBattle();
         SpawnStep(_currentStep);
+        // The party waits until its Start has run; then the battle begins.
+        yield return null;
 
         _challengeStartTime = Time.time;
         _state = QuestState.kPlaying;
@@ -250,6 +252,7 @@ public class QuestManager : MonoBehaviour
 
         GameObject stepObj = GameObject.Find(string.Format("Step{0}", _currentStep));
         Character player = PlayerManager.Instance.GetPlayCharacter();
+        player._target = null;
         player.MoveSet(stepObj.transform.position);
         player.ChangeState(CharacterStateType.eNextPosition);
 

@@ -104,6 +104,12 @@ public class UserInfo : MonoBehaviour
             AccountUI.Instance.SetAcountData();
         }
 
+        // The adventure's result and sweep popup wait for the account as the clear left it.
+        if (AdvQuestUI.Instance != null)
+        {
+            AdvQuestUI.Instance.isWait_Recv_UserInfo = false;
+        }
+
         if (LoginMain.Instance)
         {
             LoginMain.Instance.OnRecvLoginInfo(LoginMain.LoginRecvInfoType.kUserInfo);

@@ -65,12 +65,16 @@ namespace GameServer
             });
             On(PacketType.Hero_Inven_Extend, p =>
             {
-                HeroItemInvenTableData row = Table<HeroItemInvenTableData>.GetProperty(Read<C2S_Hero_Inven_Extend>(p).inven_id);
+                // The next step after the purchases made (the client fills inven_id only after sending).
+                JObject info = (JObject)User["accountInfo"];
+                HeroItemInvenTableData row = Table<HeroItemInvenTableData>.GetProperty((int)info["HeroInvenBuyCount"] + 1);
                 if (row == null)
                     return Result(ServerError);
                 if (!Pay(row.CostItemID, row.CostItemCount))
                     return Result(1);
                 HeroInven["hero_inven_count"] = (int)HeroInven["hero_inven_count"] + row.Add_Inven;
+                info["heroInvenCount"] = (int)info["heroInvenCount"] + row.Add_Inven;
+                info["HeroInvenBuyCount"] = row.ID;
                 return Result(0);
             });
             On(PacketType.Hero_Enchant, p =>
@@ -82,15 +86,23 @@ namespace GameServer
                 if (enchant.material_uids == null || enchant.material_uids.Any(uid => Hero(uid) == null))
                     return Result(3);
                 HeroTableData table = Table<HeroTableData>.GetProperty((int)hero["hero_table_id"]);
-                int step = (int)hero["enchant"];
-                int exp = (int)hero["enchant_exp"] + enchant.material_uids.Sum(uid => EnchantExpOf(Hero(uid)));
-                HeroEnchantLevelInfoTableData need;
-                while ((need = Table<HeroEnchantLevelInfoTableData>.TableList.Find(r => r.HeroGrade == table.Grade && r.EnchantStep == step)) != null
-                       && need.EnchantNeedEXP > 0 && exp >= need.EnchantNeedEXP)
+                int step = (int)hero["enchant"], exp = (int)hero["enchant_exp"], price = 0;
+                foreach (int uid in enchant.material_uids)
                 {
-                    exp -= need.EnchantNeedEXP;
-                    step++;
+                    // Each material is paid at the step reached before it (HeroEnchantLevelInfoTable's Price).
+                    price += HeroEnchantLevelInfoTable.EnchantPrice(table.Grade, Math.Min(step, 10));
+                    exp += EnchantExpOf(Hero(uid));
+                    HeroEnchantLevelInfoTableData need;
+                    while (step < 10 && (need = Table<HeroEnchantLevelInfoTableData>.TableList.Find(r => r.HeroGrade == table.Grade && r.EnchantStep == step)) != null
+                           && need.EnchantNeedEXP > 0 && exp >= need.EnchantNeedEXP)
+                    {
+                        exp -= need.EnchantNeedEXP;
+                        step++;
+                    }
                 }
+                if ((int)User["gold"] < price)
+                    return Result(7);
+                User["gold"] = (int)User["gold"] - price;
                 hero["enchant"] = step;
                 hero["enchant_exp"] = exp;
                 RemoveHeroes(enchant.material_uids);
@@ -115,7 +127,7 @@ namespace GameServer
             {
                 int first = Read<C2S_Hero_Mix_Continue>(p).uid_first;
                 JObject hero = MixResult(first, 0);
-                if (hero == null)
+                if (hero == null || !Pay(2, Table<GlobalTableData>.GetProperty("HeroMixAgainCount")?.Note ?? 300))
                     return Result(ServerError);
                 Account.List("heroes").Add(hero);
                 return new JObject { ["result"] = 0, ["hero"] = hero.DeepClone() };
@@ -136,6 +148,9 @@ namespace GameServer
                 HeroTableData next = evolution == null ? null : Table<HeroTableData>.GetProperty(evolution.EvolutionHeroID);
                 if (next == null || uids.Any(uid => Hero(uid) == null))
                     return Result(ServerError);
+                HeroEvolutionConditionTableData condition = Table<HeroEvolutionConditionTableData>.GetProperty(Table<HeroTableData>.GetProperty((int)hero["hero_table_id"]).Grade);
+                if (!Pay(1, condition == null ? 0 : condition.Price))
+                    return Result(ServerError);
                 RemoveHeroes(uids.Skip(1));
                 hero["hero_table_id"] = next.ID;
                 hero["level"] = 1;
@@ -146,7 +161,7 @@ namespace GameServer
             On(PacketType.Hero_RandomLv, p =>
             {
                 JObject hero = Hero(Read<C2S_Hero_RandomLv>(p).uid);
-                if (hero == null)
+                if (hero == null || !Pay(2, Table<GlobalTableData>.GetProperty("HeroRandomLvPrice")?.Note ?? 0))
                     return Result(ServerError);
                 hero["level"] = Math.Min((int)hero["level"] + 1, 30 + (int)hero["trans_level"]);
                 hero["exp"] = 0;

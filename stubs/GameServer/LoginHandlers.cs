@@ -1,5 +1,6 @@
 // Stand-in for the game server's login and account requests: CDN info, login, nickname, login
-// notice, tutorial steps, options. The account's "login" entry holds what S2C_Login sends.
+// notice, tutorial steps, options. The account's "login" entry holds what S2C_Login sends, "new_sign"
+// the lobby's badge bits (none when missing).
 // Decided here: a login always succeeds (kEmptyNickname while the account has no nickname), the
 // login notice is inactive unless the account lists one, any nickname that is not empty is taken.
 using Newtonsoft.Json.Linq;
@@ -10,7 +11,8 @@ namespace GameServer
     {
         void LoginHandlers()
         {
-            On(PacketType.Ping, p => new JObject());
+            // A ping only keeps the connection alive: the client waits for no answer and has no handler for one.
+            On(PacketType.Ping, p => null);
             On(PacketType.CDNInfo, p => new S2C_CDNInfo { address = (string)Account["cdn"] ?? "http://127.0.0.1/cdn/", ui_present = true });
             On(PacketType.Login, p =>
             {
@@ -40,7 +42,7 @@ namespace GameServer
                 return Result(0);
             });
             On(PacketType.Change_Push, p => Result(0));
-            On(PacketType.Lobby_NewSign, p => new S2C_Lobby_NewSign { newSign = 0, update_time = Read<C2S_Lobby_NewSign>(p).update_time });
+            On(PacketType.Lobby_NewSign, p => new S2C_Lobby_NewSign { newSign = (int?)Account["new_sign"] ?? 0, update_time = Read<C2S_Lobby_NewSign>(p).update_time });
             // Leaving the game is answered, the stand-in's account stays for the next run.
             On(PacketType.GameUnRegister, p => Result(0));
             On(PacketType.StoveUnRegister, p => Result(0));

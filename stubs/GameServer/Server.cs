@@ -124,6 +124,20 @@ namespace GameServer
             return true;
         }
 
+        /// <summary>A packet the server sends on its own (a kick), to every connected client.</summary>
+        public void Send(PacketType type, object body)
+        {
+            CPacket packet = new CPacket();
+            packet.AddBsonPacket(body, type);
+            lock (_clients)
+                foreach (TcpClient client in _clients)
+                {
+                    NetworkStream stream = client.GetStream();
+                    lock (stream)
+                        stream.Write(packet.GetBuffer(), 0, packet.Size);
+                }
+        }
+
         /// <summary>The reply to one request, with the request's type and sequence number.</summary>
         public CPacket Answer(CPacket request)
         {
@@ -143,6 +157,8 @@ namespace GameServer
                     }
                 }
             }
+            if (body == null)
+                return null;
             Push push = body as Push;
             CPacket reply = new CPacket();
             reply.AddBsonPacket(push != null ? push.Body : body, push != null ? push.Type : request.getType());

@@ -1,6 +1,7 @@
 // Stand-in for the game server's shop and in-app purchase requests. Products are the StoreAOSTable
 // rows; prices are Sell_Item_Count of Sell_Item_ID, money products (Won) are paid through the
-// platform and given only when the payment comes back (Inapp_Purchase).
+// platform (the verify reply names them as a package, which the client hands to the platform) and
+// given only when the payment comes back (Inapp_Purchase).
 // Decided here by the simplest reading of the tables: a product gives its Item_ID, as many as its
 // Name starts with ("1,000 Gold" gives 1000), else one; a hero box gives the first hero of the hero
 // table, an equipment box the first equipment; a money product gives its StoreTable row's
@@ -32,7 +33,7 @@ namespace GameServer
                     if (!buy.isVerify)
                         return Result((int)ShopUI.PurchaseResult.kPurchaseFail);
                     _paidProduct = product.ID;
-                    return new S2C_ShopUI_Purchase { result = 0, count = 1, isVerify = true, buy_items = new[] { new ShopProduct { table_type = (int)MailUI.TableType.kItem, table_id = item.ID, count = product.Sell_Item_Count } } };
+                    return new S2C_ShopUI_Purchase { result = 0, count = 1, isVerify = true, buy_items = new[] { new ShopProduct { table_type = (int)MailUI.TableType.kPackage, table_id = item.ID, count = product.Sell_Item_Count } } };
                 }
                 if (!Pay(product.Sell_Item_ID, product.Sell_Item_Count))
                     return Result((int)ShopUI.PurchaseResult.kNotEnoughMoney);

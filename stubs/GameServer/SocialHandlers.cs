@@ -1,7 +1,7 @@
 // Stand-in for the game server's user info, mail, friend, achievement, event and chat requests
-// ("user", "mails", "friends", "friend_requests", "recommended_friends", "achievements", "events"
-// in the account). There are no other players: requests to them are answered and go no further,
-// chat is echoed back to the sender.
+// ("user", "mails", "friends", "friend_requests", "recommended_friends", "achievements", "events",
+// "gather_events" in the account). There are no other players: requests to them are answered and
+// go no further, chat is echoed back to the sender.
 // Decided here by the simplest reading of the tables: a mail gives what its table_type and
 // table_id name (a hero pick ticket gives nothing more: the hero came with the pick); an
 // achievement reward gives its AchievementTable row's item and hero; friendship points are one
@@ -102,21 +102,19 @@ namespace GameServer
                 AchievementTableData row = Table<AchievementTableData>.GetProperty(id);
                 if (info == null || row == null)
                     return Result(ServerError);
-                if ((bool)info["reward"])
-                    return Result(1);
-                if ((int)info["count"] < row.ConditionCount)
-                    return Result(2);
+                if (!(bool)info["reward"])
+                    return Result((int)info["status"] == 2 ? 1 : 2);
                 if (row.ItemID > 0)
                     AddItem(row.ItemID, row.ItemCount);
                 if (row.HeroID > 0)
                     Account.List("heroes").Add(NewHero(row.HeroID));
-                info["reward"] = true;
+                info["reward"] = false;
                 info["status"] = 2;
                 info["update_time"] = Now;
                 return Result(0);
             });
             Entry(PacketType.Event_List, "events");
-            On(PacketType.Event_Gather_List, p => new JObject { ["result"] = 0, ["gather_list"] = new JArray() });
+            List(PacketType.Event_Gather_List, "gather_list", "gather_events");
             On(PacketType.Event_Gather_RankRewardList, p => Result(0));
             On(PacketType.Event_Gather_GetReward, p => Result(1));
             On(PacketType.Event_Popup, p => new JObject { ["result"] = 0, ["popup_ids"] = new JArray() });

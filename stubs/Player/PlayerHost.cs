@@ -1,5 +1,5 @@
 // Stand-in for the engine's player input and display: runs the commands a person (or a test) gives
-// (click, type, key, wait, screen, quit) between frames, and prints the active screen as text.
+// (click, type, key, wait, screen, account, send, quit) between frames, and prints the active screen as text.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -9,6 +9,7 @@ using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 
 public static class PlayerHost
@@ -73,10 +74,14 @@ public static class PlayerHost
             {
                 case "click":
                     {
-                        // "Type.Method [n]" when Type is a component type, else a path (names may hold spaces).
-                        Match m = Regex.Match(arg, @"^(\w+)\.(\w+)(?:\s+(\d+))?$");
+                        // "Type.Method [n]" when Type is a component type (nested: Outer+Inner), else a path [n] (names may hold spaces; n: the n-th object there).
+                        Match m = Regex.Match(arg, @"^([\w+]+)\.(\w+)(?:\s+(\d+))?$");
                         if (m.Success && FindType(m.Groups[1].Value) != null) Call(m.Groups[1].Value, m.Groups[2].Value, m.Groups[3].Success ? int.Parse(m.Groups[3].Value) : 1);
-                        else UICamera.Click(FindPath(arg));
+                        else
+                        {
+                            Match p = Regex.Match(arg, @"^(.+?)(?:\s+(\d+))?$");
+                            UICamera.Click(FindPath(p.Groups[1].Value, p.Groups[2].Success ? int.Parse(p.Groups[2].Value) : 1));
+                        }
                         break;
                     }
                 case "type":
@@ -99,6 +104,25 @@ public static class PlayerHost
                     output.Write(Screen());
                     output.Flush();
                     break;
+                case "account":
+                    {
+                        // As the server's operator would: "account user.nickname \"\"" sets an entry of the account (JSON value).
+                        string[] kv = arg.Split(' ', 2);
+                        int dot = kv[0].LastIndexOf('.');
+                        lock (Server.Account)
+                        {
+                            JObject parent = dot < 0 ? Server.Account.Data : (JObject)Server.Account.Data.SelectToken(kv[0].Substring(0, dot));
+                            parent[kv[0].Substring(dot + 1)] = JToken.Parse(kv[1]);
+                        }
+                        break;
+                    }
+                case "send":
+                    {
+                        // A packet the server sends on its own: "send Kick {\"result\":0}".
+                        string[] tb = arg.Split(' ', 2);
+                        Server.Send(Enum.Parse<PacketType>(tb[0]), JObject.Parse(tb[1]));
+                        break;
+                    }
                 case "quit":
                     return false;
                 default:
@@ -137,17 +161,19 @@ public static class PlayerHost
         m.Invoke(c, null);
     }
 
-    // An active object by its path from a root object ("Root/child/grandchild").
-    static GameObject FindPath(string path)
+    // The n-th active object at that path from a root object ("Root/child/grandchild"; clones share a name).
+    static GameObject FindPath(string path, int n)
     {
-        string[] parts = path.Split('/', 2);
-        foreach (GameObject root in Engine.RootObjects)
+        List<Transform> found = Engine.RootObjects.Select(g => g.transform).ToList();
+        string[] parts = path.Split('/');
+        for (int i = 0; i < parts.Length; i++)
         {
-            if (root.name != parts[0] || !root.activeInHierarchy) continue;
-            Transform t = parts.Length > 1 ? root.transform.Find(parts[1]) : root.transform;
-            if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
+            string part = parts[i];
+            found = found.Where(t => t.name == part && t.gameObject.activeInHierarchy).ToList();
+            if (i < parts.Length - 1) found = found.SelectMany(t => t.Cast<Transform>()).ToList();
         }
-        throw new ArgumentException("no active object " + path);
+        if (found.Count < n) throw new ArgumentException("no active object " + path + " #" + n);
+        return found[n - 1].gameObject;
     }
 
     // Every active object that carries a widget, by path, with what it shows.

@@ -1,21 +1,55 @@
 // Stand-in for the hero and equipment screens' part of the UI scene: the handlers their toggles
-// and buttons had in the inspector (with the widget as argument), the toggle groups, and the card
-// prefabs (loaded prefabs, each holding its card component).
+// and buttons had in the inspector (with the widget as argument), the toggle groups, the popups
+// they hold, and their prefab fields (loaded prefabs: a clone holds the component asked for).
 using System;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 
 public static partial class Scenes
 {
-    static void WireHeroScreens()
+    static readonly Type[] HeroScreens = { typeof(HeroManageUI), typeof(ManagementPopupUI), typeof(HeroEnchantUI), typeof(HeroEvolutionUI),
+        typeof(HeroMixUI), typeof(FormationManageUI), typeof(FormationManageEvent), typeof(EquipEnchantUI), typeof(EquipListUI), typeof(CreateItemList),
+        typeof(HeroUIShare), typeof(HeroUITransLevel), typeof(PictureBookUI), typeof(HeroListUI) };
+
+    static void WireHeroScreens(Transform root)
     {
         HeroManageUI hm = Find<HeroManageUI>();
         Toggles(hm._tglHeroLists, 11, hm.OnClickToggleHeroList);
         Toggles(new[] { hm._tglHeroInfo, hm._tglInventory }, 12, hm.OnClickToggle);
         Toggles(hm._tglSortBtns, 13, hm.OnClickItemToggle);
         Toggles(hm._tglHeroSkillIcons, 14, hm.OnClickTogglHeroSkillInfo);
-        hm._slotpPrefab = Prefab("ManageHeroCard");
-        hm._prefabItemCard = Prefab("ManageItemCard");
-        hm._prefabEquipCard = Prefab("ManageHeroEquipCard");
+        Buttons(hm._btnHeroSkillChangeIconAs, hm.OnClickHeroSkillChangeA);
+        Buttons(hm._btnHeroSkillChangeIconBs, hm.OnClickHeroSkillChangeB);
+        Popups(Find<ManagementPopupUI>());
+        foreach (MonoBehaviour screen in new MonoBehaviour[] { Find<HeroEnchantUI>(), Find<HeroEvolutionUI>(), Find<HeroMixUI>() })
+            Popups(screen);
+        FormationManageUI fm = Find<FormationManageUI>();
+        Toggles(fm._tglFormationBtns, 16, t => fm.OnClickFormationTab());
+        Toggles(fm._tglAdvTeams, 17, t => fm.OnClickAdvTeam());
+        Toggles(fm._tglDefenceTypes, 18, t => fm.OnClickDefenceType());
+        fm._eveAdvFormation = Add<FormationManageEvent>("_eveAdvFormation", fm.transform);
+        fm._eveAdvFormation._dragDropType = ManageHeroCard.HeroCardType.kFormationList;
+        SlotTypes(fm._eveAdvTeams, ManageHeroCard.HeroCardType.kFormationAdvTeamMember1);
+        SlotTypes(fm._eveTeamBattleTeams, ManageHeroCard.HeroCardType.kTeamBattleMember1);
+        SlotTypes(fm._evePlunderAttackMainTeams, ManageHeroCard.HeroCardType.kPlunderMainTeamMember1);
+        SlotTypes(fm._evePlunderAttackSupportTeams, ManageHeroCard.HeroCardType.kPlunderSupportTeam1);
+        foreach (HeroListUI list in root.GetComponentsInChildren<HeroListUI>(true))
+            Toggles(list._tglSortBtns, 15, list.OnClickHeroToggle);
+        foreach (MonoBehaviour c in root.GetComponentsInChildren<MonoBehaviour>(true))
+            if (HeroScreens.Contains(c.GetType()) || c.transform.parent && c.transform.parent.GetComponent<ManagementPopupUI>())
+                foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+                    if (f.FieldType == typeof(GameObject) && f.Name.ToLower().Contains("prefab"))
+                        f.SetValue(c, Prefab(f.Name));
+    }
+
+    // A card prefab: a click on it calls its card's OnClickCard.
+    static GameObject Prefab(string name)
+    {
+        GameObject prefab = (GameObject)Resources.Load("Prefab/" + name);
+        if (prefab.GetComponents<UIButtonMessage>().Length == 0)
+            prefab.AddComponent<UIButtonMessage>().functionName = "OnClickCard";
+        return prefab;
     }
 
     // Toggles of one group, each calling the handler with itself when it changes.
@@ -28,5 +62,30 @@ public static partial class Scenes
         }
     }
 
-    static GameObject Prefab(string name) { return (GameObject)Resources.Load("Prefab/" + name); }
+    // The card type of each slot of a formation, counted up from the first.
+    static void SlotTypes(FormationManageEvent[] slots, ManageHeroCard.HeroCardType first)
+    {
+        for (int i = 0; i < slots.Length; i++)
+            slots[i]._dragDropType = first + i;
+    }
+
+    // Buttons each calling the handler with itself when clicked.
+    static void Buttons(UIButton[] buttons, Action<UIButton> handler)
+    {
+        foreach (UIButton b in buttons)
+            b.onClick.Add(new EventDelegate(() => handler(b)));
+    }
+
+    // The popups a screen holds as children (hidden until shown): one for each of its empty fields
+    // of a game component type.
+    static void Popups(MonoBehaviour owner)
+    {
+        foreach (FieldInfo f in owner.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+            if (f.GetValue(owner) == null && typeof(MonoBehaviour).IsAssignableFrom(f.FieldType) && f.FieldType.Assembly == typeof(Main).Assembly)
+            {
+                Component c = Add(f.FieldType, f.Name, owner.transform);
+                f.SetValue(owner, c);
+                c.gameObject.SetActive(false);
+            }
+    }
 }

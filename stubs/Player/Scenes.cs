@@ -21,7 +21,7 @@ public static partial class Scenes
     static readonly Type[] LoginBoxes = { typeof(MessageBoxUI), typeof(ExitMessageBoxUI) };
     // Singletons that only a battle map or another scene holds, never UIScene.
     static readonly Type[] NotInUIScene = { typeof(Main), typeof(LoginMain), typeof(LoginUI), typeof(MakeNicknameUI), typeof(PrologueUI),
-        typeof(LoginLoadingUI), typeof(DataTable), typeof(StoveGameListener), typeof(BattleManager), typeof(PlayerManager), typeof(MapTestSceneMain),
+        typeof(LoginLoadingUI), typeof(DataTable), typeof(StoveGameListener), typeof(MapTestSceneMain),
         typeof(TestMain), typeof(PvpArenaPositionInfo), typeof(TownPositionInfo), typeof(MotionBlur), typeof(LoadingUI) };
 
     static Dictionary<string, int> arrays;
@@ -33,6 +33,7 @@ public static partial class Scenes
         Engine.RegisterScene("LobbyBridge", () => { Add<LobbyBridge>("LobbyBridge"); Lobby(); });
         Engine.RegisterScene("main_lobby_01", Lobby);
         // Scene builders of other parts of the game, each in its own Scenes.<Part>.cs file:
+        RegisterBattle();
     }
 
     static void BuildLogin()
@@ -49,7 +50,22 @@ public static partial class Scenes
         main.GetComponent<Main>().LoginLoadingObj = loading._root.gameObject;
         foreach (Type t in LoginScreens) Add(t, t.Name, loading._loginNGUILayer.transform);
         foreach (Type t in LoginBoxes) Add(t, t.Name, loading._loginMssageBoxLayer.transform);
-        Add<LoginMain>("LoginMain");
+        LoginMain login = Add<LoginMain>("LoginMain");
+        Panel(login, "_loginNoticeObj", false, "_loginNoticeSprite", "_noticeTodayViewCheck", "_noticeCheck");
+        Panel(login, "_loadPanelObj", true, "_label_TotalProgress", "_label_CurFileProgress", "_sprite_CurProgress", "_staticLabel_DownloadTip");
+    }
+
+    // A panel of the owner, shown or hidden as the scene holds it, with the owner's parts named after it inside.
+    static void Panel(Component owner, string panel, bool active, params string[] parts)
+    {
+        GameObject p = (GameObject)owner.GetType().GetField(panel).GetValue(owner);
+        p.SetActive(active);
+        foreach (string part in parts)
+        {
+            FieldInfo f = owner.GetType().GetField(part);
+            if (f.GetValue(owner) == null) f.SetValue(owner, Add(f.FieldType, part, p.transform));
+            else ((Component)f.GetValue(owner)).transform.SetParent(p.transform, false);
+        }
     }
 
     // One root (LoadingUI keeps it alive) holding every screen of the game.
@@ -65,7 +81,10 @@ public static partial class Scenes
         Find<HeroUIManager>()._states = Enum.GetNames(typeof(HeroUIConst.StateType))
             .Select(n => typeof(Main).Assembly.GetType("HeroUI" + n.Substring(1)))
             .Select(t => t == null ? null : UnityEngine.Object.FindObjectOfType(t) as HeroUIStateBase).ToArray();
-        WireHeroScreens();
+        WireHeroScreens(root);
+        ScreenParts();
+        BattleScreens();
+        StartScreens();
         // Screens start hidden, after their Awake has run; the lobby's own parts and the managers stay.
         List<GameObject> screens = root.Cast<Transform>().Select(t => t.gameObject)
             .Where(g => g.GetComponents<MonoBehaviour>().Any(c => Hidden(c.GetType()))).ToList();

@@ -62,8 +62,34 @@ namespace UnityEngine
     }
 
     // Play/CrossFade set what plays; a clip stops after its length (AnimationClip.length, 1 s by default).
+    // The art's clip lengths and events come from Assets/Resources/AnimationClips.txt: an event calls its
+    // function on the object as SendMessage does, its argument converted to the function's parameter.
     public class Animation : Behaviour, IEnumerable
     {
+        static Dictionary<string, string[]> clipData;
+        static string[] ClipData(string name)
+        {
+            if (clipData == null)
+            {
+                clipData = new Dictionary<string, string[]>();
+                TextAsset t = Resources.Load<TextAsset>("AnimationClips");
+                foreach (string l in t == null ? new string[0] : t.text.Split('\n'))
+                    if (l.Trim().Length > 0 && !l.StartsWith("#")) { string[] w = l.Split(' ', StringSplitOptions.RemoveEmptyEntries); clipData[w[0]] = w; }
+            }
+            return clipData.TryGetValue(name, out string[] d) ? d
+                : clipData.Where(p => p.Key[0] == '*' && name.EndsWith(p.Key.Substring(1))).OrderBy(p => -p.Key.Length).Select(p => p.Value).FirstOrDefault();
+        }
+        static float Num(string s) => float.Parse(s, System.Globalization.CultureInfo.InvariantCulture);
+        void Fire(string fn, string arg)
+        {
+            foreach (Component c in gameObject.GetComponents<Component>())
+            {
+                System.Reflection.MethodInfo m = Engine.Method(c.GetType(), fn, arg != null);
+                Type pt = m?.GetParameters().FirstOrDefault()?.ParameterType;
+                Engine.Call(c, fn, arg == null || pt == null ? null : pt.IsEnum ? Enum.Parse(pt, arg) : Convert.ChangeType(arg, pt, System.Globalization.CultureInfo.InvariantCulture));
+            }
+        }
+
         public AnimationClip clip;
         public AnimationCullingType cullingType;
         internal List<AnimationState> states = new List<AnimationState>();
@@ -77,6 +103,8 @@ namespace UnityEngine
         {
             states.RemoveAll(s => s.name == newName);
             states.Add(new AnimationState { clip = c, name = newName });
+            string[] d = c ? ClipData(newName) ?? ClipData(c.name) : null;
+            if (d != null) c.length = Num(d[1]);
         }
         public bool Play()
         {
@@ -100,8 +128,18 @@ namespace UnityEngine
         internal override void EngineUpdate()
         {
             if (!enabled) return;
-            foreach (AnimationState s in states.Where(s => s.enabled))
-                if ((s.time += Time.deltaTime * s.speed) >= s.length) { s.enabled = false; s.time = 0; }
+            foreach (AnimationState s in states.Where(s => s.enabled).ToList())
+            {
+                float from = s.time;
+                s.time += Time.deltaTime * s.speed;
+                foreach (string e in (ClipData(s.name) ?? ClipData(s.clip ? s.clip.name : "") ?? new string[2]).Skip(2))
+                {
+                    string[] ev = e.Split(':');
+                    float at = Num(ev[0]);
+                    if (s.enabled && at >= from && at < s.time && (at > from || from == 0)) Fire(ev[1], ev.Length > 2 ? ev[2] : null);
+                }
+                if (s.enabled && s.time >= s.length) { s.enabled = false; s.time = 0; }
+            }
         }
     }
 

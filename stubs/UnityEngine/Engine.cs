@@ -280,7 +280,7 @@ namespace UnityEngine
             Coroutine co = new Coroutine { owner = owner, routine = routine, method = method };
             coroutines.Add(co);
             Advance(co);
-            return co;
+            return co.done ? null : co; // as Unity: a coroutine done before its first yield gives null
         }
         static void Advance(Coroutine co)
         {

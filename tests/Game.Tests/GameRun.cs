@@ -12,6 +12,8 @@ public sealed class GameRun : IDisposable
     {
         Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", Path.GetTempFileName());
         Engine.Reset();
+        // Each run of the game is a new process: the SDK listener made by the last run goes.
+        StoveGameListener.Instance = null;
         PlayerHost.Start(0);
     }
 

@@ -1,0 +1,111 @@
+// Stand-in for the battle maps' scene files (their art is not shipped): what each map holds for the
+// code that runs on it. Adventure and tower maps: the heroes' "StartPos", "Step1", "Step2" whose
+// children are the monsters' places, "BossPos" in the last step and a warp zone at the end of each
+// step but the last. The raid map: "MainCamPos", "PartyPos0..4", "BossPos". "PVP_3" (arena, team
+// battle, skill test): the arena's start zones, "TeamPos0..2"/"EnemyPos0..2" and the skill test's places.
+// Also the prefabs that the battle's screens point at (LinkObjects' and the slot lists'): loaded blank
+// prefabs, each holding its component with its arrays where the code reads them at once.
+using System.Reflection;
+using UnityEngine;
+
+public static partial class Scenes
+{
+    static void RegisterBattle()
+    {
+        for (int area = 1; area <= 6; area++) Engine.RegisterScene("adv_map_" + area, QuestMap);
+        Engine.RegisterScene("tower_scene01", QuestMap);
+        Engine.RegisterScene("raid_scene01", RaidMap);
+        Engine.RegisterScene("PVP_3", PvpMap);
+    }
+
+    // "Type.field[:Component]": a GameObject field that holds a prefab.
+    static readonly string[] BattlePrefabs = { "StageDataPanel.obj_stage_list_slot:AdvStageSllot",
+        "AdvFriendListUI._advFriendSlotUIRes:AdvFriendSlotUI", "AdvReadyUI.obj_monster_list_slot", "AdvReadyUI.obj_reward_item_list_slot",
+        "AdvReadyUI._portionPrefab", "AdvQuestUI._prefabGuildBuffUI:GuildBuffToolTip", "ChallengeTowerUI._slotObj:ChallengeSlot", "ChallengeTowerUI._towerBottomObj",
+        "ChallengeTowerUI._towerTopObj", "ChallengeTowerReady._heroCardPrefabs", "BossRaidReadyUI._heroCardPrefabs", "PvpTeamBattleUI._prefabBuffToolTip",
+        "PvpTeamBattleUI._prefabGuildBuffUI:GuildBuffToolTip", "PvpTeamRewardList._itemPrefab" };
+
+    // "Type.field": a field of one of the game's component types that the screen's own child held.
+    static readonly string[] BattleParts = { "AdvQuestUI._accessorySkillButton" };
+
+    static void BattleScreens()
+    {
+        LinkObjects links = Find<LinkObjects>();
+        foreach (FieldInfo f in typeof(LinkObjects).GetFields())
+            if (f.FieldType == typeof(GameObject)) SetPrefab(links, f, null);
+        foreach (string p in BattlePrefabs)
+        {
+            string[] tf = p.Split('.', ':');
+            Component c = (Component)Object.FindObjectOfType(typeof(Main).Assembly.GetType(tf[0]));
+            SetPrefab(c, c.GetType().GetField(tf[1]), tf.Length > 2 ? typeof(Main).Assembly.GetType(tf[2]) : null);
+        }
+        foreach (string p in BattleParts)
+        {
+            string[] tf = p.Split('.');
+            Component c = (Component)Object.FindObjectOfType(typeof(Main).Assembly.GetType(tf[0]));
+            FieldInfo f = c.GetType().GetField(tf[1]);
+            f.SetValue(c, Add(f.FieldType, f.Name, c.transform));
+        }
+        // The ready screen's reward boxes (inspector-filled [Serializable] parts).
+        AdvReadyUI ready = Find<AdvReadyUI>();
+        ready.first_clear_reward = (AdvReadyUI.FirstClearReward)Element(ready.transform, typeof(AdvReadyUI.FirstClearReward), "first_clear_reward");
+        ready.repeat_clear_reward = (AdvReadyUI.RepeatClearReward)Element(ready.transform, typeof(AdvReadyUI.RepeatClearReward), "repeat_clear_reward");
+    }
+
+    static void SetPrefab(Component owner, FieldInfo f, System.Type component)
+    {
+        Object.DestroyImmediate((GameObject)f.GetValue(owner));
+        GameObject prefab = Resources.Load<GameObject>("Prefabs/" + owner.GetType().Name + "." + f.Name);
+        if (component != null) FillArrays(prefab.GetComponent(component), prefab.transform);
+        f.SetValue(owner, prefab);
+    }
+
+    // Every battle map: its camera (BattleManager and PlayerManager live in UIScene: the lobby reads them).
+    static void BattleMap()
+    {
+        new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+    }
+
+    static GameObject Place(string name, float x, float z, Transform parent = null)
+    {
+        GameObject g = new GameObject(name);
+        if (parent != null) g.transform.SetParent(parent, false);
+        g.transform.localPosition = new Vector3(x, 0, z);
+        return g;
+    }
+
+    static void QuestMap()
+    {
+        BattleMap();
+        Place("StartPos", 0, 0);
+        for (int step = 1; step <= 2; step++)
+        {
+            Transform s = Place("Step" + step, 0, 14 * step - 8).transform;
+            for (int i = 0; i < 3; i++) Place("MonsterPos" + i, 2 * i - 2, 4, s);
+            if (step == 2) { Place("BossPos", 0, 6, s); continue; }
+            WarpZone warp = Add<WarpZone>("WarpZone" + step);
+            warp.transform.localPosition = new Vector3(0, 0, 14 * step - 1);
+            warp._step = step;
+            warp._warpRange = 2;
+        }
+    }
+
+    static void RaidMap()
+    {
+        BattleMap();
+        Place("MainCamPos", 0, -8);
+        for (int i = 0; i < 5; i++) Place("PartyPos" + i, 2 * i - 4, 0);
+        Place("BossPos", 0, 8);
+    }
+
+    static void PvpMap()
+    {
+        BattleMap();
+        PvpArenaPositionInfo arena = Add<PvpArenaPositionInfo>("PvpArenaPositionInfo");
+        arena.StartPosition = new GameObject[4];
+        for (int i = 0; i < 4; i++) arena.StartPosition[i] = Place("StartZone" + i, i % 2 == 0 ? -10 : 10, i < 2 ? -10 : 10, arena.transform);
+        for (int i = 0; i < 3; i++) { Place("TeamPos" + i, 2 * i - 2, -6); Place("EnemyPos" + i, 2 * i - 2, 6); }
+        Place("PvpTeamStartPos_2", 0, -6);
+        Place("Summon_Position_0", 0, -6);
+    }
+}
