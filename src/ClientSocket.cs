@@ -287,10 +287,11 @@ public class ClientSocket : MonoBehaviour
                 }
             }
 
-            // The connect is asynchronous and the result arrives in OnConnect. A connect that
-            // never completes is caught only by the timeout in CheckConnect.
+            // The result arrives in OnConnect, also when the connect completed at once (no event
+            // then). A connect that never completes is caught only by the timeout in CheckConnect.
             _socketAsyncEventArgs.RemoteEndPoint = _currenEndPoint;
-            sock.ConnectAsync(_socketAsyncEventArgs);
+            if (!sock.ConnectAsync(_socketAsyncEventArgs))
+                OnConnect(sock, _socketAsyncEventArgs);
         }
         else
         {

@@ -83,6 +83,16 @@ public class EquipInven : MonoBehaviour
             hero.UpdateEquipItemInfos();
     }
 
+    /// <summary>The hero management screen shows what its hero wears now (its own callbacks leave it to this).</summary>
+    void RefreshHeroManage()
+    {
+        if (HeroManageUI.Instance == null || !HeroManageUI.Instance.gameObject.activeInHierarchy)
+            return;
+        HeroManageUI.Instance.UpdateHeroEquip();
+        HeroManageUI.Instance.RefreshItemList();
+        HeroManageUI.Instance.RefreshHeroDisplay();
+    }
+
     #region Inventory
     public void Send_C2S_Equip_Inven()
     {
@@ -291,6 +301,7 @@ public class EquipInven : MonoBehaviour
                 info.equip_hero_uid = send.hero_uid;
             }
             UpdateHeroEquipOptions();
+            RefreshHeroManage();
         }
 
         AfterRecv(recv);
@@ -318,6 +329,7 @@ public class EquipInven : MonoBehaviour
                     info.equip_hero_uid = 0;
             }
             UpdateHeroEquipOptions();
+            RefreshHeroManage();
         }
 
         AfterRecv(recv);

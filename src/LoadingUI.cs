@@ -110,6 +110,9 @@ public class LoadingUI : MonoBehaviour
             case LoadingUIState.kCastleLobby:
                 CastleLobbyUI.Instance.Show();
                 break;
+            case LoadingUIState.kBossRaid:
+                BossRaidManager.Instance.BossRaidStart();
+                break;
         }
 
         _isLoading = false;

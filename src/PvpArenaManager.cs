@@ -121,8 +121,8 @@ public class PvpArenaManager : MonoBehaviour
 
         CharacterManager.Instance.ClearCharacter();
         BattleManager.Instance.StartBattle(BattleTypeEnum.kPvpArena);
-        PvpArenaBattleUI.Instance.Show();
         PlayerManager.Instance.CreatePvpArenaPlayerParty(_pvpArenaReady.start_zone_index);
+        PvpArenaBattleUI.Instance.Show();
 
         if (_pvpArenaReady.is_start)
             _isPvpArenaStart = true;

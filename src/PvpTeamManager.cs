@@ -62,13 +62,14 @@ public class PvpTeamManager : MonoBehaviour
         _pvpTeamInfo = packet.GetBsonPacket<S2C_Pvp_Team_Info>();
         if (PvpTeamInfoUI.Instance != null && PvpTeamInfoUI.Instance.gameObject.activeInHierarchy)
             PvpTeamInfoUI.Instance.UpdateInfo();
+        if (PvpTeamResultUI.Instance != null && PvpTeamResultUI.Instance.gameObject.activeInHierarchy)
+            PvpTeamResultUI.Instance.Show();
     }
 
     public void ShowPvpTeamUI()
     {
-        PvpTeamUI.Instance.Show();
         TopInfoUI.Instance.Show();
-        TopInfoUI.Instance.ChangeState(TopInfoUI.TopInfoUIState.kPvpTeam);
+        PvpTeamUI.Instance.ChangeState(PvpTeamUI.PvpTeamUIState.kPvpTeamLobby);
     }
 
     public void SendPvpTeamPreSeasonInfo()
@@ -124,6 +125,7 @@ public class PvpTeamManager : MonoBehaviour
         _playerParty.Clear();
         _enemmyParty.Clear();
 
+        PvpTeamUI.Instance.ChangeState(PvpTeamUI.PvpTeamUIState.kPvpTeamPlay);
         PvpTeamUI.Instance.Hide();
         TopInfoUI.Instance.Hide();
         if (MainLobbyUI.Instance != null)
@@ -221,7 +223,10 @@ public class PvpTeamManager : MonoBehaviour
         }
         Send_C2S_PvpInfo();
         UserInfo.Instance.SendUserInfo();
-        PvpTeamResultUI.Instance.Show();
+        PvpTeamBattleUI.Instance.Hide();
+        TopInfoUI.Instance.Show();
+        TopInfoUI.Instance.ChangeState(TopInfoUI.TopInfoUIState.kPvpTeam);
+        PvpTeamUI.Instance.ChangeState(PvpTeamUI.PvpTeamUIState.kPvpTeamResult);
     }
 
     static bool IsPartyHealNeed(List<HeroCharacter> party, float rate)

@@ -193,6 +193,33 @@ public class TopInfoUI : MonoBehaviour
                 CastleLobbyUI.Instance.Hide();
                 TownInfo.Instance.LoadTownLobby();
                 break;
+            case TopInfoUIState.kPvpMode:
+                PvpModeUI.Instance.Hide();
+                ChangeState(TopInfoUIState.kMainLobbyUI);
+                break;
+            case TopInfoUIState.kPvpTeam:
+            case TopInfoUIState.kPvpArena:
+                // From a match's result the arena map is left for the lobby map.
+                PvpTeamUI.Instance.ChangeState(PvpTeamUI.PvpTeamUIState.kpvpFriendPlay);
+                PvpTeamUI.Instance.Hide();
+                PvpArenaUI.Instance.Hide();
+                if (Application.loadedLevelName != "main_lobby_01")
+                    TownInfo.Instance.LoadTownLobby();
+                else
+                {
+                    PvpModeUI.Instance.Show();
+                }
+                break;
+            case TopInfoUIState.kBossRaidInfoUI:
+                BossRaidReadyUI.Instance.Hide();
+                BossRaidInfoUI.Instance.Hide();
+                ChangeState(TopInfoUIState.kMainLobbyUI);
+                break;
+            case TopInfoUIState.kBossRaidReadyUI:
+                BossRaidReadyUI.Instance.Hide();
+                BossRaidInfoUI.Instance.Show();
+                ChangeState(TopInfoUIState.kBossRaidInfoUI);
+                break;
             default:
                 ChangeState(TopInfoUIState.kMainLobbyUI);
                 break;

@@ -36,6 +36,8 @@ public class TownInfo : MonoBehaviour
         PacketManager.Instance.AddPacket(PacketType.Town_Battle_History, Recv_S2C_Town_Battle_History);
         PacketManager.Instance.AddPacket(PacketType.Town_Object_Update, Recv_S2C_Town_Object_Update);
         PacketManager.Instance.AddPacket(PacketType.Town_Object_Upgrade_Normal, Recv_S2C_UpgradeTownObject);
+        PacketManager.Instance.AddPacket(PacketType.Town_Object_Upgrade_Cash, Recv_S2C_ImmediateUpgradeTownObject);
+        PacketManager.Instance.AddPacket(PacketType.Town_Object_Upgrade_Cancel, Recv_S2C_TownObjectUpgradeCancel);
         PacketManager.Instance.AddPacket(PacketType.Town_Battle_SomeoneHero, Recv_S2C_Town_Battle_SomeoneHero);
     }
 
@@ -62,6 +64,15 @@ public class TownInfo : MonoBehaviour
     {
         TownInfoData = packet.GetBsonPacket<S2C_Town_Info>();
 
+        // An open building screen follows its building's new data.
+        if (TownObjectInfoUI.Instance != null && TownObjectInfoUI.Instance.gameObject.activeSelf && GetTownObject(TownObjectInfoUI.Instance._info.uid) != null)
+            TownObjectInfoUI.Instance.UpdateInfo(GetTownObject(TownObjectInfoUI.Instance._info.uid));
+        if (TownCastleInfoUI.Instance != null && TownCastleInfoUI.Instance.gameObject.activeSelf && GetTownObject(TownCastleInfoUI.Instance._info.uid) != null)
+        {
+            TownCastleInfoUI.Instance._info = GetTownObject(TownCastleInfoUI.Instance._info.uid);
+            TownCastleInfoUI.Instance.UpdateUI();
+        }
+
         if (_isEnterLobby)
         {
             _isEnterLobby = false;
@@ -69,6 +80,11 @@ public class TownInfo : MonoBehaviour
             MainLobbyUI.Instance.Show();
             TopInfoUI.Instance.ChangeState(TopInfoUI.TopInfoUIState.kMainLobbyUI);
         }
+    }
+
+    public TownObjectInfo GetTownObject(int uid)
+    {
+        return TownInfoData == null || TownInfoData.town_objects == null ? null : System.Array.Find(TownInfoData.town_objects, val => val.uid == uid);
     }
 
     public TownObjectInfo GetTownObjectFromType(TownObjectTypeEnum townObjectType)
@@ -130,6 +146,31 @@ public class TownInfo : MonoBehaviour
         else
         {
             MessageBoxUI.Instance.PushMessageBox(InGameMessageTable.GetPropertyFromLanguage("UpgradeTownObjectResult." + ((UpgradeTownObjectResult)recv.result).ToString()));
+        }
+    }
+
+    // An upgrade finished at once for gems, or cancelled with its price given back.
+    void Recv_S2C_ImmediateUpgradeTownObject(CPacket packet)
+    {
+        UpgradeDone(packet, "ImmediateUpgradeTownObjectResult." + (ImmediateUpgradeTownObjectResult)packet.GetBsonPacket<S2C_UpgradeTownObject>().result);
+    }
+
+    void Recv_S2C_TownObjectUpgradeCancel(CPacket packet)
+    {
+        UpgradeDone(packet, "TownObjectUpgradeCancelResult." + (TownObjectUpgradeCancelResult)packet.GetBsonPacket<S2C_UpgradeTownObject>().result);
+    }
+
+    void UpgradeDone(CPacket packet, string resultKey)
+    {
+        ConnectUI.Instance.Hide();
+        if (packet.GetBsonPacket<S2C_UpgradeTownObject>().result == 0)
+        {
+            Send_C2S_TownInfo();
+            UserInfo.Instance.SendUserInfo();
+        }
+        else
+        {
+            MessageBoxUI.Instance.PushMessageBox(InGameMessageTable.GetPropertyFromLanguage(resultKey));
         }
     }
 

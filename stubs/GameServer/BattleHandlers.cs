@@ -7,8 +7,8 @@
 // LevelTable's LevelUpExp for its grade; a boss shard gives ShardTable's BossID hero, a normal one
 // the lowest-grade hero of the hero table, for the row's shard count or GetJewelCount gems; the
 // account gets no EXP of its own from a run; PvP has no other players: team battles are fought
-// against the "rival" entry's heroes (a win adds its win_trophy to the season points), arena rooms
-// are always full, ranks list the player alone and seasons end without rewards.
+// against the "rival" entry's heroes (a win adds its win_trophy to the season points), the player is
+// alone in its arena room, ranks list the player alone and seasons end without rewards.
 using System;
 using System.Linq;
 using Newtonsoft.Json.Linq;
@@ -88,7 +88,7 @@ namespace GameServer
             });
             On(PacketType.Shard_Get_Normal, p => Shard(Read<C2S_GetShardMonsterNormal>(p).areaIndex, Read<C2S_GetShardMonsterNormal>(p).useType, false));
             On(PacketType.Shard_Get_Boss, p => Shard(Read<C2S_GetShardMonsterBoss>(p).areaIndex, Read<C2S_GetShardMonsterBoss>(p).useType, true));
-            On(PacketType.Challenge_Info, p => new S2C_ChallengeInfo { result = 0, myfloor = (int)(User["challenge_floor"] ?? 0), bestInfo = new BestPlayerInfo[0] });
+            On(PacketType.Challenge_Info, p => new S2C_ChallengeInfo { result = 0, myfloor = (int)(User["challenge_floor"] ?? 1), bestInfo = new BestPlayerInfo[0] });
             On(PacketType.Challenge_Start, p =>
             {
                 C2S_ChallengeStart start = Read<C2S_ChallengeStart>(p);
@@ -101,9 +101,9 @@ namespace GameServer
             On(PacketType.Challenge_Clear, p =>
             {
                 C2S_ChallengeClear clear = Read<C2S_ChallengeClear>(p);
-                bool first = clear.is_clear && clear.challengeIdx > (int)(User["challenge_floor"] ?? 0);
+                bool first = clear.is_clear && clear.challengeIdx >= (int)(User["challenge_floor"] ?? 1);
                 if (first)
-                    User["challenge_floor"] = clear.challengeIdx;
+                    User["challenge_floor"] = clear.challengeIdx + 1;
                 return new S2C_ChallengeClear { Result = clear.auth_key == _authKey ? 0 : 3, clear_time = clear.clear_time, isFirst = first, isBest = first };
             });
             Entry(PacketType.Pvp_Team_Info, "pvp_team");
@@ -137,9 +137,18 @@ namespace GameServer
                 return Result(end.auth_key == _authKey ? 0 : ServerError);
             });
             // Arena battles are real time between players; the join points the arena socket back
-            // here, where the room is always full (there are no other players).
+            // here, where the player is alone in its room: the match starts at once, no other
+            // player's action ever comes, and the player's own actions are taken unanswered (kept
+            // in ArenaLog).
             On(PacketType.Pvp_Arena_Battle_Join, p => new S2C_Pvp_Arena_Battle_Join { result = 0, arena_ip = "127.0.0.1", arena_port = Port });
-            On(PacketType.Pvp_Arena_Battle_Ready, p => Result((int)PAStartResult.kPvpRoomFull));
+            On(PacketType.Pvp_Arena_Battle_Ready, p => new S2C_Pvp_Arena_Battle_Ready { result = 0, user_uid = 1, start_zone_index = 0, is_start = true });
+            foreach (PacketType action in new[] { PacketType.Pvp_Arena_Battle_Move, PacketType.Pvp_Arena_Battle_ChangeTarget, PacketType.Pvp_Arena_Battle_UseSkill,
+                PacketType.Pvp_Arena_Battle_SetDamage, PacketType.Pvp_Arena_Battle_GetBuff, PacketType.Pvp_Arena_Battle_ChangeHero,
+                PacketType.Pvp_Arena_Battle_ChangeIdle, PacketType.Pvp_Arena_Battle_Stun_Notice, PacketType.Pvp_Arena_Battle_UserDead })
+                On(action, p => { ArenaLog.Add(p.getType()); return null; });
+            // The modes open at the account levels of the global table.
+            On(PacketType.Account_Check_Arena, p => LevelLock("PvpArenaAccountLevel"));
+            On(PacketType.Account_Check_TeamBattle, p => LevelLock("PvpModeLimitLevel"));
             On(PacketType.PvP_Reward, p => Result(0));
             On(PacketType.Pvp_Team_Reward_Check, p => Result(0));
             foreach (PacketType rank in new[] { PacketType.Pvp_Team_Rank_All, PacketType.Pvp_Team_Rank_Group, PacketType.Pvp_Arena_Rank_All, PacketType.Pvp_Arena_Rank_Group })
@@ -148,8 +157,15 @@ namespace GameServer
                     ["result"] = 0,
                     ["rank_list"] = new JArray(new JObject { ["rank"] = 1, ["user_id"] = Account["login"]["userID"], ["nickname"] = User["nickname"], ["level"] = User["accountInfo"]["level"], ["point"] = User["trophy"] ?? 0 }),
                 });
-            foreach (PacketType check in new[] { PacketType.Account_Check_TeamBattle, PacketType.Account_Check_Arena, PacketType.Account_Check_TownBattle })
-                On(check, p => Result(0));
+            On(PacketType.Account_Check_TownBattle, p => Result(0));
+        }
+
+        public readonly System.Collections.Generic.List<PacketType> ArenaLog = new System.Collections.Generic.List<PacketType>();
+
+        JObject LevelLock(string global)
+        {
+            int level = Table<GlobalTableData>.GetProperty(global).Note;
+            return new JObject { ["result"] = (int)User["accountInfo"]["level"] >= level ? 0 : 1, ["limitLevel"] = level };
         }
 
         JObject Repeats

@@ -2,9 +2,10 @@
 // (S2C_Guild_Info's names), other guilds its "other_guilds" list, the guild battle its
 // "guild_battle" entry (S2C_Guild_Battle_Town_Info's names), heroes sent to support guild members
 // its "guild_support" entry (member uid to Dispatch_Hero list).
-// Decided here: creating or joining a guild costs nothing (no table prices it); a guild battle is
-// fought against the "rival" town; a new guild has no battle record; guild skills are those the
-// guild entry lists.
+// Grades: 2 master, 1 sub-master, 0 member; a new guild costs GuildCreateCost gold. Decided here:
+// joining a guild costs nothing; a master who names another master becomes a member; a guild
+// battle is fought against the "rival" town; a new guild has no battle record; guild skills are
+// those the guild entry lists.
 using System.Linq;
 using Newtonsoft.Json.Linq;
 
@@ -31,15 +32,15 @@ namespace GameServer
             On(PacketType.Guild_Create, p =>
             {
                 C2S_Guild_Create create = Read<C2S_Guild_Create>(p);
-                if (Guild != null)
+                if (Guild != null || Account.Find("other_guilds", create.guild_name, "guild_name") != null)
                     return Result(1);
-                if (string.IsNullOrEmpty(create.guild_name))
+                if (!Pay(1, Table<GlobalTableData>.GetProperty("GuildCreateCost").Note))
                     return Result(2);
                 string id = "g" + Account.NewUid();
                 Account["guild"] = new JObject
                 {
                     ["guild_id"] = id, ["guild_name"] = create.guild_name, ["guild_level"] = 1, ["guild_exp"] = 0, ["mark_id"] = create.mark_id,
-                    ["notice"] = string.Empty, ["my_grade"] = 1, ["attend_count"] = 0, ["is_attend"] = false, ["members"] = new JArray(Me(1)),
+                    ["notice"] = string.Empty, ["my_grade"] = 2, ["attend_count"] = 0, ["is_attend"] = false, ["members"] = new JArray(Me(2)),
                 };
                 User["guild_id"] = id;
                 return new S2C_Guild_Create { result = 0, guild_id = id };
@@ -50,8 +51,8 @@ namespace GameServer
                 if (Guild != null || guild == null)
                     return Result(1);
                 guild.Remove();
-                guild["my_grade"] = 3;
-                ((JArray)(guild["members"] ?? (guild["members"] = new JArray()))).Add(Me(3));
+                guild["my_grade"] = 0;
+                ((JArray)(guild["members"] ?? (guild["members"] = new JArray()))).Add(Me(0));
                 Account["guild"] = guild;
                 User["guild_id"] = guild["guild_id"];
                 return new S2C_Guild_Join { result = 0, guild_id = (string)guild["guild_id"] };
@@ -68,9 +69,11 @@ namespace GameServer
             {
                 C2S_Guild_Member_Appoint appoint = Read<C2S_Guild_Member_Appoint>(p);
                 JObject member = Member(appoint.user_uid);
-                if (member == null || (int)Guild["my_grade"] != 1)
+                if (member == null || (int)Guild["my_grade"] != 2)
                     return Result(1);
                 member["grade"] = appoint.grade;
+                if (appoint.grade == 2)
+                    Guild["my_grade"] = Member((string)Account["login"]["userID"])["grade"] = 0;
                 return Result(0);
             });
             On(PacketType.Guild_Skill, p => new JObject { ["result"] = 0, ["guildBuff"] = Guild?["guildBuff"]?.DeepClone() ?? new JArray() });
@@ -108,7 +111,7 @@ namespace GameServer
             {
                 if (Guild == null)
                     return Result((int)GuildBattleRequestResult.kFail);
-                if ((int)Guild["my_grade"] != 1)
+                if ((int)Guild["my_grade"] != 2)
                     return Result(3);
                 GuildBattle["requested"] = true;
                 return Result((int)GuildBattleRequestResult.kSuccess);

@@ -25,8 +25,10 @@ public static partial class Scenes
         "ChallengeTowerUI._towerTopObj", "ChallengeTowerReady._heroCardPrefabs", "BossRaidReadyUI._heroCardPrefabs", "PvpTeamBattleUI._prefabBuffToolTip",
         "PvpTeamBattleUI._prefabGuildBuffUI:GuildBuffToolTip", "PvpTeamRewardList._itemPrefab" };
 
-    // "Type.field": a field of one of the game's component types that the screen's own child held.
-    static readonly string[] BattleParts = { "AdvQuestUI._accessorySkillButton" };
+    // "Type.field": a field of one of the game's component types that each instance's own child held.
+    static readonly string[] BattleParts = { "AdvQuestUI._accessorySkillButton", "PvpTeamHeroSlot._heroAccSkillSlot",
+        "PvpTeamHeroSlot._heroEquipWeaponSlot", "PvpTeamHeroSlot._heroEquipArmorSlot", "PvpTeamHeroSlot._heroEquipAccessorySlot", "PvpTeamRankUI._myRankSlot",
+        "PvpArenaBattleUI._accessorySkillButton", "PvpArenaBattleUI._arenaBattleRankListPlayer" };
 
     static void BattleScreens()
     {
@@ -42,10 +44,12 @@ public static partial class Scenes
         foreach (string p in BattleParts)
         {
             string[] tf = p.Split('.');
-            Component c = (Component)Object.FindObjectOfType(typeof(Main).Assembly.GetType(tf[0]));
-            FieldInfo f = c.GetType().GetField(tf[1]);
-            f.SetValue(c, Add(f.FieldType, f.Name, c.transform));
+            FieldInfo f = typeof(Main).Assembly.GetType(tf[0]).GetField(tf[1]);
+            foreach (Component c in Object.FindObjectsOfType(f.DeclaringType)) f.SetValue(c, Add(f.FieldType, f.Name, c.transform));
         }
+        // A party slot reads its number from its name.
+        foreach (PartyHeroSlot[] slots in new[] { Find<AdvQuestUI>()._partyHeroSlot, Find<PvpArenaBattleUI>()._partyHeroSlot })
+            for (int i = 0; i < slots.Length; i++) slots[i].name = "PartyHeroSlot" + (i + 1);
         // The ready screen's reward boxes (inspector-filled [Serializable] parts).
         AdvReadyUI ready = Find<AdvReadyUI>();
         ready.first_clear_reward = (AdvReadyUI.FirstClearReward)Element(ready.transform, typeof(AdvReadyUI.FirstClearReward), "first_clear_reward");

@@ -22,8 +22,11 @@ public static partial class Scenes
         Buttons(hm._btnHeroSkillChangeIconAs, hm.OnClickHeroSkillChangeA);
         Buttons(hm._btnHeroSkillChangeIconBs, hm.OnClickHeroSkillChangeB);
         Popups(Find<ManagementPopupUI>());
-        foreach (MonoBehaviour screen in new MonoBehaviour[] { Find<HeroEnchantUI>(), Find<HeroEvolutionUI>(), Find<HeroMixUI>() })
+        foreach (MonoBehaviour screen in new MonoBehaviour[] { Find<HeroEnchantUI>(), Find<HeroEvolutionUI>(), Find<HeroMixUI>(), Find<EquipEnchantUI>() })
             Popups(screen);
+        EquipSellAllPopupUI sellAll = Find<ManagementPopupUI>()._equipSellAllPopupUI;
+        foreach (UIToggle t in sellAll._tglCheckBoxes)
+            t.onChange.Add(new EventDelegate(sellAll.OnClickCheckBox));
         FormationManageUI fm = Find<FormationManageUI>();
         Toggles(fm._tglFormationBtns, 16, t => fm.OnClickFormationTab());
         Toggles(fm._tglAdvTeams, 17, t => fm.OnClickAdvTeam());
@@ -40,15 +43,52 @@ public static partial class Scenes
             if (HeroScreens.Contains(c.GetType()) || c.transform.parent && c.transform.parent.GetComponent<ManagementPopupUI>())
                 foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
                     if (f.FieldType == typeof(GameObject) && f.Name.ToLower().Contains("prefab"))
-                        f.SetValue(c, Prefab(f.Name));
+                        f.SetValue(c, Prefab(f.Name, "OnClickCard"));
+        ItemCreateUI create = Find<ItemCreateUI>();
+        create._createListObject = Prefab("CreateItemList", null);
+        create._createListObject.GetComponent<CreateItemList>()._itemIconPrefab = Prefab("ItemIcon_Info", "OnClickItem");
+        PictureBookUI book = Find<PictureBookUI>();
+        book._state = PictureBookUI.PictureBookTabState.kTab_1;
+        foreach (GameObject[] step in new[] { book._evolutionCharStep2, book._evolutionCharStep3, book._evolutionCharStep4, book._evolutionCharStep5 })
+            foreach (GameObject g in step)
+                FillArrays(g.AddComponent<PictureBookUISlotCharacter>(), g.transform);
+        // The picture book is started with the scene (its Start takes the lobby's book replies), then
+        // hidden; its tabs call OnClickTab1..7.
+        Engine.Post(() => Engine.Post(() =>
+        {
+            book.gameObject.SetActive(true);
+            Engine.Post(() =>
+            {
+                book.gameObject.SetActive(false);
+                for (int i = 0; i < book._tabs.Length; i++)
+                {
+                    book._tabs[i].group = 19;
+                    book._tabs[i].onChange.Add(new EventDelegate(book, "OnClickTab" + (i + 1)));
+                }
+            });
+        }));
+        Add<UILabel>("_label", book._subTitleObj.transform);
+        Add<UISprite>("_sprite", book._subTitleObj.transform);
+        SelectPluckUI pluck = Find<SelectPluckUI>();
+        pluck.obj_list_slot = Prefab("SelectPluckItem", "OnClickItem");
+        pluck.heroInfoLayout = (SelectPluckUI.HeroInfoLayout)Element(pluck.transform, typeof(SelectPluckUI.HeroInfoLayout), "heroInfoLayout");
+        ItemCreateResult result = Find<ItemCreateResult>();
+        result.create_item_card = Add<ManageItemCard>("create_item_card", result.transform);
+        foreach (string tab in new[] { "Weapon", "Armor", "Accessory", "Stone" })
+        {
+            UIButtonMessage button = new GameObject(tab).AddComponent<UIButtonMessage>();
+            button.transform.SetParent(create.transform, false);
+            button.target = create.gameObject;
+            button.functionName = "OnTabClick";
+        }
     }
 
-    // A card prefab: a click on it calls its card's OnClickCard.
-    static GameObject Prefab(string name)
+    // A loaded prefab; a click on a clone of it calls the handler of its component.
+    static GameObject Prefab(string name, string onClick)
     {
         GameObject prefab = (GameObject)Resources.Load("Prefab/" + name);
-        if (prefab.GetComponents<UIButtonMessage>().Length == 0)
-            prefab.AddComponent<UIButtonMessage>().functionName = "OnClickCard";
+        if (onClick != null && prefab.GetComponents<UIButtonMessage>().Length == 0)
+            prefab.AddComponent<UIButtonMessage>().functionName = onClick;
         return prefab;
     }
 

@@ -1,8 +1,8 @@
 // Stand-in for what the UIScene file and the screens' prefabs held beyond their objects: the prefab
 // assets that screens' inspector fields point at (blank placeholders, as Resources gives for missing
 // prefabs, so a clone gets the component the code asks it for), the fields that point at another
-// screen's object, the message box's and the event links' parts inside their objects, the toggles'
-// groups and onChange targets, and the lobby's buttons for screens that no script opens.
+// screen's object or at a part of their own, the parts that sit inside a screen's panels, the
+// toggles' groups and onChange targets, and the lobby's buttons for screens that no script opens.
 using System;
 using System.Reflection;
 using UnityEngine;
@@ -10,7 +10,7 @@ using UnityEngine;
 public static partial class Scenes
 {
     // "Type.field[:Component]": a GameObject field that holds a prefab (holding the component, with its arrays).
-    static readonly string[] Prefabs = { "AchievementUI._slotRes", "EventUI._eventSlotRes",
+    static readonly string[] Prefabs = { "AchievementUI._slotRes", "CastleBattleUI._historySlotRes:TownBattleDefenceSlotUI", "EventUI._eventSlotRes",
         "FollowFriendUI._answerWaitSlotUIRes:AnswerWaitFriendSlotUI", "FollowFriendUI._serchFriendSlotUIRes:SearchFriendSlotUI",
         "FriendUI._friendSlotRes:FriendUI+FriendSlot", "HelpUI.pref_ListItem_MainTap", "HelpUI.pref_ListItem_SubTap", "MailUI._mailSlotRes",
         "ShopUI._slotPrefab", "ShopUIPresentPanel._slotUI" };
@@ -18,9 +18,13 @@ public static partial class Scenes
     // "Type.field Other": a GameObject field that is the object of the screen Other.
     static readonly string[] Links = { "ShopUI._presentFriendList ShopUIPresentPanel" };
 
+    // "Type.field": a field of one of the game's component types, a child of the screen holding it.
+    static readonly string[] Parts = { "HelpUI.downloadSprite_HelpImage", "TownBattleUI._townObjectHpBar", "TownBattleUI._accessorySkillButton" };
+
     // "Type.toggles [Handler]": an array of toggles in one group whose onChange calls Type.Handler, or
     // Type.OnClickTab1..n.
-    static readonly string[] Tabs = { "ShopUI._toggles", "MailUI._sortToggles OnClickSort", "AchievementUI._tabToggles OnClickTab" };
+    static readonly string[] Tabs = { "ShopUI._toggles", "MailUI._sortToggles OnClickSort", "AchievementUI._tabToggles OnClickTab",
+        "TownObjectInfoUI._tabToggle OnSelectTab", "TownObjectPlacementUI._toggle OnToggleClick" };
 
     static void ScreenParts()
     {
@@ -42,6 +46,10 @@ public static partial class Scenes
         Panel(box, "_priceObj", true, "_spritePriceIcon", "_labelPrice");
         Panel(box, "_btnOk", true, "_labelOkButton");
         Panel(box, "_btnClose", true, "_labelCloseButton");
+        TownBattleResultUI result = Find<TownBattleResultUI>();
+        Panel(result, "_townBattleObj", true, "_label_Trophy");
+        Panel(result, "_missionObj", false, "_label_MissionPoint", "_label_TotalMissionPoint");
+        foreach (UILabel l in result._label_GetPoint) l.transform.SetParent(result._townBattleObj.transform, false);
         EventLinkUI links = Find<EventLinkUI>();
         for (int i = 0; i < links._linkObj.Length; i++) links._sprite_Link[i].transform.SetParent(links._linkObj[i].transform, false);
         foreach (string p in Tabs)
@@ -55,8 +63,13 @@ public static partial class Scenes
                 EventDelegate.Add(toggles[i].onChange, new EventDelegate(c, tf.Length > 2 ? tf[2] : "OnClickTab" + (i + 1)));
             }
         }
-        HelpUI helpUI = Find<HelpUI>();
-        helpUI.downloadSprite_HelpImage = Add<DownloadSprite>("downloadSprite_HelpImage", helpUI.transform);
+        foreach (string p in Parts)
+        {
+            string[] tf = p.Split('.');
+            Component c = Live(tf[0]);
+            FieldInfo f = c.GetType().GetField(tf[1]);
+            f.SetValue(c, Add(f.FieldType, tf[1], c.transform));
+        }
         // The lobby's buttons that open a screen straight from the inspector.
         Transform lobby = Find<MainLobbyUI>().transform;
         Add<UIButton>("MailButton", lobby).onClick.Add(new EventDelegate(Find<MailUI>().Show));

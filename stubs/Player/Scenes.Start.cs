@@ -8,7 +8,7 @@ public static partial class Scenes
 {
     static void StartScreens()
     {
-        SetPrefab(Find<LootedHistoryUI>(), typeof(LootedHistoryUI).GetField("_slotRes"), null);
+        SetPrefab(Find<LootedHistoryUI>(), typeof(LootedHistoryUI).GetField("_slotRes"), typeof(TownBattleDefenceSlotUI));
         MainLobbyUI l = Find<MainLobbyUI>();
         On(new[] { l.tgl_shop, l.tgl_castle, l._subMenuToggle }, 0, l.OnClickToggleShop, l.OnClickToggleCastle, l.OnSubMenuToggle);
         GameOptionsUI o = Find<GameOptionsUI>();

@@ -34,6 +34,7 @@ public static partial class Scenes
         Engine.RegisterScene("main_lobby_01", Lobby);
         // Scene builders of other parts of the game, each in its own Scenes.<Part>.cs file:
         RegisterBattle();
+        RegisterTown();
     }
 
     static void BuildLogin()

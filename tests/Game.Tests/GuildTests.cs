@@ -1,0 +1,42 @@
+using System.Linq;
+using Xunit;
+
+public class GuildTests
+{
+    static string Guild(GameRun run, System.Func<bool> shown, params string[] then)
+    {
+        Assert.True(run.InLobby());
+        run.Do("click MainLobbyUI.OnGuildButtonClick");
+        Assert.True(run.Until(shown));
+        return run.Do(then);
+    }
+
+    [Fact]
+    public void AGuildCostsItsGoldAndATooShortNameIsRefused()
+    {
+        using (GameRun run = new GameRun())
+        {
+            run.Account["guild"] = null;
+            run.Account["user"]["guild_id"] = "";
+            string screen = Guild(run, () => run.Do("screen").Contains("_label_Name: \"Far Keep\""),
+                "click GuildMainUI.OnClickMakeGuild", "type GuildMakeUI._inputName X", "click GuildMakeUI.OnClickMake", "screen");
+            Assert.Contains("_labelMessage: \"Guild create name length\"", screen);
+            run.Do("click MessageBoxUI.OnOkButtonClick", "type GuildMakeUI._inputName Keepers", "click GuildMakeUI.OnClickMake");
+            Assert.True(run.Until(() => run.Do("screen").Contains("label_guild_name: \"Keepers\"")));
+            Assert.Equal(40000, (int)run.Account["user"]["gold"]);
+        }
+    }
+
+    [Fact]
+    public void TheMasterNamesASubMasterAndAttendanceGivesItsReward()
+    {
+        using (GameRun run = new GameRun())
+        {
+            Guild(run, () => run.Do("screen").Contains("label_guild_name: \"Loopback\""), "click GuildUI.OnClickAttend");
+            Assert.True(run.Until(() => run.Do("screen").Contains("\"Achieve get item: Guild Coin 10\"")));
+            run.Do("click MessageBoxUI.OnOkButtonClick", "click GuildUI+GuildMemberSlot.OnClickAppoint 2", "click GuildAppointUI.OnClickButtonSubMaster",
+                "click GuildAppointUI.OnClickAppoint", "click MessageBoxUI.OnOkButtonClick");
+            Assert.True(run.Until(() => (int)run.Account["guild"]["members"].First(m => (string)m["nickname"] == "Friend1")["grade"] == 1));
+        }
+    }
+}
