@@ -146,6 +146,9 @@ public class QuestManager : MonoBehaviour
         foreach (string id in _challengeData.Mob_ID.Split(new char[] { ' ', ',' }, System.StringSplitOptions.RemoveEmptyEntries))
             _monsterIDs.Add(int.Parse(id));
         _bossID = _challengeData.BossMob_ID;
+        // The battle screen's clock reads the floor's time limit as the stage's first clear time.
+        AdvStageData = new AdvStageTableData();
+        AdvStageData.ClearTime_GetPoint1 = _challengeData.ClearTime;
 
         StartCoroutine(LoadMap(_challengeData.SceneName));
     }
@@ -181,6 +184,11 @@ public class QuestManager : MonoBehaviour
         _challengeStartTime = Time.time;
         _state = QuestState.kPlaying;
         CharacterManager.Instance.SetAllCharacterWaitFree();
+        AdvQuestUI.Instance.PlayStartAni();
+        if (_battleType == BattleTypeEnum.kChallengeTower)
+            AdvQuestUI.Instance.StartPlayChallengeTime();
+        else
+            AdvQuestUI.Instance.StartPlayTimeCheck();
     }
 
     /// <summary>The step's places take the next monsters of the stage; the last step also gets the boss.</summary>

@@ -41,8 +41,11 @@ namespace GameServer
                 if (clear.clean_up > 0)
                 {
                     JObject runs = new JObject();
+                    // A sweep gains what the stage's monsters and boss drop (their DropGold and Exp).
+                    AdvStageTableData stage = Table<AdvStageTableData>.GetProperty(_advIdx);
+                    MonsterTableData[] mobs = stage._MonsterInfo.Concat(new[] { stage.MonsterInfo_Boss }).Select(id => Table<MonsterTableData>.GetProperty(id)).Where(m => m != null).ToArray();
                     for (int i = 0; i < clear.clean_up; i++)
-                        runs[i.ToString()] = JObject.FromObject(ClearStage(_advIdx, true, 0, 0, 3));
+                        runs[i.ToString()] = JObject.FromObject(ClearStage(_advIdx, true, mobs.Sum(m => m.DropGold), mobs.Sum(m => m.Exp), 3));
                     User["sweep_point"] = Math.Max(0, (int)User["sweep_point"] - clear.clean_up);
                     return new JObject { ["adv_cleanup"] = runs, ["use_portion"] = new JObject() };
                 }
@@ -104,7 +107,7 @@ namespace GameServer
                 bool first = clear.is_clear && clear.challengeIdx >= (int)(User["challenge_floor"] ?? 1);
                 if (first)
                     User["challenge_floor"] = clear.challengeIdx + 1;
-                return new S2C_ChallengeClear { Result = clear.auth_key == _authKey ? 0 : 3, clear_time = clear.clear_time, isFirst = first, isBest = first };
+                return new S2C_ChallengeClear { Result = clear.auth_key != _authKey ? 3 : clear.is_clear ? 0 : 1, clear_time = clear.clear_time, isFirst = first, isBest = first };
             });
             Entry(PacketType.Pvp_Team_Info, "pvp_team");
             Entry(PacketType.Pvp_Arena_Info, "pvp_arena");

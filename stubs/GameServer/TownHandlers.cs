@@ -122,17 +122,27 @@ namespace GameServer
             });
             On(PacketType.Castle_Mission_Start, p =>
             {
-                if ((int)Mission["try_count"] <= 0)
+                // try_count counts the day's tries; past PlunderMissionChallengeCount a try costs gems.
+                if ((int)Mission["try_count"] >= Table<GlobalTableData>.GetProperty("PlunderMissionChallengeCount").Note
+                    && !Pay(2, Table<GlobalTableData>.GetProperty("PlunderMissionBuyTicketCost").Note))
                     return Result(1);
-                Mission["try_count"] = (int)Mission["try_count"] - 1;
+                Mission["try_count"] = (int)Mission["try_count"] + 1;
                 return Result(0);
             });
             On(PacketType.Castle_Mission_End, p =>
             {
                 C2S_Castle_Mission_End end = Read<C2S_Castle_Mission_End>(p);
                 int points = end.is_win ? end.mission_point : 0;
-                Mission["myMissionPoint"] = (int)Mission["myMissionPoint"] + points;
-                return new S2C_Castle_Mission_End { result = 0, mission_point = points, total_mission_point = (int)Mission["myMissionPoint"] };
+                int before = (int)Mission["myMissionPoint"];
+                Mission["myMissionPoint"] = before + points;
+                // The first reward step of the player's grade that the new total reaches is given.
+                PlunderMissionGradeTableData grade = Table<PlunderMissionGradeTableData>.GetProperty((int)User["grade_table_id"]);
+                PlunderMissionRewardTableData reward = grade == null ? null : Table<PlunderMissionRewardTableData>.DataList.FirstOrDefault(r =>
+                    r.RewardGroup == grade.PlunderMissionRewardID && r.NeedMissionPoint > before && r.NeedMissionPoint <= before + points);
+                if (reward != null)
+                    AddItem(reward.RewardItemID, reward.RewardItemCount);
+                return new S2C_Castle_Mission_End { result = 0, mission_point = points, total_mission_point = before + points,
+                    reward_item_id = reward == null ? 0 : reward.RewardItemID, reward_item_count = reward == null ? 0 : reward.RewardItemCount };
             });
             On(PacketType.Town_Battle_Info, p => new S2C_Town_Battle_Info { result = 0, grade_table_id = (int)User["grade_table_id"] });
             On(PacketType.Town_Battle_History, p => new JObject { ["history_list"] = Account.List("town_battle_history").DeepClone() });

@@ -5,6 +5,7 @@
 // battle, skill test): the arena's start zones, "TeamPos0..2"/"EnemyPos0..2" and the skill test's places.
 // Also the prefabs that the battle's screens point at (LinkObjects' and the slot lists'): loaded blank
 // prefabs, each holding its component with its arrays where the code reads them at once.
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
@@ -23,12 +24,12 @@ public static partial class Scenes
         "AdvFriendListUI._advFriendSlotUIRes:AdvFriendSlotUI", "AdvReadyUI.obj_monster_list_slot", "AdvReadyUI.obj_reward_item_list_slot",
         "AdvReadyUI._portionPrefab", "AdvQuestUI._prefabGuildBuffUI:GuildBuffToolTip", "ChallengeTowerUI._slotObj:ChallengeSlot", "ChallengeTowerUI._towerBottomObj",
         "ChallengeTowerUI._towerTopObj", "ChallengeTowerReady._heroCardPrefabs", "BossRaidReadyUI._heroCardPrefabs", "PvpTeamBattleUI._prefabBuffToolTip",
-        "PvpTeamBattleUI._prefabGuildBuffUI:GuildBuffToolTip", "PvpTeamRewardList._itemPrefab" };
+        "PvpTeamBattleUI._prefabGuildBuffUI:GuildBuffToolTip", "PvpTeamRewardList._itemPrefab:PvpTeamRewardListItem" };
 
     // "Type.field": a field of one of the game's component types that each instance's own child held.
     static readonly string[] BattleParts = { "AdvQuestUI._accessorySkillButton", "PvpTeamHeroSlot._heroAccSkillSlot",
         "PvpTeamHeroSlot._heroEquipWeaponSlot", "PvpTeamHeroSlot._heroEquipArmorSlot", "PvpTeamHeroSlot._heroEquipAccessorySlot", "PvpTeamRankUI._myRankSlot",
-        "PvpArenaBattleUI._accessorySkillButton", "PvpArenaBattleUI._arenaBattleRankListPlayer" };
+        "PvpArenaBattleUI._accessorySkillButton", "PvpArenaBattleUI._arenaBattleRankListPlayer", "AdvQuestResultUI._result_Tip_UI" };
 
     static void BattleScreens()
     {
@@ -46,6 +47,30 @@ public static partial class Scenes
             string[] tf = p.Split('.');
             FieldInfo f = typeof(Main).Assembly.GetType(tf[0]).GetField(tf[1]);
             foreach (Component c in Object.FindObjectsOfType(f.DeclaringType)) f.SetValue(c, Add(f.FieldType, f.Name, c.transform));
+        }
+        // The shard panel is part of the adventure lobby; its area tabs and get buttons pass themselves.
+        ShardUI shard = Find<ShardUI>();
+        Engine.Wire(shard);
+        shard.transform.SetParent(Find<QuestLobbyUI>().transform, false);
+        Find<QuestLobbyUI>()._shardPanel = shard._shardPanel;
+        for (int i = 0; i < shard._TabArea.Length; i++)
+        {
+            shard._TabArea[i].name = "Tab_ShardMenu_Group" + i;
+            shard._tabAreaName[i].transform.SetParent(shard._TabArea[i].transform, false);
+            UIEventListener.Get(shard._TabArea[i]).onClick = shard.OnClickTab;
+        }
+        foreach (string button in new[] { "GetNormalButton", "GetBossButton" })
+            UIEventListener.Get(Place(button, 0, 0, shard._shardPanel.transform)).onClick = shard.OnClickGetMonster;
+        // The team battle reward list's tabs: each toggle, by its name, switches the list when it turns on.
+        PvpTeamRewardList rewards = Find<PvpTeamRewardList>();
+        Engine.Wire(rewards);
+        foreach (FieldInfo f in new[] { "_tab_GroupRank", "_tab_AllRank", "_tab_RankGrade" }.Select(typeof(PvpTeamRewardList).GetField))
+        {
+            GameObject tab = (GameObject)f.GetValue(rewards);
+            tab.name = "T" + f.Name.Substring(2);
+            UIToggle toggle = tab.GetComponent<UIToggle>();
+            toggle.group = 31;
+            toggle.onChange.Add(new EventDelegate(() => { if (toggle.value) rewards.OnClickMenu(tab); }));
         }
         // A party slot reads its number from its name.
         foreach (PartyHeroSlot[] slots in new[] { Find<AdvQuestUI>()._partyHeroSlot, Find<PvpArenaBattleUI>()._partyHeroSlot })

@@ -2,8 +2,10 @@
 // assets that screens' inspector fields point at (blank placeholders, as Resources gives for missing
 // prefabs, so a clone gets the component the code asks it for), the fields that point at another
 // screen's object or at a part of their own, the parts that sit inside a screen's panels, the
-// toggles' groups and onChange targets, and the lobby's buttons for screens that no script opens.
+// toggles' groups and onChange targets, and the buttons (the lobby's, for screens that no script
+// opens, and the castle's guardian slots) with what their onClick called.
 using System;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
@@ -12,7 +14,7 @@ public static partial class Scenes
     // "Type.field[:Component]": a GameObject field that holds a prefab (holding the component, with its arrays).
     static readonly string[] Prefabs = { "AchievementUI._slotRes", "CastleBattleUI._historySlotRes:TownBattleDefenceSlotUI", "EventUI._eventSlotRes",
         "FollowFriendUI._answerWaitSlotUIRes:AnswerWaitFriendSlotUI", "FollowFriendUI._serchFriendSlotUIRes:SearchFriendSlotUI",
-        "FriendUI._friendSlotRes:FriendUI+FriendSlot", "HelpUI.pref_ListItem_MainTap", "HelpUI.pref_ListItem_SubTap", "MailUI._mailSlotRes",
+        "FriendUI._friendSlotRes:FriendUI+FriendSlot", "GuildSupportUI._slotRes:GuildSupportSlotUI", "HelpUI.pref_ListItem_MainTap", "HelpUI.pref_ListItem_SubTap", "MailUI._mailSlotRes",
         "ShopUI._slotPrefab", "ShopUIPresentPanel._slotUI" };
 
     // "Type.field Other": a GameObject field that is the object of the screen Other.
@@ -24,7 +26,8 @@ public static partial class Scenes
     // "Type.toggles [Handler]": an array of toggles in one group whose onChange calls Type.Handler, or
     // Type.OnClickTab1..n.
     static readonly string[] Tabs = { "ShopUI._toggles", "MailUI._sortToggles OnClickSort", "AchievementUI._tabToggles OnClickTab",
-        "TownObjectInfoUI._tabToggle OnSelectTab", "TownObjectPlacementUI._toggle OnToggleClick" };
+        "TownObjectInfoUI._tabToggle OnSelectTab", "TownObjectPlacementUI._toggle OnToggleClick",
+        "GuardianUI._guardianTab OnClickTab" };
 
     static void ScreenParts()
     {
@@ -42,6 +45,18 @@ public static partial class Scenes
             UnityEngine.Object.DestroyImmediate((GameObject)f.GetValue(c));
             f.SetValue(c, Live(tf[2]).gameObject);
         }
+        GuildSupportSlotUI support = Find<GuildSupportUI>()._slotRes.GetComponent<GuildSupportSlotUI>();
+        foreach (string f in new[] { "_mainHero", "_dispatchHero1", "_dispatchHero2" })
+            typeof(GuildSupportSlotUI).GetField(f).SetValue(support, Add<GuildSupportSlotPortraitUI>(f, support.transform));
+        // The member list made its pool in Awake, before its slot prefab was set: it makes it again.
+        GuildBattleMemberListUI members = Find<GuildBattleMemberListUI>();
+        foreach (Transform t in new System.Collections.Generic.List<Transform>(members.listRoot.transform.Cast<Transform>()))
+            UnityEngine.Object.DestroyImmediate(t.gameObject);
+        SetPrefab(members, typeof(GuildBattleMemberListUI).GetField("listSlot"), null);
+        members.listSlot.AddComponent<UIDragCamera>();
+        FillArrays(members.listSlot.AddComponent<GuildBattleMemberSlot>(), members.listSlot.transform);
+        Engine.Post(members.CreateListSlot);
+        foreach (GameObject castle in Find<GuildBattleUI>().castleList) FillArrays(castle.AddComponent<GuildBattleCastleUI>(), castle.transform);
         MessageBoxUI box = Find<MessageBoxUI>();
         Panel(box, "_priceObj", true, "_spritePriceIcon", "_labelPrice");
         Panel(box, "_btnOk", true, "_labelOkButton");
@@ -70,6 +85,8 @@ public static partial class Scenes
             FieldInfo f = c.GetType().GetField(tf[1]);
             f.SetValue(c, Add(f.FieldType, tf[1], c.transform));
         }
+        foreach (GuardianSlotUI slot in Find<TownCastleInfoUI>()._guardianSlots)
+            slot.gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(slot, "OnGuardianSlotClick"));
         // The lobby's buttons that open a screen straight from the inspector.
         Transform lobby = Find<MainLobbyUI>().transform;
         Add<UIButton>("MailButton", lobby).onClick.Add(new EventDelegate(Find<MailUI>().Show));

@@ -39,4 +39,20 @@ public class GuildTests
             Assert.True(run.Until(() => (int)run.Account["guild"]["members"].First(m => (string)m["nickname"] == "Friend1")["grade"] == 1));
         }
     }
+
+    [Fact]
+    public void AHeroIsSentToAMemberOnlyOnceOneIsPicked()
+    {
+        using (GameRun run = new GameRun())
+        {
+            string screen = Guild(run, () => run.Do("screen").Contains("label_guild_name: \"Loopback\""), "click GuildUI.OnClickGuildSupport", "wait 1",
+                "click GuildSupportUI.OnClickDispatch", "screen");
+            Assert.Contains("_labelMessage: \"Guild support select member\"", screen);
+            run.Do("click MessageBoxUI.OnOkButtonClick", "click GuildSupportSlotUI.OnClickSlot 2", "click GuildSupportUI.OnClickDispatch",
+                "click GuildMakeUI+DispatchHeroSlot.OnClickDispatch");
+            Assert.True(run.Until(() => run.Do("screen").Contains("_lblDispatchHeroNum: \"(1 / 2)\"")));
+            screen = run.Do("click GuildSupportSlotUI.OnClickDispatchHeroFirst 2", "screen");
+            Assert.Contains("GuildSupportHeroInfoUI/_label_Sender: \"Player1\"", screen);
+        }
+    }
 }
