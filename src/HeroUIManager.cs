@@ -52,6 +52,9 @@ public class HeroUIManager : MonoBehaviour
                 SwitchState(HeroUIConst.StateType.kStateInfo);
                 break;
         }
+        // The guild battle's ready state (potions, auto skill, start) shows over the hero screen.
+        if (contentType == HeroUIConst.ContentType.kGuildBattle)
+            HeroUIStateGuildBattle.Instance.Show();
     }
 
     public void SwitchState(HeroUIConst.StateType stateType)

@@ -23,4 +23,10 @@ public class HeroUIStateGuildBattle : HeroUIStateBase
 	{
 		return SelectPortion(_tglPortions);
 	}
+
+	/// <summary>The start button: asks the server for the guild battle against the picked castle.</summary>
+	public void OnClickStart()
+	{
+		GuildBattleUI.Instance.Send_C2S_Guild_Battle_Start();
+	}
 }

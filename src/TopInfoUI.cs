@@ -206,9 +206,7 @@ public class TopInfoUI : MonoBehaviour
                 if (Application.loadedLevelName != "main_lobby_01")
                     TownInfo.Instance.LoadTownLobby();
                 else
-                {
                     PvpModeUI.Instance.Show();
-                }
                 break;
             case TopInfoUIState.kBossRaidInfoUI:
                 BossRaidReadyUI.Instance.Hide();

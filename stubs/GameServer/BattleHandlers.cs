@@ -100,18 +100,36 @@ namespace GameServer
                 _authKey = Guid.NewGuid().ToString("N");
                 return new S2C_ChallengeStart { result = 0, challengeIdx = start.challengeIdx, auth_key = _authKey };
             });
-            On(PacketType.Challenge_TimeStart, p => Result(0));
+            On(PacketType.Challenge_TimeStart, p => null);
             On(PacketType.Challenge_Clear, p =>
             {
                 C2S_ChallengeClear clear = Read<C2S_ChallengeClear>(p);
                 bool first = clear.is_clear && clear.challengeIdx >= (int)(User["challenge_floor"] ?? 1);
+                ChallengeModeData floor = Table<ChallengeModeData>.GetProperty(clear.challengeIdx);
                 if (first)
+                {
+                    // A floor's first clear gives its rewards.
                     User["challenge_floor"] = clear.challengeIdx + 1;
+                    foreach (int[] reward in new[] { new[] { floor.Reward1_Item, floor.Reward1_Count }, new[] { floor.Reward2_Item, floor.Reward2_Count }, new[] { floor.Reward3_Item, floor.Reward3_Count } })
+                        if (reward[0] > 0)
+                            AddItem(reward[0], reward[1]);
+                }
                 return new S2C_ChallengeClear { Result = clear.auth_key != _authKey ? 3 : clear.is_clear ? 0 : 1, clear_time = clear.clear_time, isFirst = first, isBest = first };
             });
             Entry(PacketType.Pvp_Team_Info, "pvp_team");
             Entry(PacketType.Pvp_Arena_Info, "pvp_arena");
-            On(PacketType.Pvp_Team_PreInfo, p => new JObject { ["result"] = 0, ["pre_season_reward_items"] = new JObject { ["group"] = new JArray(), ["total"] = new JArray() } });
+            // Last season's standing and its reward items, claimed once (pre_season_reward 0 → 1).
+            On(PacketType.Pvp_Team_PreInfo, p => new JObject(PreSeason.Properties()) { ["result"] = 0 });
+            On(PacketType.Pvp_Team_Reward_Check, p =>
+            {
+                JObject team = (JObject)Account["pvp_team"];
+                if ((int)team["pre_season_reward"] != 0)
+                    return Result(1);
+                foreach (JToken item in PreSeason["pre_season_reward_items"].SelectTokens("$.*[*]"))
+                    AddItem((int)item["table_id"], (int)item["count"]);
+                team["pre_season_reward"] = 1;
+                return Result(0);
+            });
             On(PacketType.Pvp_Team_Reward_List, p => new JObject { ["result"] = 0, ["received_reward_ids"] = new JArray() });
             On(PacketType.Pvp_Team_Battle_Start, p =>
             {
@@ -153,7 +171,6 @@ namespace GameServer
             On(PacketType.Account_Check_Arena, p => LevelLock("PvpArenaAccountLevel"));
             On(PacketType.Account_Check_TeamBattle, p => LevelLock("PvpModeLimitLevel"));
             On(PacketType.PvP_Reward, p => Result(0));
-            On(PacketType.Pvp_Team_Reward_Check, p => Result(0));
             foreach (PacketType rank in new[] { PacketType.Pvp_Team_Rank_All, PacketType.Pvp_Team_Rank_Group, PacketType.Pvp_Arena_Rank_All, PacketType.Pvp_Arena_Rank_Group })
                 On(rank, p => new JObject
                 {
@@ -164,6 +181,11 @@ namespace GameServer
         }
 
         public readonly System.Collections.Generic.List<PacketType> ArenaLog = new System.Collections.Generic.List<PacketType>();
+
+        JObject PreSeason
+        {
+            get { return (JObject)Account["pvp_team_pre_season"] ?? new JObject { ["pre_season_reward_items"] = new JObject { ["group"] = new JArray(), ["total"] = new JArray() } }; }
+        }
 
         JObject LevelLock(string global)
         {

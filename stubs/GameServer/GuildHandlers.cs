@@ -5,7 +5,7 @@
 // Grades: 2 master, 1 sub-master, 0 member; a new guild costs GuildCreateCost gold. Decided here:
 // joining a guild costs nothing; a master who names another master becomes a member; a guild
 // battle is fought against the "rival" town; a new guild has no battle record; guild skills are
-// those the guild entry lists.
+// those the guild entry lists; every castle in a guild battle is at the first castle level.
 using System.Linq;
 using Newtonsoft.Json.Linq;
 
@@ -124,12 +124,17 @@ namespace GameServer
                     ["my_attack_count"] = m["attack_count"] ?? 0, ["my_star_count"] = m["star_count"] ?? 0, ["last_connect_time"] = m["last_connect_time"],
                 })),
             });
-            On(PacketType.Guild_Battle_Town_Deploy_List, p => new JObject
+            On(PacketType.Guild_Battle_Town_Deploy_List, p =>
             {
-                ["guild_map_list_slot"] = new JArray(Members.Select((m, i) => new JObject
+                JObject guild = Account.Find("other_guilds", Read<C2S_Guild_Battle_Town_Deploy_List>(p).guild_id, "guild_id") ?? Guild;
+                return new JObject
                 {
-                    ["index"] = i, ["user_uid"] = m["user_uid"], ["guild_id"] = Guild["guild_id"], ["nickname"] = m["nickname"], ["hero_night_level"] = m["level"], ["star_count"] = m["star_count"] ?? 0,
-                })),
+                    ["guild_map_list_slot"] = new JArray(((JArray)guild["members"]).Select((m, i) => new JObject
+                    {
+                        ["index"] = i, ["user_uid"] = m["user_uid"], ["guild_id"] = guild["guild_id"], ["nickname"] = m["nickname"], ["star_count"] = m["star_count"] ?? 0,
+                        ["hero_night_level"] = Table<TownObjectTableData>.DataList.First(t => t.TownObjectType == TownObjectTypeEnum.kCastle).ID,
+                    })),
+                };
             });
             On(PacketType.Guild_Battle_Town_Start, p =>
             {

@@ -147,8 +147,16 @@ namespace GameServer
             On(PacketType.Town_Battle_Info, p => new S2C_Town_Battle_Info { result = 0, grade_table_id = (int)User["grade_table_id"] });
             On(PacketType.Town_Battle_History, p => new JObject { ["history_list"] = Account.List("town_battle_history").DeepClone() });
             On(PacketType.Town_Check_Attck, p => new S2C_Town_Check_Attck { result = 0 });
-            foreach (PacketType start in new[] { PacketType.Town_Battle_Start, PacketType.Town_Battle_EnemmyChange, PacketType.Town_Battle_Revenge_Start, PacketType.Town_Daily_Battle_Start })
+            foreach (PacketType start in new[] { PacketType.Town_Battle_Start, PacketType.Town_Battle_EnemmyChange, PacketType.Town_Daily_Battle_Start })
                 On(start, p => RivalReply("result"));
+            On(PacketType.Town_Battle_Revenge_Start, p =>
+            {
+                // A revenge is taken once: the attacker's history entries are marked.
+                string uid = Read<C2S_Town_Battle_Revenge_Start>(p).target_user_uid;
+                foreach (JObject h in Account.List("town_battle_history").OfType<JObject>().Where(h => (string)h["attacker_uid"] == uid))
+                    h["is_revenge"] = true;
+                return RivalReply("result");
+            });
             On(PacketType.Town_Battle_PlayStart, p => Result(0));
             On(PacketType.Town_Daily_Battle_PlayStart, p => Result(0));
             On(PacketType.Town_Battle_End, p =>
@@ -167,7 +175,9 @@ namespace GameServer
             });
             On(PacketType.Town_Battle_UsePlacementHero, p => new S2C_Town_Battle_UsePlacementHero { result = 0, hero_uid = Read<C2S_Town_Battle_UsePlacementHero>(p).hero_uid });
             On(PacketType.Town_Daily_Battle_List, p => new JObject { ["result"] = 0, ["targets"] = new JArray(new JObject { ["user_uid"] = Rival["enemy_user_uid"], ["nickname"] = Rival["nickname"], ["level"] = Rival["level"], ["is_clear"] = false }) });
-            _handlers[PacketType.Town_Daily_Battle_List_Reflesh] = _handlers[PacketType.Town_Daily_Battle_List];
+            // A refresh costs TownDailyBattleRefleshCost gems (result 1: too few).
+            On(PacketType.Town_Daily_Battle_List_Reflesh, p => Pay(2, Table<GlobalTableData>.GetProperty("TownDailyBattleRefleshCost").Note)
+                ? _handlers[PacketType.Town_Daily_Battle_List](p) : Result(1));
             On(PacketType.Town_Daily_Battle_Get_Reward, p => new S2C_Town_Daily_Battle_Get_Reward { result = 0 });
         }
 

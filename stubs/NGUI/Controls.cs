@@ -74,7 +74,18 @@ public class UIToggle : MonoBehaviour
 
 public class UIInput : MonoBehaviour
 {
-    public string value = "";
+    // As NGUI: the input's label (a child, as its prefab holds it) shows what is typed.
+    public UILabel label;
+    void Awake()
+    {
+        if (label != null) return;
+        GameObject g = new GameObject("label");
+        g.transform.SetParent(transform, false);
+        label = g.AddComponent<UILabel>();
+        label.text = mValue;
+    }
+    string mValue = "";
+    public string value { get { return mValue; } set { mValue = value; if (label != null) label.text = value; } }
     public List<EventDelegate> onSubmit = new List<EventDelegate>();
 
     public void Submit() { EventDelegate.Execute(onSubmit); }

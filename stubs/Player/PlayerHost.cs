@@ -132,7 +132,7 @@ public static class PlayerHost
         catch (Exception e)
         {
             if (e is TargetInvocationException && e.InnerException != null) e = e.InnerException;
-            Console.Error.WriteLine("error: " + line + ": " + e.Message); if (Environment.GetEnvironmentVariable("BT_TRACE") != null) Console.Error.WriteLine(e.StackTrace); // BT-TEMP
+            Console.Error.WriteLine("error: " + line + ": " + e.Message);
         }
         for (int i = 0; i < SettleFrames && !Engine.QuitRequested; ++i) Engine.Step();
         return !Engine.QuitRequested;

@@ -3,8 +3,11 @@
 // children are the monsters' places, "BossPos" in the last step and a warp zone at the end of each
 // step but the last. The raid map: "MainCamPos", "PartyPos0..4", "BossPos". "PVP_3" (arena, team
 // battle, skill test): the arena's start zones, "TeamPos0..2"/"EnemyPos0..2" and the skill test's places.
-// Also the prefabs that the battle's screens point at (LinkObjects' and the slot lists'): loaded blank
-// prefabs, each holding its component with its arrays where the code reads them at once.
+// The test scenes ("MapTestScene", "TestScene") hold their main object.
+// Also what the battle's screens held in the UI scene: the prefabs they point at (LinkObjects' and the
+// slot lists'; loaded blank prefabs, each holding its component with its arrays where the code reads
+// them at once), their own sub-slots, the shard panel inside the adventure lobby and the handlers
+// that its tabs and the team reward list's tabs called with themselves.
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -17,6 +20,9 @@ public static partial class Scenes
         Engine.RegisterScene("tower_scene01", QuestMap);
         Engine.RegisterScene("raid_scene01", RaidMap);
         Engine.RegisterScene("PVP_3", PvpMap);
+        // The developers' test scenes: a map walked by clicks under an orbiting camera, and a frame counter.
+        Engine.RegisterScene("MapTestScene", () => { BattleMap(); Add<MotionBlur>("MotionBlur"); Add<MapTestSceneMain>("MapTestSceneMain"); });
+        Engine.RegisterScene("TestScene", () => Add<TestScene>("TestScene"));
     }
 
     // "Type.field[:Component]": a GameObject field that holds a prefab.
@@ -64,6 +70,7 @@ public static partial class Scenes
         // The team battle reward list's tabs: each toggle, by its name, switches the list when it turns on.
         PvpTeamRewardList rewards = Find<PvpTeamRewardList>();
         Engine.Wire(rewards);
+        foreach (GameObject list in new[] { rewards._groupRankList, rewards._allRankList }) Place("ViewportDummy", 0, 0, list.transform);
         foreach (FieldInfo f in new[] { "_tab_GroupRank", "_tab_AllRank", "_tab_RankGrade" }.Select(typeof(PvpTeamRewardList).GetField))
         {
             GameObject tab = (GameObject)f.GetValue(rewards);

@@ -57,6 +57,12 @@ public static partial class Scenes
         FillArrays(members.listSlot.AddComponent<GuildBattleMemberSlot>(), members.listSlot.transform);
         Engine.Post(members.CreateListSlot);
         foreach (GameObject castle in Find<GuildBattleUI>().castleList) FillArrays(castle.AddComponent<GuildBattleCastleUI>(), castle.transform);
+        Panel(Find<TutorialUI>(), "_uiObj", false, "_labelTitle", "_labelDialogue");
+        Panel(Find<BigSizeEventPopupUI>(), "_uiObj", false, "_label_Name", "_label_Cost");
+        ChattingUI chat = Find<ChattingUI>();
+        Panel(chat, "_uiObj", false, "_input", "_label_Chat", "_label_Channel");
+        Panel(chat, "_simpleChatObj", true, "_label_SimpleChat");
+        chat._input.onSubmit.Add(new EventDelegate(chat.OnSubmit));
         MessageBoxUI box = Find<MessageBoxUI>();
         Panel(box, "_priceObj", true, "_spritePriceIcon", "_labelPrice");
         Panel(box, "_btnOk", true, "_labelOkButton");
@@ -90,6 +96,7 @@ public static partial class Scenes
         // The lobby's buttons that open a screen straight from the inspector.
         Transform lobby = Find<MainLobbyUI>().transform;
         Add<UIButton>("MailButton", lobby).onClick.Add(new EventDelegate(Find<MailUI>().Show));
+        Add<UIButton>("ChatButton", lobby).onClick.Add(new EventDelegate(chat.Show));
         HelpEnableObject help = Add<HelpEnableObject>("HelpButton", lobby);
         help.gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(help.PlayView));
     }

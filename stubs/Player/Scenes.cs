@@ -86,13 +86,13 @@ public static partial class Scenes
         ScreenParts();
         BattleScreens();
         StartScreens();
-        // Screens start hidden, after their Awake has run; the lobby's own parts and the managers stay.
+        // Screens start hidden, after their Awake has run; the lobby's own parts, the tutorial guide and the chat (they hide their own panels) and the managers stay.
         List<GameObject> screens = root.Cast<Transform>().Select(t => t.gameObject)
             .Where(g => g.GetComponents<MonoBehaviour>().Any(c => Hidden(c.GetType()))).ToList();
         Engine.Post(() => screens.ForEach(g => g.SetActive(false)));
     }
 
-    static readonly string[] Shown = { "TopInfoUI", "AccountUI", "LoadingUI", "MainLobbyUI", "HeroUIValidation" };
+    static readonly string[] Shown = { "TopInfoUI", "AccountUI", "LoadingUI", "MainLobbyUI", "HeroUIValidation", "TutorialUI", "BigSizeEventPopupUI", "ChattingUI" };
     static bool Hidden(Type t) { return !Shown.Contains(t.Name) && !t.Name.EndsWith("Manager"); }
 
     static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }

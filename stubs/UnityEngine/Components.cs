@@ -136,7 +136,7 @@ namespace UnityEngine
                 {
                     string[] ev = e.Split(':');
                     float at = Num(ev[0]);
-                    if (s.enabled && at >= from && at < s.time && (at > from || from == 0)) Fire(ev[1], ev.Length > 2 ? ev[2] : null);
+                    if (s.enabled && (at > from || at == 0 && from == 0) && at <= s.time) Fire(ev[1], ev.Length > 2 ? ev[2] : null);
                 }
                 if (s.enabled && s.time >= s.length) { s.enabled = false; s.time = 0; }
             }

@@ -55,4 +55,19 @@ public class GuildTests
             Assert.Contains("GuildSupportHeroInfoUI/_label_Sender: \"Player1\"", screen);
         }
     }
+
+    [Fact]
+    public void AGuildBattleIsFoughtFromACastleThroughTheTownBattle()
+    {
+        using (GameRun run = new GameRun())
+        {
+            run.Account["guild_battle"]["guild_battle_state"] = (int)GuildBattleState.kBattle;
+            Guild(run, () => run.Do("screen").Contains("label_guild_name: \"Loopback\""), "click GuildUI.OnClickGuildBattle");
+            Assert.True(run.Until(() => run.Do("screen").Contains("label_enemy_guild_name: \"Far Keep\"")));
+            run.Do("click GuildBattleUI.OnClickAreaChange", "wait 1", "click GuildBattleCastleUI.OnClickCastle", "wait 1", "click HeroUIStateGuildBattle.OnClickStart");
+            Assert.True(run.Until(() => run.Do("screen").Contains("_label_EnemmyNickname: \"Stranger1\"")));
+            run.Do("click GuildBattleEnemyInfoUI.OnClickGuildBattleStart");
+            Assert.True(run.Until(() => (int)run.Account["guild_battle"]["my_battle_count"] == 1));
+        }
+    }
 }

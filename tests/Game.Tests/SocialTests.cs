@@ -92,4 +92,28 @@ public class SocialTests
         Assert.Equal(new[] { 2, 1, 4, 3 }, Order(MailSortType.EXPIRE));
         Assert.Equal(new[] { 3, 4, 2, 1 }, Order(MailSortType.ITEM));
     }
+
+    // Tutorial: a step already cleared is not played again; each step played is cleared on the server.
+    [Fact]
+    public void TheTutorialPlaysOnlyUnclearedStepsAndSkippingAsksTwice()
+    {
+        using (GameRun run = new GameRun())
+        {
+            run.Account["login"]["tutorial"] = 1;
+            Assert.True(run.Until(() => ExitMessageBoxUI.Instance && ExitMessageBoxUI.Instance.gameObject.activeSelf));
+            Assert.Contains("_labelDialogue: \"Start an adventure to fight the monsters.\"", run.Do("click ExitMessageBoxUI.OnOkButtonClick", "screen"));
+            run.Do("click TutorialUI.OnClickNext");
+            Assert.True(run.InLobby());
+            Assert.Equal(3, (long)run.Account["login"]["tutorial"]);
+        }
+        using (GameRun run = new GameRun())
+        {
+            run.Account["login"]["tutorial"] = 0;
+            Assert.True(run.Until(() => ExitMessageBoxUI.Instance && ExitMessageBoxUI.Instance.gameObject.activeSelf));
+            Assert.Contains("\"Skip the tutorial? It will not be shown again.\"", run.Do("click ExitMessageBoxUI.OnCancelButtonClick", "screen"));
+            run.Do("click ExitMessageBoxUI.OnOkButtonClick");
+            Assert.True(run.InLobby());
+            Assert.Equal(-1, (long)run.Account["login"]["tutorial"]);
+        }
+    }
 }

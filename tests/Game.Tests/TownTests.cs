@@ -76,4 +76,64 @@ public class TownTests
             Assert.NotEqual(0, (int)run.Account["user"]["trophy"]);
         }
     }
+
+    // The level-up is paid in the magic well's starlight (its stock): 100 of 150, then 200 is too much.
+    [Fact]
+    public void AGuardianLevelUpSpendsTheWellsStarlightAndRefusesTooLittle()
+    {
+        using (GameRun run = new GameRun())
+        {
+            Castle(run, "click CastleLobbyUI.OnClickTownInfo", "click TownInfoUI.OnClickObject6", "click UIRoot/TownCastleInfoUI/_guardianSlots0",
+                "click GuardianUI.OnClickLevelUp", "click GuardianUpgradePopup.OkButtonClick");
+            Assert.True(run.Until(() => TownInfo.Instance.GetTownObject(34).save_point == 50 && !GuardianUpgradePopup.Instance.IsConnect));
+            Assert.Contains("_label_need_cost: \"200\"", run.Do("screen"));
+            Assert.Contains("\"Guardian level up need starlight\"", run.Do("click GuardianUpgradePopup.OkButtonClick", "screen"));
+            Assert.Equal(2, (int)run.Account["guardians"][0]["level"]);
+        }
+    }
+
+    [Fact]
+    public void ACastleMissionOnItsTargetTownEndsWithItsPointsAndCountsATry()
+    {
+        using (GameRun run = new GameRun())
+        {
+            Castle(run, "click CastleLobbyUI.OnClickCastleMission");
+            Assert.True(run.Until(() => run.Do("screen").Contains("label_try_count: \"0/3\"")));
+            Assert.Contains("label_mission_name: \"Easy\"", run.Do("click CastleMissionUI.OnClickTarget", "screen"));
+            run.Do("click CastleMissionEnemyInfoUI.OnClickMissionStart");
+            Assert.True(run.Until(() => TownBattleManager.Instance.State == TownBattleState.kPlaying && UnityEngine.Time.realtimeSinceStartup > 3));
+            run.Do("click TownBattleUI.OnBackButtonClick", "click ExitMessageBoxUI.OnOkButtonClick");
+            Assert.True(run.Until(() => run.Do("screen").Contains("_label_TotalMissionPoint: \"0 → 0\"")));
+            Assert.Equal(1, (int)run.Account["castle_mission"]["try_count"]);
+        }
+    }
+
+    [Fact]
+    public void ARevengeFromTheLootedHistoryIsTakenOnTheAttacker()
+    {
+        using (GameRun run = new GameRun())
+        {
+            Castle(run, "click CastleLobbyUI.OnClickCastleBattle");
+            Assert.True(run.Until(() => run.Do("screen").Contains("_historySlotRes/_label_Nickname: \"Stranger1\"")));
+            run.Do("click TownBattleDefenceSlotUI.OnClickRevenge");
+            Assert.True(run.Until(() => run.Do("screen").Contains("_label_EnemyNickname: \"Stranger1\"")));
+            Assert.True(TownBattleManager.Instance._isRevenge);
+            Assert.True((bool)run.Account["town_battle_history"][0]["is_revenge"]);
+        }
+    }
+
+    // The daily list's refresh costs 20 gems; its first target is fought as a daily battle.
+    [Fact]
+    public void TheDailyBattleRefreshesForGemsAndFightsATarget()
+    {
+        using (GameRun run = new GameRun())
+        {
+            Castle(run, "click CastleLobbyUI.OnClickCastleBattle", "click CastleBattleUI.OnClickDailyRefresh");
+            Assert.True(run.Until(() => (int)run.Account["user"]["gem"] == 980));
+            run.Do("click CastleBattleUI.OnClickDaily1");
+            Assert.True(run.Until(() => run.Do("screen").Contains("_label_EnemyNickname: \"Stranger1\"")));
+            run.Do("click CastleBattleEnemyInfoUI.OnClickBattleStart");
+            Assert.True(run.Until(() => TownBattleManager.Instance.State == TownBattleState.kPlaying && TownBattleManager.Instance.isDailyBattle));
+        }
+    }
 }

@@ -1,0 +1,103 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// PvP from the lobby: the mode choice, the arena, the team battle, ranks and rewards.
+public class PvpTests
+{
+    static bool Shown(GameRun run, MonoBehaviour screen, float seconds = 20) => run.Until(() => screen && screen.gameObject.activeInHierarchy, seconds);
+
+    static bool Shows(GameRun run, string text) => run.Until(() => run.Do("screen").Contains(text));
+
+    static void Mode(GameRun run, string mode)
+    {
+        Assert.True(run.InLobby());
+        run.Do("click MainLobbyUI.OnBattleButtonClick", "click PvpModeUI.OnClick" + mode);
+    }
+
+    [Fact]
+    public void ModesAreLockedBelowTheirLevel()
+    {
+        using (GameRun run = new GameRun())
+        {
+            run.Account["user"]["accountInfo"]["level"] = 4;
+            Mode(run, "Arena");
+            Assert.True(Shows(run, "_labelMessage: \"Lock notice: 5\""));
+            Assert.False(PvpArenaUI.Instance.gameObject.activeSelf);
+            run.Account["user"]["accountInfo"]["level"] = 5;
+            run.Do("click MessageBoxUI.OnOkButtonClick", "click PvpModeUI.OnClickArena");
+            Assert.True(Shown(run, PvpArenaUI.Instance));
+        }
+    }
+
+    [Fact]
+    public void ArenaMatchRunsWithItsRankListAndReportsToTheServer()
+    {
+        using (GameRun run = new GameRun())
+        {
+            Mode(run, "Arena");
+            Assert.True(Shown(run, PvpArenaUI.Instance));
+            run.Do("click PvpArenaUI.OnClickJoin");
+            Assert.True(run.Until(() => PvpArenaManager.Instance._isPvpArenaStart && PvpArenaBattleUI.Instance.gameObject.activeSelf));
+            Assert.Contains("_arenaBattleRankListPlayer/_label_NickName: \"Player1\"", run.Do("screen"));
+            run.Do("click PartyHeroSlot.OnHeroSlotClick 2");
+            Assert.Equal(1, PlayerManager.Instance.CurPlayCharacterIdx);
+            Assert.True(run.Until(() => PlayerHost.Server.ArenaLog.Contains(PacketType.Pvp_Arena_Battle_ChangeHero)));
+            run.Do("click PvpArenaBattleUI.GoLobby");
+            Assert.True(run.InLobby());
+        }
+    }
+
+    [Fact]
+    public void TeamBattleIsFoughtToItsResult()
+    {
+        using (GameRun run = new GameRun())
+        {
+            Mode(run, "TeamBattle");
+            Assert.True(Shows(run, "PvpTeamInfoUI/_label_PvpTeamPlayPoint: \"PvP team play point: 5 5\""));
+            run.Do("click PvpTeamUI.OnPvpTeamStartClick");
+            Assert.True(Shown(run, PvpTeamBattleUI.Instance));
+            Assert.Equal(3, PvpTeamManager.Instance._enemmyParty.Count);
+            Assert.True(Shown(run, PvpTeamResultUI.Instance, 60));
+            Assert.Equal(1, (int)run.Account["pvp_team"]["cur_season_play_count"]);
+            Assert.Equal(4, (int)run.Account["pvp_team"]["pvp_play_point"]);
+        }
+    }
+
+    [Fact]
+    public void RanksRewardsAndTheSeasonRewardTakenOnce()
+    {
+        using (GameRun run = new GameRun())
+        {
+            Mode(run, "TeamBattle");
+            Assert.True(Shows(run, "PvpTeamRankUI/_rankSlots0/_label_NickName: \"Player1\""));
+            run.Do("click PvpTeamUI.OnPvpTeamRewardClick");
+            Assert.True(Shows(run, "_listRankTable/PvpTeamRewardList._itemPrefab/_label_Reward: \"PvP arena reward: Gem 300\""));
+            run.Do("click UIRoot/PvpTeamRewardList/Tab_AllRank");
+            Assert.True(Shows(run, "_listJoinTable/PvpTeamRewardList._itemPrefab/_label_Reward: \"PvP arena reward: Gold 1000\""));
+            run.Do("click PvpTeamRewardList.OnClickBack", "click PvpTeamUI.OnPvpTeamGetRewardClick");
+            Assert.True(Shows(run, "PvpTeamMyReward/_preSeasonAllRewardText0: \"300\""));
+            run.Do("click PvpTeamMyReward.OnClickGetMyReward", "click PvpTeamMyReward.OnClickBack");
+            Assert.True(run.Until(() => (int)run.Account["user"]["gem"] == 1800));
+            run.Do("click PvpTeamUI.OnPvpTeamGetRewardClick");
+            Assert.True(Shows(run, "_labelMessage: \"Get PvP team alread get rewrad\""));
+        }
+    }
+
+    // The season reward is the first row whose rank range holds the rank, or whose top-percent
+    // range holds the rank's percentage.
+    [Theory]
+    [InlineData(1, 0.5f, 500)]
+    [InlineData(7, 2f, 300)]
+    [InlineData(40, 30f, 100)]
+    [InlineData(40, 70f, 0)]
+    public void SeasonRewardRowByRankOrPercent(int rank, float percent, int gems)
+    {
+        using (GameRun run = new GameRun())
+        {
+            Assert.True(run.InLobby());
+            PvPRankRewardtableData row = PvPRankRewardtable.GetRewardData(rank, percent, 0);
+            Assert.Equal(gems, row == null ? 0 : row.RewardItemCount_1);
+        }
+    }
+}
