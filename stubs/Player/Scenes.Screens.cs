@@ -48,7 +48,7 @@ public static partial class Scenes
         GuildSupportSlotUI support = Find<GuildSupportUI>()._slotRes.GetComponent<GuildSupportSlotUI>();
         foreach (string f in new[] { "_mainHero", "_dispatchHero1", "_dispatchHero2" })
             typeof(GuildSupportSlotUI).GetField(f).SetValue(support, Add<GuildSupportSlotPortraitUI>(f, support.transform));
-        // The member list made its pool in Awake, before its slot prefab was set: it makes it again.
+        // The member list made its pool in Awake, before its slot prefab was set: it makes it again once the scene is built.
         GuildBattleMemberListUI members = Find<GuildBattleMemberListUI>();
         foreach (Transform t in new System.Collections.Generic.List<Transform>(members.listRoot.transform.Cast<Transform>()))
             UnityEngine.Object.DestroyImmediate(t.gameObject);

@@ -49,4 +49,43 @@ public class ShopTests
             Assert.Equal(50000, (int)run.Account["user"]["gold"]);
         }
     }
+
+    // The platform login makes the CDN info itself with presents off (LoginMain), which hides gift
+    // products; the game server's CDN info (its own login) turns them on: set here as it answers.
+    [Fact]
+    public void APresentGoesToAFriendFoundByNameAndEndsUnpaid()
+    {
+        using (GameRun run = new GameRun())
+        {
+            Assert.True(run.InLobby());
+            ClientSocket.Instance._cdnInfo.ui_present = true;
+            Open(run, "click UIRoot/ShopUI/_toggles1", "click ShopUIAosSlot.OnClickProduct 5");
+            Assert.True(run.Until(() => UserInfo.Instance.FriendList.friend_list != null));
+            run.Do("click ShopUIAosSlot.OnClickProduct 5", "type ShopUIPresentPanel._inputField Nobody", "click ShopUI.OnClickSearchFriend");
+            Assert.True(run.Until(() => run.Do("screen").Contains("_labelMessage: \"ShopUISearchFail\"")));
+            run.Do("click MessageBoxUI.OnOkButtonClick", "click ShopUIAosSlot.OnClickProduct 5", "type ShopUIPresentPanel._inputField Friend1", "click ShopUI.OnClickSearchFriend");
+            Assert.True(run.Until(() => InAppManager.Instance.toUserId == "10002"));
+            run.Do("click MessageBoxUI.OnOkButtonClick");
+            Assert.True(run.Until(() => run.Do("screen").Contains("ErrorCode(1)")));
+            Assert.Equal(1000, (int)run.Account["user"]["gem"]);
+        }
+    }
+
+    // A raid while away shows the looted history at login, which queues the event packages opened
+    // by it (PopStore Open_Type RECENT_LOGOUT); the lobby's popup place then shows them.
+    [Fact]
+    public void ALootedHistoryAtLoginOffersTheRecentLogoutPackage()
+    {
+        using (GameRun run = new GameRun())
+        {
+            run.Account["town_battle_history"][0]["recent_logout_history"] = true;
+            Assert.True(run.InLobby());
+            Assert.True(run.Until(() => LootedHistoryUI.Instance.gameObject.activeSelf));
+            run.Do("click LootedHistoryUI.OnCloseButtonClick", "click MainLobbyUI.OnClickCastleButton");
+            Assert.True(run.Until(() => CastleLobbyUI.Instance.gameObject.activeSelf));
+            run.Do("click CastleLobbyUI.OnCreateItemClick");
+            Assert.True(run.Until(() => run.Do("screen").Contains("BigSizeEventPopupUI/_uiObj/_label_Name: \"Hero Starter Pack\"")));
+            Assert.Contains("_label_Cost: \"4.99\"", run.Do("screen"));
+        }
+    }
 }

@@ -116,4 +116,16 @@ public class SocialTests
             Assert.Equal(-1, (long)run.Account["login"]["tutorial"]);
         }
     }
+
+    [Fact]
+    public void AChatLineComesBackFromTheChannelWithFilteredWordsMasked()
+    {
+        using (GameRun run = new GameRun())
+        {
+            Assert.True(run.InLobby());
+            string screen = run.Do("click ChattingUI.FirstChannelJoin", "wait 1", "click UIRoot/MainLobbyUI/ChatButton", "type ChattingUI._input you RudeKnight", "screen");
+            Assert.Contains("_label_Channel: \"Chat channel: 1\"", screen);
+            Assert.True(run.Until(() => run.Do("screen").Contains("_label_Chat: \"[Player1] you ****Knight\"")));
+        }
+    }
 }
