@@ -54,6 +54,9 @@ public static partial class Scenes
             FieldInfo f = typeof(Main).Assembly.GetType(tf[0]).GetField(tf[1]);
             foreach (Component c in Object.FindObjectsOfType(f.DeclaringType)) f.SetValue(c, Add(f.FieldType, f.Name, c.transform));
         }
+        // A friend slot's "with" toggle picks its friend as the helper.
+        AdvFriendSlotUI friendSlot = Find<AdvFriendListUI>()._advFriendSlotUIRes.GetComponent<AdvFriendSlotUI>();
+        friendSlot._withButton.onChange.Add(new EventDelegate(friendSlot, "OnToggleClick"));
         // The shard panel is part of the adventure lobby; its area tabs and get buttons pass themselves.
         ShardUI shard = Find<ShardUI>();
         Engine.Wire(shard);

@@ -22,11 +22,13 @@ public class BattleTests
         Assert.True(Shown(run, AdvReadyUI.Instance));
     }
 
-    static void Fight(GameRun run, int stage)
+    static void Fight(GameRun run, int stage, bool helper = false)
     {
         Ready(run, stage);
         run.Do("click AdvReadyUI.OnClickStartAdv");
-        Assert.True(Shown(run, AdvFriendListUI.Instance));
+        Assert.True(run.Until(() => AdvFriendListUI.Instance._friendListObj.transform.childCount > 0));
+        if (helper)
+            run.Do("click UIRoot/AdvFriendListUI/_friendListObj/AdvFriendListUI._advFriendSlotUIRes/_withButton");
         run.Do("click AdvFriendListUI.OnAdvStartButtonClick");
         Assert.True(run.Until(() => QuestManager.Instance.GetQuestState() == QuestState.kPlaying));
     }
@@ -77,11 +79,14 @@ public class BattleTests
     }
 
     [Fact]
-    public void StageIsFoughtToItsResultAndTheNextStageOpens()
+    public void StageIsFoughtWithAHelperToItsResultAndTheNextStageOpens()
     {
         using (GameRun run = new GameRun())
         {
-            Fight(run, 3);
+            Fight(run, 3, true);
+            run.Do("click AdvQuestUI.CallFriendHero");
+            Assert.Equal("Friend1", AdvFriendListUI.Instance._friendHeroInfo.nickname);
+            Assert.True(PlayerManager.Instance.FriendHero.gameObject.activeSelf);
             Assert.True(Shown(run, AdvQuestResultUI.Instance, 60));
             Assert.Contains("_label_Success_CurrentArea: \"Wolf Den\"", run.Do("screen"));
             Assert.Equal(101003, (int)run.Account["user"]["adv_clear_index"]);
