@@ -135,6 +135,8 @@ public static class PlayerHost
             Console.Error.WriteLine("error: " + line + ": " + e.Message);
         }
         for (int i = 0; i < SettleFrames && !Engine.QuitRequested; ++i) Engine.Step();
+        // and the requests the command sent have their replies.
+        Engine.RunUntil(() => !PacketManager.Instance || PacketManager.Instance._recvWaitPacketSeq.Count == 0, 10);
         return !Engine.QuitRequested;
     }
 
