@@ -55,14 +55,7 @@ public class EquipInven : MonoBehaviour
     {
         _afterRecvPacket = afterRecvPacket;
         _afterRecvData = packetData;
-        Send(packetData, type);
-    }
-
-    void Send(object packetData, PacketType type)
-    {
-        CPacket packet = new CPacket();
-        packet.AddBsonPacket(packetData, type);
-        ClientSocket.Instance.SendPacketWaitRequest(packet);
+        PacketManager.SendRequest(packetData, type);
     }
 
     void AfterRecv(object packetData)
@@ -97,7 +90,7 @@ public class EquipInven : MonoBehaviour
     public void Send_C2S_Equip_Inven()
     {
         _update = false;
-        Send(new C2S_Equip_Inven(), PacketType.Equip_Inven);
+        PacketManager.SendRequest(new C2S_Equip_Inven(), PacketType.Equip_Inven);
     }
 
     void Recv_S2C_Equip_Inven(CPacket packet)

@@ -35,6 +35,14 @@ public class PacketManager : MonoBehaviour
     }
 
     /// <summary>Makes sure a packet manager runs; the scene normally holds one already.</summary>
+    /// <summary>Sends a request body through the wait queue, as the managers' Send_C2S_ methods do.</summary>
+    public static void SendRequest(object packetData, PacketType type)
+    {
+        CPacket packet = new CPacket();
+        packet.AddBsonPacket(packetData, type);
+        ClientSocket.Instance.SendPacketWaitRequest(packet);
+    }
+
     public static void Start()
     {
         if (Instance == null)

@@ -44,17 +44,10 @@ public class PvpTeamManager : MonoBehaviour
             Instance = null;
     }
 
-    void Send(object packetData, PacketType type)
-    {
-        CPacket packet = new CPacket();
-        packet.AddBsonPacket(packetData, type);
-        ClientSocket.Instance.SendPacketWaitRequest(packet);
-    }
-
     #region Season
     public void Send_C2S_PvpInfo()
     {
-        Send(new C2S_Pvp_Team_Info(), PacketType.Pvp_Team_Info);
+        PacketManager.SendRequest(new C2S_Pvp_Team_Info(), PacketType.Pvp_Team_Info);
     }
 
     void Recv_S2C_Pvp_Team_Info(CPacket packet)
@@ -74,7 +67,7 @@ public class PvpTeamManager : MonoBehaviour
 
     public void SendPvpTeamPreSeasonInfo()
     {
-        Send(new C2S_Pvp_Team_PreInfo(), PacketType.Pvp_Team_PreInfo);
+        PacketManager.SendRequest(new C2S_Pvp_Team_PreInfo(), PacketType.Pvp_Team_PreInfo);
     }
 
     void Recv_S2C_Pvp_Team_PreInfo(CPacket packet)
@@ -88,7 +81,7 @@ public class PvpTeamManager : MonoBehaviour
     {
         C2S_Pvp_Team_Reward_List send = new C2S_Pvp_Team_Reward_List();
         send.reward_state = (int)rewardState;
-        Send(send, PacketType.Pvp_Team_Reward_List);
+        PacketManager.SendRequest(send, PacketType.Pvp_Team_Reward_List);
     }
 
     void Recv_S2C_Pvp_Team_Reward_List(CPacket packet)
@@ -102,7 +95,7 @@ public class PvpTeamManager : MonoBehaviour
     {
         C2S_Pvp_Team_Battle_Start send = new C2S_Pvp_Team_Battle_Start();
         send.is_jewel = isJewel;
-        Send(send, PacketType.Pvp_Team_Battle_Start);
+        PacketManager.SendRequest(send, PacketType.Pvp_Team_Battle_Start);
     }
 
     void Recv_S2C_Pvp_Team_Battle_Start(CPacket packet)
@@ -209,7 +202,7 @@ public class PvpTeamManager : MonoBehaviour
         C2S_Pvp_Team_Battle_End send = new C2S_Pvp_Team_Battle_End();
         send.is_win = (int)isWin;
         send.auth_key = _pvpTeamStart.auth_key;
-        Send(send, PacketType.Pvp_Team_Battle_End);
+        PacketManager.SendRequest(send, PacketType.Pvp_Team_Battle_End);
     }
 
     void Recv_S2C_Pvp_Team_Battle_End(CPacket packet)

@@ -47,17 +47,10 @@ public class TownInfo : MonoBehaviour
             Instance = null;
     }
 
-    void Send(object packetData, PacketType type)
-    {
-        CPacket packet = new CPacket();
-        packet.AddBsonPacket(packetData, type);
-        ClientSocket.Instance.SendPacketWaitRequest(packet);
-    }
-
     #region Town
     public void Send_C2S_TownInfo()
     {
-        Send(new C2S_Town_Info(), PacketType.Town_Info);
+        PacketManager.SendRequest(new C2S_Town_Info(), PacketType.Town_Info);
     }
 
     void Recv_S2C_Town_Info(CPacket packet)
@@ -116,7 +109,7 @@ public class TownInfo : MonoBehaviour
 
     public void Send_C2S_Town_Object_Update()
     {
-        Send(new C2S_Town_Object_Update(), PacketType.Town_Object_Update);
+        PacketManager.SendRequest(new C2S_Town_Object_Update(), PacketType.Town_Object_Update);
     }
 
     void Recv_S2C_Town_Object_Update(CPacket packet)
@@ -132,7 +125,7 @@ public class TownInfo : MonoBehaviour
     {
         C2S_UpgradeTownObject send = new C2S_UpgradeTownObject();
         send.uid = uid;
-        Send(send, PacketType.Town_Object_Upgrade_Normal);
+        PacketManager.SendRequest(send, PacketType.Town_Object_Upgrade_Normal);
     }
 
     void Recv_S2C_UpgradeTownObject(CPacket packet)
@@ -178,7 +171,7 @@ public class TownInfo : MonoBehaviour
     {
         C2S_Guardian_List send = new C2S_Guardian_List();
         send.user_id = userID;
-        Send(send, PacketType.Guardian_List);
+        PacketManager.SendRequest(send, PacketType.Guardian_List);
     }
 
     void Recv_S2C_Guardian_List(CPacket packet)
@@ -195,7 +188,7 @@ public class TownInfo : MonoBehaviour
     #region Town battle
     public void Send_C2S_Town_Battle_Info()
     {
-        Send(new C2S_Town_Battle_Info(), PacketType.Town_Battle_Info);
+        PacketManager.SendRequest(new C2S_Town_Battle_Info(), PacketType.Town_Battle_Info);
     }
 
     void Recv_S2C_Town_Battle_Info(CPacket packet)
@@ -205,7 +198,7 @@ public class TownInfo : MonoBehaviour
 
     public void Send_C2S_CheckUnderAttack()
     {
-        Send(new C2S_Town_Check_Attck(), PacketType.Town_Check_Attck);
+        PacketManager.SendRequest(new C2S_Town_Check_Attck(), PacketType.Town_Check_Attck);
     }
 
     void Recv_S2C_Town_Check_Attck(CPacket packet)
@@ -222,7 +215,7 @@ public class TownInfo : MonoBehaviour
     public void Send_C2S_Town_Battle_History(bool showHistory)
     {
         _isShowBattleHistory = showHistory;
-        Send(new C2S_Town_Battle_History(), PacketType.Town_Battle_History);
+        PacketManager.SendRequest(new C2S_Town_Battle_History(), PacketType.Town_Battle_History);
     }
 
     void Recv_S2C_Town_Battle_History(CPacket packet)

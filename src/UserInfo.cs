@@ -63,18 +63,11 @@ public class UserInfo : MonoBehaviour
             Instance = null;
     }
 
-    void Send(object packetData, PacketType type)
-    {
-        CPacket packet = new CPacket();
-        packet.AddBsonPacket(packetData, type);
-        ClientSocket.Instance.SendPacketWaitRequest(packet);
-    }
-
     #region User info
     public void SendUserInfo()
     {
         _update = false;
-        Send(new C2S_User_Info(), PacketType.User_Info);
+        PacketManager.SendRequest(new C2S_User_Info(), PacketType.User_Info);
     }
 
     void Recv_S2C_User_Info(CPacket packet)
@@ -86,7 +79,7 @@ public class UserInfo : MonoBehaviour
         {
             C2S_Guild_Skill send = new C2S_Guild_Skill();
             send.guild_id = UserInfoData.guild_id;
-            Send(send, PacketType.Guild_Skill);
+            PacketManager.SendRequest(send, PacketType.Guild_Skill);
         }
         else
         {
@@ -152,7 +145,7 @@ public class UserInfo : MonoBehaviour
     #region Events
     public void Send_C2S_Event_List()
     {
-        Send(new C2S_Event_List(), PacketType.Event_List);
+        PacketManager.SendRequest(new C2S_Event_List(), PacketType.Event_List);
     }
 
     void Recv_S2C_Event_List(CPacket packet)
@@ -191,7 +184,7 @@ public class UserInfo : MonoBehaviour
 
     public void Send_Event_Gather_List()
     {
-        Send(new C2S_Event_Gather_List(), PacketType.Event_Gather_List);
+        PacketManager.SendRequest(new C2S_Event_Gather_List(), PacketType.Event_Gather_List);
     }
 
     void Recv_S2C_Event_Gather_List(CPacket packet)
@@ -214,7 +207,7 @@ public class UserInfo : MonoBehaviour
 
     public void Send_C2S_Event_Gather_RankRewardList()
     {
-        Send(new C2S_Event_Gather_RankRewardList(), PacketType.Event_Gather_RankRewardList);
+        PacketManager.SendRequest(new C2S_Event_Gather_RankRewardList(), PacketType.Event_Gather_RankRewardList);
     }
 
     void Recv_S2C_Event_Gather_RankRewardList(CPacket packet)
@@ -234,7 +227,7 @@ public class UserInfo : MonoBehaviour
 
     public void Send_C2S_AttendEvent()
     {
-        Send(new C2S_AttendEvent(), PacketType.Attend_Event);
+        PacketManager.SendRequest(new C2S_AttendEvent(), PacketType.Attend_Event);
     }
 
     /// <summary>
@@ -263,7 +256,7 @@ public class UserInfo : MonoBehaviour
     #region Friends
     public void Send_C2S_FriendList()
     {
-        Send(new C2S_FriendList(), PacketType.Friend_List_Mine);
+        PacketManager.SendRequest(new C2S_FriendList(), PacketType.Friend_List_Mine);
     }
 
     void Recv_S2C_FriendList(CPacket packet)
@@ -279,7 +272,7 @@ public class UserInfo : MonoBehaviour
 
     public void Send_C2S_FriendRequestList()
     {
-        Send(new C2S_FriendRequestList(), PacketType.Friend_Request_List);
+        PacketManager.SendRequest(new C2S_FriendRequestList(), PacketType.Friend_Request_List);
     }
 
     void Recv_S2C_FriendRequestList(CPacket packet)
@@ -299,7 +292,7 @@ public class UserInfo : MonoBehaviour
 
     public void Send_C2S_RecommandFriendList()
     {
-        Send(new C2S_RecommandFriendList(), PacketType.Friend_List_Recommand);
+        PacketManager.SendRequest(new C2S_RecommandFriendList(), PacketType.Friend_List_Recommand);
     }
 
     void Recv_S2C_RecommandFriendList(CPacket packet)
@@ -332,7 +325,7 @@ public class UserInfo : MonoBehaviour
 
     public void Send_C2S_Costume_Inven()
     {
-        Send(new C2S_Costume_Inven(), PacketType.Costume_Inven);
+        PacketManager.SendRequest(new C2S_Costume_Inven(), PacketType.Costume_Inven);
     }
 
     void Recv_S2C_Costume_Inven(CPacket packet)
@@ -353,7 +346,7 @@ public class UserInfo : MonoBehaviour
 
     public void Send_C2S_Contents_Switch()
     {
-        Send(new C2S_Contents_Switch(), PacketType.Contents_Switch);
+        PacketManager.SendRequest(new C2S_Contents_Switch(), PacketType.Contents_Switch);
     }
 
     void Recv_S2C_Contents_Switch(CPacket packet)
