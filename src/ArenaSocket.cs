@@ -143,7 +143,7 @@ public class ArenaSocket : MonoBehaviour
             }
 
             _socketAsyncEventArgs.RemoteEndPoint = _currenEndPoint;
-            sock.ConnectAsync(_socketAsyncEventArgs);
+            if (!sock.ConnectAsync(_socketAsyncEventArgs)) OnConnect(sock, _socketAsyncEventArgs);
         }
     }
 

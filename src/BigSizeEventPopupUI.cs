@@ -107,6 +107,20 @@ public class BigSizeEventPopupUI : MonoBehaviour
         _uiObj.SetActive(true);
     }
 
+    /// <summary>
+    /// Buys the package shown as its store product (Store_ID): the event purchase's reply is the
+    /// shop's, which hands a money product to the platform.
+    /// </summary>
+    public void OnClickBuy()
+    {
+        StoreAOSTableData store = Table<StoreAOSTableData>.GetProperty(_listEventPopupData[0].Store_ID);
+        ShopUI.Instance._activeProductData = store;
+        C2S_ShopUI_Purchase send = new C2S_ShopUI_Purchase();
+        send.id = store.ID;
+        send.isVerify = store.Sell_Item_ID == 0;
+        PacketManager.SendRequest(send, PacketType.Event_Purchase);
+    }
+
     /// <summary>Closes the popup shown; the next one waiting comes up.</summary>
     public void OnClickClose()
     {

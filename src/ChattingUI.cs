@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using System.Text;
 
 /// <summary>
-/// The chat: joins the first channel after login, sends what the player types with the chat and
-/// slang filter words masked, and keeps the latest lines, shown in the chat window and (the last
-/// one) in the small chat line of the battle screens.
+/// The chat, made in the login scene and kept across loads: joins the first channel at login,
+/// sends what the player types with the chat and slang filter words masked, and keeps the latest
+/// lines, shown in the chat window and (the last one) in the small chat line of the battle screens.
 /// </summary>
 public class ChattingUI : MonoBehaviour
 {
@@ -36,6 +36,7 @@ public class ChattingUI : MonoBehaviour
 	void Awake()
 	{
 		Instance = this;
+		DontDestroyOnLoad(gameObject);
 		_uiObj.SetActive(false);
 
 		PacketManager.Instance.AddPacket(PacketType.Chat_Channel, Recv_S2C_Chat_Channel);

@@ -29,13 +29,12 @@ public class GetCollectItemUI : MonoBehaviour {
 		// 12,345".
 		_label_Count.text = string.Format ("X {0}", count.ToString ("#,##0"));
 
+		gameObject.SetActive (true);
 		_appearAnimation.Play ("appear");
 
 		// Hide is started by name, so StopCoroutine("Hide") can find it. Each Show starts another
 		// one-second timer.
 		StartCoroutine ("Hide");
-
-		gameObject.SetActive (true);
 	}
 
 	IEnumerator Hide() {

@@ -30,7 +30,8 @@ public class HeroUIConst
     {
         kStateInfo,
         kStateTeam,
-        kTeam
+        kTeam,
+        kStateTransLevel
     }
 
     /// <summary>HeroUIEquip's states; its heroUIEquipStates array holds them from 1.</summary>

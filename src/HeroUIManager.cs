@@ -16,10 +16,10 @@ public class HeroUIManager : MonoBehaviour
 
     HeroUIConst.StateType _stateType = HeroUIConst.StateType.kStateInfo;
 
-    /// <summary>The highest transcendence level: one per row of the transcendence table.</summary>
+    /// <summary>The highest max level that transcendence reaches (GlobalTable MaxTransLevel).</summary>
     public int MaxTransLevel
     {
-        get { return Table<HeroTranscendenceTableData>.DataList.Length; }
+        get { return Table<GlobalTableData>.GetProperty("MaxTransLevel").Note; }
     }
 
     void Awake()

@@ -699,7 +699,7 @@ public class MainLobbyUI : MonoBehaviour
 
 	public void OnStartGameOption()
 	{
-		GameOptionsUI.Instance.gameObject.SetActive (true);
+		GameOptionsUI.Instance.Show ();
 	}
 
 	public void OnFriendButtonClick()

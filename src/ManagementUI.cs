@@ -109,6 +109,8 @@ public class ManagementUI : MonoBehaviour
         AfterExitManagementDel = null;
         if (afterExit != null)
             afterExit();
+        else if (Application.loadedLevelName == "castle_lobby")
+            CastleLobbyUI.Instance.Show();
         else
             TopInfoUI.Instance.ChangeState(TopInfoUI.TopInfoUIState.kMainLobbyUI);
     }

@@ -95,9 +95,12 @@ public class PvpArenaBattleUI : MonoBehaviour
         }
     }
 
+    /// <summary>Leaves the match and its room for the lobby map.</summary>
     public void GoLobby()
     {
         Hide();
+        PvpArenaManager.Instance._isPvpArenaStart = false;
+        ArenaSocket.Instance.CloseSocket();
         BattleManager.Instance.EndBattle();
         TownInfo.Instance.LoadTownLobby();
     }

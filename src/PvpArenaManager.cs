@@ -5,8 +5,8 @@ using System.Collections.Generic;
 /// <summary>
 /// The arena: the player's standing from the game server, joining a match (the game server names
 /// the arena server, ArenaSocket connects to it and asks to be ready), the arena map with the
-/// party at its start zone, and the player's actions reported to the arena server while the match
-/// runs (_isPvpArenaStart).
+/// party at its start zone, the player's actions reported to the arena server while the match runs
+/// (_isPvpArenaStart), and the other players in the room, whose actions the arena server hands on.
 /// </summary>
 public class PvpArenaManager : MonoBehaviour
 {
@@ -31,6 +31,13 @@ public class PvpArenaManager : MonoBehaviour
         PacketManager.Instance.AddPacket(PacketType.Pvp_Arena_Battle_Join, Recv_S2C_Pvp_Arena_Battle_Join);
         PacketManager.Instance.AddPacket(PacketType.Pvp_Arena_Battle_Ready, Recv_S2C_Pvp_Arena_Battle_Ready);
         PacketManager.Instance.AddPacket(PacketType.Pvp_Arena_Battle_Start, Recv_S2C_Pvp_Arena_Battle_Start);
+        PacketManager.Instance.AddPacket(PacketType.Pvp_Arena_GetEventGatherItem, Recv_S2C_Pvp_Arena_GetEventGatherItem);
+        PacketManager.Instance.AddPacket(PacketType.Pvp_Arena_Battle_User_Info, Recv_S2C_Pvp_Arena_Battle_User_Info);
+        PacketManager.Instance.AddPacket(PacketType.Pvp_Arena_Battle_Move, Recv_S2C_Pvp_Arena_Battle_Move);
+        PacketManager.Instance.AddPacket(PacketType.Pvp_Arena_Battle_ChangeTarget, Recv_S2C_Pvp_Arena_Battle_ChangeTarget);
+        PacketManager.Instance.AddPacket(PacketType.Pvp_Arena_Battle_UseSkill, Recv_S2C_Pvp_Arena_Battle_UseSkill);
+        PacketManager.Instance.AddPacket(PacketType.Pvp_Arena_Battle_SetDamage, Recv_S2C_Pvp_Arena_Battle_SetDamage);
+        PacketManager.Instance.AddPacket(PacketType.Pvp_Arena_Battle_ChangeHero, Recv_S2C_Pvp_Arena_Battle_ChangeHero);
     }
 
     void OnDestroy()
@@ -135,7 +142,123 @@ public class PvpArenaManager : MonoBehaviour
     }
     #endregion
 
+    #region The other players
+    /// <summary>The hero another player has in play, while the match runs.</summary>
+    Character Other(int userUID)
+    {
+        return _isPvpArenaStart ? CharacterManager.Instance.GetPvpCharacter(userUID) : null;
+    }
+
+    void Recv_S2C_Pvp_Arena_Battle_User_Info(CPacket packet)
+    {
+        StartCoroutine(AddUser(packet.GetBsonPacket<PAUserHeroInfo>()));
+    }
+
+    /// <summary>
+    /// Another player in the room: once the player's own party stands on the map, its party at its
+    /// start zone as opponents, the hero play_hero_index names in play and the rest hidden.
+    /// </summary>
+    IEnumerator AddUser(PAUserHeroInfo info)
+    {
+        while (_pvpArenaReady == null || !_pvpArenaUserInfo.ContainsKey(_pvpArenaReady.user_uid))
+            yield return null;
+        Transform zone = PvpArenaPositionInfo.Instance.StartPosition[info.start_zone_index].transform;
+        info.heroCharacter = new HeroCharacter[info.hero.Length];
+        for (int i = 0; i < info.hero.Length; ++i)
+        {
+            HeroInfo data = info.hero[i];
+            GameObject prefab = data.tableData == null ? null : ResourceManager.Instance.RetrieveObject<GameObject>(ResourceManager.CharacterPath() + data.tableData.DataCode);
+            if (prefab == null)
+                continue;
+            HeroCharacter hero = ((GameObject)Instantiate(prefab, zone.localPosition, zone.rotation)).AddComponent<HeroCharacter>();
+            hero.SetHeroData(data.tableData, data.level, data.trans_level, data.enchant, null, null, null, null, null, null, data.attribute_id, new Dictionary<int, int>(), null, 0, 0);
+            hero.SetEnemy();
+            hero._pvpMode = true;
+            hero._pvpUID = info.user_uid;
+            hero.CharacterNickname(info.nick_name);
+            bool play = data.uid == info.play_hero_index;
+            hero.SetDefaultState(play ? CharacterStateType.eIdle : CharacterStateType.eHide);
+            if (play)
+                CharacterManager.Instance.AddCharacter(hero);
+            info.heroCharacter[i] = hero;
+        }
+        _pvpArenaUserInfo[info.user_uid] = info;
+        PvpArenaBattleUI.Instance.UpdateBattleRankList();
+    }
+
+    void Recv_S2C_Pvp_Arena_Battle_Move(CPacket packet)
+    {
+        S2C_Pvp_Arena_Battle_Move recv = packet.GetBsonPacket<S2C_Pvp_Arena_Battle_Move>();
+        Character hero = Other(recv.user_uid);
+        if (hero == null)
+            return;
+        hero._target = CharacterManager.Instance.GetPvpCharacter(recv.target_uid);
+        hero.MoveToPoint(new Vector3(recv.x, recv.y, recv.z));
+    }
+
+    void Recv_S2C_Pvp_Arena_Battle_ChangeTarget(CPacket packet)
+    {
+        S2C_Pvp_Arena_Battle_ChangeTarget recv = packet.GetBsonPacket<S2C_Pvp_Arena_Battle_ChangeTarget>();
+        Character hero = Other(recv.user_uid);
+        if (hero != null)
+            hero._target = CharacterManager.Instance.GetPvpCharacter(recv.target_uid);
+    }
+
+    /// <summary>Skill 5 is the accessory skill; a chain skill goes to the targets its user chose.</summary>
+    void Recv_S2C_Pvp_Arena_Battle_UseSkill(CPacket packet)
+    {
+        S2C_Pvp_Arena_Battle_UseSkill recv = packet.GetBsonPacket<S2C_Pvp_Arena_Battle_UseSkill>();
+        Character hero = Other(recv.user_uid);
+        if (hero == null || hero.IsDead)
+            return;
+        if (recv.skill_idx == 5)
+        {
+            hero.UseAccessorySkill();
+            return;
+        }
+        if (recv.skill_idx < 0 || recv.skill_idx >= hero._skillProperty.Count)
+            return;
+        hero.ChainTargetList = new List<int>(recv.chain_target_uids ?? new int[0]).ConvertAll(uid => CharacterManager.Instance.GetPvpCharacter(uid));
+        hero.ChangeState(CharacterStateType.eSkill);
+        CharacterSkillState state = (CharacterSkillState)hero._currentState;
+        state._skill = hero._skillProperty[recv.skill_idx];
+        state.SetSkillAniPvpArena(string.Format("skill{0}", state._skill.AnimationNumber), recv.skill_idx);
+    }
+
+    /// <summary>Damage another player did (a heal when negative), taken off the hit hero's hp.</summary>
+    void Recv_S2C_Pvp_Arena_Battle_SetDamage(CPacket packet)
+    {
+        S2C_Pvp_Arena_Battle_SetDamage recv = packet.GetBsonPacket<S2C_Pvp_Arena_Battle_SetDamage>();
+        Character target = Other(recv.target_uid);
+        if (target != null && !target.IsDead)
+            target.SetPvpDamage(Other(recv.user_uid), recv.damage, (int)target._hp - recv.damage, recv.play_hit_animation);
+    }
+
+    /// <summary>Another player put the hero of that party slot in play where its last one stood.</summary>
+    void Recv_S2C_Pvp_Arena_Battle_ChangeHero(CPacket packet)
+    {
+        S2C_Pvp_Arena_Battle_ChangeHero recv = packet.GetBsonPacket<S2C_Pvp_Arena_Battle_ChangeHero>();
+        Character old = Other(recv.user_uid);
+        PAUserHeroInfo info;
+        if (old == null || !_pvpArenaUserInfo.TryGetValue(recv.user_uid, out info) || info.heroCharacter == null || recv.party_index >= info.heroCharacter.Length || info.heroCharacter[recv.party_index] == null)
+            return;
+        HeroCharacter hero = info.heroCharacter[recv.party_index];
+        CharacterManager.Instance.RemoveCharacter(old);
+        old.ChangeState(CharacterStateType.eHide);
+        hero._hp = recv.hp;
+        hero.ChangeState(CharacterStateType.eShow);
+        hero.MoveSet(new Vector3(recv.x, recv.y, recv.z));
+        CharacterManager.Instance.AddCharacter(hero);
+    }
+    #endregion
+
     #region During the match
+    void Recv_S2C_Pvp_Arena_GetEventGatherItem(CPacket packet)
+    {
+        S2C_Pvp_Arena_GetEventGatherItem recv = packet.GetBsonPacket<S2C_Pvp_Arena_GetEventGatherItem>();
+        GetCollectItemUI.Instance.Show((EventGatherType)recv.gather_type, recv.count);
+    }
+
     public void Send_C2S_Pvp_Arena_Battle_Move()
     {
         Character player = PlayerManager.Instance.GetPlayCharacter();

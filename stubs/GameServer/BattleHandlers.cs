@@ -6,9 +6,9 @@
 // are made, a star reward the AdvClearPointRewardTable row; a hero levels up while its EXP reaches
 // LevelTable's LevelUpExp for its grade; a boss shard gives ShardTable's BossID hero, a normal one
 // the lowest-grade hero of the hero table, for the row's shard count or GetJewelCount gems; the
-// account gets no EXP of its own from a run; PvP has no other players: team battles are fought
-// against the "rival" entry's heroes (a win adds its win_trophy to the season points), the player is
-// alone in its arena room, ranks list the player alone and seasons end without rewards.
+// account gets no EXP of its own from a run; PvP's only other player is the "rival" entry: team
+// battles are fought against its heroes (a win adds its win_trophy to the season points), the arena
+// as ArenaHandlers says, ranks list the player alone and seasons end without rewards.
 using System;
 using System.Linq;
 using Newtonsoft.Json.Linq;
@@ -56,7 +56,7 @@ namespace GameServer
                 ["friends"] = new JArray(Account.List("friends").Select(f => new JObject
                 {
                     ["uid"] = f["user_uid"], ["nickname"] = f["nickname"], ["hero_table_id"] = f["rep_chr_table_id"], ["hero_level"] = f["hero_level"],
-                    ["hero_trans_level"] = f["trans_level"], ["hero_enchant"] = f["hero_enchant"], ["hero_attribute_id"] = f["hero_attribute_id"],
+                    ["hero_trans_level"] = f["trans_level"], ["hero_enchant"] = f["hero_enchant"], ["hero_attribute_id"] = f["hero_attribute_id"], ["skill_list"] = f["skill_list"],
                 })),
             });
             On(PacketType.Adv_UseFriend, p => Result(0));
@@ -151,22 +151,14 @@ namespace GameServer
             {
                 C2S_Pvp_Team_Battle_End end = Read<C2S_Pvp_Team_Battle_End>(p);
                 JObject team = (JObject)Account["pvp_team"];
-                string count = end.is_win > 0 ? "cur_season_win_count" : "cur_season_lose_count";
+                bool win = end.is_win == (int)PvpTeamIsWin.kWin;
+                string count = win ? "cur_season_win_count" : "cur_season_lose_count";
                 team[count] = (int)team[count] + 1;
                 team["cur_season_play_count"] = (int)team["cur_season_play_count"] + 1;
-                team["cur_season_point"] = (int)team["cur_season_point"] + (end.is_win > 0 ? (int)Rival["win_trophy"] : 0);
+                team["cur_season_point"] = (int)team["cur_season_point"] + (win ? (int)Rival["win_trophy"] : 0);
                 return Result(end.auth_key == _authKey ? 0 : ServerError);
             });
-            // Arena battles are real time between players; the join points the arena socket back
-            // here, where the player is alone in its room: the match starts at once, no other
-            // player's action ever comes, and the player's own actions are taken unanswered (kept
-            // in ArenaLog).
-            On(PacketType.Pvp_Arena_Battle_Join, p => new S2C_Pvp_Arena_Battle_Join { result = 0, arena_ip = "127.0.0.1", arena_port = Port });
-            On(PacketType.Pvp_Arena_Battle_Ready, p => new S2C_Pvp_Arena_Battle_Ready { result = 0, user_uid = 1, start_zone_index = 0, is_start = true });
-            foreach (PacketType action in new[] { PacketType.Pvp_Arena_Battle_Move, PacketType.Pvp_Arena_Battle_ChangeTarget, PacketType.Pvp_Arena_Battle_UseSkill,
-                PacketType.Pvp_Arena_Battle_SetDamage, PacketType.Pvp_Arena_Battle_GetBuff, PacketType.Pvp_Arena_Battle_ChangeHero,
-                PacketType.Pvp_Arena_Battle_ChangeIdle, PacketType.Pvp_Arena_Battle_Stun_Notice, PacketType.Pvp_Arena_Battle_UserDead })
-                On(action, p => { ArenaLog.Add(p.getType()); return null; });
+            ArenaHandlers();
             // The modes open at the account levels of the global table.
             On(PacketType.Account_Check_Arena, p => LevelLock("PvpArenaAccountLevel"));
             On(PacketType.Account_Check_TeamBattle, p => LevelLock("PvpModeLimitLevel"));
@@ -179,8 +171,6 @@ namespace GameServer
                 });
             On(PacketType.Account_Check_TownBattle, p => Result(0));
         }
-
-        public readonly System.Collections.Generic.List<PacketType> ArenaLog = new System.Collections.Generic.List<PacketType>();
 
         JObject PreSeason
         {

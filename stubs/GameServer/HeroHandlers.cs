@@ -4,7 +4,9 @@
 // HeroEnchantEXPInfo row gives at its enchant step, and the base hero steps up while its enchant
 // EXP reaches the HeroEnchantLevelInfo row's need; a mix or a remix gives the first hero (by table
 // id) of the next grade, an evolution the HeroEvolutionTable row's EvolutionHeroID; a random
-// level is one level up; a skill upgrade one grade up; a transcendence one level up.
+// level is one level up; a skill upgrade one grade up for the GlobalTable's HeroSkillUpgradeHeart
+// hearts; a transcendence raises the max level by the HeroTranscendence row's gain for the material
+// (grade 6 or 7), up to GlobalTable MaxTransLevel, for the HeroTranscendencePrice of the base hero.
 using System;
 using System.Linq;
 using Newtonsoft.Json.Linq;
@@ -192,6 +194,11 @@ namespace GameServer
                     return Result(ServerError);
                 JObject skills = Skills(hero);
                 int grade = (skills.Value<int?>(upgrade.skill_table_id.ToString()) ?? 0) + 1;
+                SkillInfoTableData skill = Table<SkillInfoTableData>.GetProperty(upgrade.skill_table_id);
+                if (skill == null || grade > skill.SkillMaxLevel)
+                    return Result((int)HeroSkillUpgradeResult.kMaxGrade);
+                if (!Pay(4, Table<GlobalTableData>.GetProperty("HeroSkillUpgradeHeart").Note))
+                    return Result((int)HeroSkillUpgradeResult.kNotEnoughHeart);
                 skills[upgrade.skill_table_id.ToString()] = grade;
                 hero["skill_enchant_list"] = skills;
                 return new S2C_Hero_Skill_Upgrade { result = 0, skill_table_id = upgrade.skill_table_id, skill_grade = grade };
@@ -199,11 +206,25 @@ namespace GameServer
             On(PacketType.Hero_Trans_Level, p =>
             {
                 C2S_Hero_TransLevel trans = Read<C2S_Hero_TransLevel>(p);
-                JObject hero = Hero(trans.uid_base_hero);
-                if (hero == null || Hero(trans.uid_material_hero) == null)
+                JObject hero = Hero(trans.uid_base_hero), material = Hero(trans.uid_material_hero);
+                if (hero == null || material == null)
                     return Result(ServerError);
+                HeroTableData table = Table<HeroTableData>.GetProperty((int)hero["hero_table_id"]), by = Table<HeroTableData>.GetProperty((int)material["hero_table_id"]);
+                HeroTranscendenceTableData row = Table<HeroTranscendenceTableData>.GetProperty(table.ID);
+                int max = Table<GlobalTableData>.GetProperty("MaxTransLevel").Note - 30;
+                if (row == null)
+                    return Result(4);
+                if ((int)hero["trans_level"] >= max)
+                    return Result(6);
+                if (by.Grade < 6)
+                    return Result(7);
+                HeroTranscendencePriceTableData price = HeroTranscendencePriceTable.GetProperty(table.Grade, (int)hero["level"]);
+                if (price != null && !Pay(price.UseItem, price.ItemCount))
+                    return Result(1);
+                int up = by.Grade == 6 ? (row.SameGrade6HeroID == by.ID ? row.MaxLevelUp_2 : row.OtherGrade6MaxLevelUp)
+                    : row.SameGrade7HeroID == by.ID ? row.MaxLevelUp_1 : row.OtherGrade7MaxLevelUp;
                 RemoveHeroes(new[] { trans.uid_material_hero });
-                hero["trans_level"] = (int)hero["trans_level"] + 1;
+                hero["trans_level"] = Math.Min((int)hero["trans_level"] + up, max);
                 return new S2C_Hero_TransLevel { result = 0, uid_base_hero = trans.uid_base_hero, trans_level = (int)hero["trans_level"] };
             });
             On(PacketType.Book_Hero_Info, p => new JObject

@@ -96,6 +96,7 @@ namespace GameServer
                         break;
                     CPacket request = new CPacket();
                     request.SetBuffer(frame, 0, length);
+                    _from = stream;
                     CPacket reply = Answer(request);
                     if (reply != null)
                         lock (stream)

@@ -50,6 +50,7 @@ namespace GameServer
                 Give(got.table_type, got.table_id, got.count);
                 return new S2C_ShopUI_Purchase { result = 0, count = 1, buy_items = new[] { got } };
             });
+            On(PacketType.Event_Purchase, _handlers[PacketType.Shop_Purchase]);
             On(PacketType.Shop_Present, p =>
             {
                 C2S_ShopUI_Present present = Read<C2S_ShopUI_Present>(p);

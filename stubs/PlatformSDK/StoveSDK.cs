@@ -2,6 +2,7 @@
 // registered listener, on the main thread in a later frame, with the JSON the game's listener reads.
 // The answers come from sdk-settings.json beside the program (GAME_SERVER_PORT overrides server_port).
 // A purchase is never paid: it answers PurchaseReturnCode, which only a test may change.
+// The CDN is the folder cdn_aos names under the source tree (a file:// address): the bundle list and bundles.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -32,6 +33,8 @@ public static class StoveSDK
         Dictionary<string, object> s = (Dictionary<string, object>)StoveMiniJSON.Json.Deserialize(File.ReadAllText(path));
         string port = Environment.GetEnvironmentVariable("GAME_SERVER_PORT");
         if (!string.IsNullOrEmpty(port)) s["server_port"] = long.Parse(port);
+        for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
+            if (Directory.Exists(Path.Combine(d.FullName, (string)s["cdn_aos"]))) { s["cdn_aos"] = new Uri(Path.Combine(d.FullName, (string)s["cdn_aos"])).AbsoluteUri; break; }
         return s;
     }
 

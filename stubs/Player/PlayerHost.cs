@@ -1,5 +1,5 @@
 // Stand-in for the engine's player input and display: runs the commands a person (or a test) gives
-// (click, type, key, wait, screen, account, send, quit) between frames, and prints the active screen as text.
+// (click, type, key, load, wait, screen, account, send, quit) between frames, and prints the active screen as text.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -68,6 +68,7 @@ public static class PlayerHost
         if (line.Length == 0 || line.StartsWith("#")) return true;
         string[] words = line.Split(' ', 2);
         string arg = words.Length > 1 ? words[1].Trim() : "";
+        List<CPacket> waiting = PacketManager.Instance ? new List<CPacket>(PacketManager.Instance._recvWaitPacketSeq) : new List<CPacket>();
         try
         {
             switch (words[0])
@@ -96,6 +97,10 @@ public static class PlayerHost
                     }
                 case "key":
                     Input.SimulateKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true));
+                    break;
+                case "load":
+                    // As a developer opening a scene in the editor: "load TestScene".
+                    Application.LoadLevel(arg);
                     break;
                 case "wait":
                     Engine.RunFor(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture));
@@ -135,8 +140,8 @@ public static class PlayerHost
             Console.Error.WriteLine("error: " + line + ": " + e.Message);
         }
         for (int i = 0; i < SettleFrames && !Engine.QuitRequested; ++i) Engine.Step();
-        // and the requests the command sent have their replies.
-        Engine.RunUntil(() => !PacketManager.Instance || PacketManager.Instance._recvWaitPacketSeq.Count == 0, 10);
+        // and the requests the command sent (not those already waiting) have their replies.
+        Engine.RunUntil(() => !PacketManager.Instance || PacketManager.Instance._recvWaitPacketSeq.All(waiting.Contains), 10);
         return !Engine.QuitRequested;
     }
 

@@ -3,7 +3,7 @@
 // children are the monsters' places, "BossPos" in the last step and a warp zone at the end of each
 // step but the last. The raid map: "MainCamPos", "PartyPos0..4", "BossPos". "PVP_3" (arena, team
 // battle, skill test): the arena's start zones, "TeamPos0..2"/"EnemyPos0..2" and the skill test's places.
-// The test scenes ("MapTestScene", "TestScene") hold their main object.
+// The test scenes ("MapTestScene", "TestScene") hold their main object (and the map its ground).
 // Also what the battle's screens held in the UI scene: the prefabs they point at (LinkObjects' and the
 // slot lists'; loaded blank prefabs, each holding its component with its arrays where the code reads
 // them at once), their own sub-slots, the shard panel inside the adventure lobby and the handlers
@@ -21,7 +21,7 @@ public static partial class Scenes
         Engine.RegisterScene("raid_scene01", RaidMap);
         Engine.RegisterScene("PVP_3", PvpMap);
         // The developers' test scenes: a map walked by clicks under an orbiting camera, and a frame counter.
-        Engine.RegisterScene("MapTestScene", () => { BattleMap(); Add<MotionBlur>("MotionBlur"); Add<MapTestSceneMain>("MapTestSceneMain"); });
+        Engine.RegisterScene("MapTestScene", () => { BattleMap(); Add<BoxCollider>("Ground").size = new Vector3(100, 0, 100); Add<MotionBlur>("MotionBlur"); Add<MapTestSceneMain>("MapTestSceneMain"); });
         Engine.RegisterScene("TestScene", () => Add<TestScene>("TestScene"));
     }
 
@@ -85,6 +85,11 @@ public static partial class Scenes
         // A party slot reads its number from its name.
         foreach (PartyHeroSlot[] slots in new[] { Find<AdvQuestUI>()._partyHeroSlot, Find<PvpArenaBattleUI>()._partyHeroSlot })
             for (int i = 0; i < slots.Length; i++) slots[i].name = "PartyHeroSlot" + (i + 1);
+        // The battle's auto-repeat button and the result's auto-repeat popup hold their labels.
+        Find<AdvQuestUI>()._label_autoRepeatButton.transform.SetParent(Find<AdvQuestUI>()._autoRepeatObj.transform, false);
+        AdvQuestResultUI result = Find<AdvQuestResultUI>();
+        foreach (UILabel l in new[] { result._staticlabel_Popup_Title, result._staticlabel_popup1, result._staticlabel_popup2, result._staticlabel_popupOk, result._label_autoRepeatCount })
+            l.transform.SetParent(result._autoRepeat_Popup.transform, false);
         // The ready screen's reward boxes (inspector-filled [Serializable] parts).
         AdvReadyUI ready = Find<AdvReadyUI>();
         ready.first_clear_reward = (AdvReadyUI.FirstClearReward)Element(ready.transform, typeof(AdvReadyUI.FirstClearReward), "first_clear_reward");

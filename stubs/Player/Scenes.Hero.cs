@@ -47,6 +47,12 @@ public static partial class Scenes
         ItemCreateUI create = Find<ItemCreateUI>();
         create._createListObject = Prefab("CreateItemList", null);
         create._createListObject.GetComponent<CreateItemList>()._itemIconPrefab = Prefab("ItemIcon_Info", "OnClickItem");
+        Find<HeroUIShare>().transform.SetParent(Find<HeroUIShareList>().transform, false);
+        Add<Camera>("UI Camera1", root);
+        HeroUIModelManager models = Find<HeroUIModelManager>();
+        models._modelTweens = new UITweener[] { Add<TweenPosition>("_modelTweens0", models.transform) };
+        GameObject title = Find<HeroUITransLevel>()._heroSlotTitlePrefab;
+        FillArrays(title.AddComponent<HeroBG_Slot>(), title.transform);
         PictureBookUI book = Find<PictureBookUI>();
         book._state = PictureBookUI.PictureBookTabState.kTab_1;
         foreach (GameObject[] step in new[] { book._evolutionCharStep2, book._evolutionCharStep3, book._evolutionCharStep4, book._evolutionCharStep5 })

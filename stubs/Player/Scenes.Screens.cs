@@ -47,7 +47,14 @@ public static partial class Scenes
         }
         GuildSupportSlotUI support = Find<GuildSupportUI>()._slotRes.GetComponent<GuildSupportSlotUI>();
         foreach (string f in new[] { "_mainHero", "_dispatchHero1", "_dispatchHero2" })
-            typeof(GuildSupportSlotUI).GetField(f).SetValue(support, Add<GuildSupportSlotPortraitUI>(f, support.transform));
+        {
+            GuildSupportSlotPortraitUI portrait = Add<GuildSupportSlotPortraitUI>(f, support.transform);
+            typeof(GuildSupportSlotUI).GetField(f).SetValue(support, portrait);
+            Engine.Wire(portrait);
+            UIButtonMessage discard = portrait._discardButton.AddComponent<UIButtonMessage>();
+            discard.target = portrait.gameObject;
+            discard.functionName = "OnClickDiscard";
+        }
         // The member list made its pool in Awake, before its slot prefab was set: it makes it again once the scene is built.
         GuildBattleMemberListUI members = Find<GuildBattleMemberListUI>();
         foreach (Transform t in new System.Collections.Generic.List<Transform>(members.listRoot.transform.Cast<Transform>()))
@@ -59,10 +66,6 @@ public static partial class Scenes
         foreach (GameObject castle in Find<GuildBattleUI>().castleList) FillArrays(castle.AddComponent<GuildBattleCastleUI>(), castle.transform);
         Panel(Find<TutorialUI>(), "_uiObj", false, "_labelTitle", "_labelDialogue");
         Panel(Find<BigSizeEventPopupUI>(), "_uiObj", false, "_label_Name", "_label_Cost");
-        ChattingUI chat = Find<ChattingUI>();
-        Panel(chat, "_uiObj", false, "_input", "_label_Chat", "_label_Channel");
-        Panel(chat, "_simpleChatObj", true, "_label_SimpleChat");
-        chat._input.onSubmit.Add(new EventDelegate(chat.OnSubmit));
         MessageBoxUI box = Find<MessageBoxUI>();
         Panel(box, "_priceObj", true, "_spritePriceIcon", "_labelPrice");
         Panel(box, "_btnOk", true, "_labelOkButton");
@@ -96,7 +99,7 @@ public static partial class Scenes
         // The lobby's buttons that open a screen straight from the inspector.
         Transform lobby = Find<MainLobbyUI>().transform;
         Add<UIButton>("MailButton", lobby).onClick.Add(new EventDelegate(Find<MailUI>().Show));
-        Add<UIButton>("ChatButton", lobby).onClick.Add(new EventDelegate(chat.Show));
+        Add<UIButton>("ChatButton", lobby).onClick.Add(new EventDelegate(Find<ChattingUI>().Show));
         HelpEnableObject help = Add<HelpEnableObject>("HelpButton", lobby);
         help.gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(help.PlayView));
     }

@@ -16,7 +16,7 @@ public static partial class Scenes
     static readonly Type[] MainChildren = { typeof(UserInfo), typeof(TownInfo), typeof(HeroInven), typeof(ItemInven), typeof(EquipInven),
         typeof(PvpArenaManager), typeof(PvpTeamManager), typeof(AchieveStorage), typeof(SoundManager) };
     static readonly Type[] Persistent = { typeof(ClientSocket), typeof(PacketManager), typeof(PlatformHelper), typeof(InAppManager),
-        typeof(ResourceManager), typeof(ArenaSocket) };
+        typeof(ResourceManager), typeof(ArenaSocket), typeof(ChattingUI) };
     static readonly Type[] LoginScreens = { typeof(LoginUI), typeof(MakeNicknameUI), typeof(PrologueUI), typeof(ConnectUI) };
     static readonly Type[] LoginBoxes = { typeof(MessageBoxUI), typeof(ExitMessageBoxUI) };
     // Singletons that only a battle map or another scene holds, never UIScene.
@@ -42,6 +42,10 @@ public static partial class Scenes
         GameObject main = Add<Main>("Main").gameObject;
         foreach (Type t in MainChildren) Add(t, t.Name, main.transform);
         foreach (Type t in Persistent) Add(t, t.Name);
+        ChattingUI chat = Find<ChattingUI>();
+        Panel(chat, "_uiObj", false, "_input", "_label_Chat", "_label_Channel");
+        Panel(chat, "_simpleChatObj", true, "_label_SimpleChat");
+        chat._input.onSubmit.Add(new EventDelegate(chat.OnSubmit));
         UnityEngine.Object.FindObjectOfType<ClientSocket>().connectServer = ClientSocket.ServerType.kStove;
         LoginLoadingUI loading = Add<LoginLoadingUI>("LoginLoadingUI");
         loading._root = Add<UIRoot>("LoginRoot");
@@ -86,13 +90,13 @@ public static partial class Scenes
         ScreenParts();
         BattleScreens();
         StartScreens();
-        // Screens start hidden, after their Awake has run; the lobby's own parts, the tutorial guide and the chat (they hide their own panels) and the managers stay.
+        // Screens start hidden, after their Awake has run; the lobby's own parts, the tutorial guide and the event popup (they hide their own panels) and the managers stay.
         List<GameObject> screens = root.Cast<Transform>().Select(t => t.gameObject)
             .Where(g => g.GetComponents<MonoBehaviour>().Any(c => Hidden(c.GetType()))).ToList();
         Engine.Post(() => screens.ForEach(g => g.SetActive(false)));
     }
 
-    static readonly string[] Shown = { "TopInfoUI", "AccountUI", "LoadingUI", "MainLobbyUI", "HeroUIValidation", "TutorialUI", "BigSizeEventPopupUI", "ChattingUI" };
+    static readonly string[] Shown = { "TopInfoUI", "AccountUI", "LoadingUI", "MainLobbyUI", "HeroUIValidation", "TutorialUI", "BigSizeEventPopupUI" };
     static bool Hidden(Type t) { return !Shown.Contains(t.Name) && !t.Name.EndsWith("Manager"); }
 
     static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }

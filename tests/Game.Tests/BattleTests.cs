@@ -78,6 +78,23 @@ public class BattleTests
         }
     }
 
+    // Auto-repeat of a 3-star stage: each clear's result starts the next run, until the limit stops it.
+    [Fact]
+    public void AutoRepeatReplaysTheClearedStageUpToItsLimit()
+    {
+        using (GameRun run = new GameRun())
+        {
+            Ready(run, 1);
+            Table<GlobalTableData>.GetProperty("AdvRepeatPlayMaxCount").Note = 2;
+            run.Do("click AdvReadyUI.OnAutoRepeatButton", "click MessageBoxUI.OnOkButtonClick");
+            Assert.True(Shows(run, "_autoRepeat_Popup/_label_autoRepeatCount: \"Adventure auto repeat count 1/2\""));
+            Assert.True(run.Until(() => QuestManager.Instance._adv_auto_count == 2, 120));
+            Assert.True(Shows(run, "_labelMessage: \"Adventure auto repeat limit\\n[FFFF00]2/2[-]\""));
+            Assert.False(QuestManager.Instance.IsAutoRepeat);
+            Assert.Equal(50160, (int)run.Account["user"]["gold"]);
+        }
+    }
+
     [Fact]
     public void StageIsFoughtWithAHelperToItsResultAndTheNextStageOpens()
     {
@@ -87,6 +104,7 @@ public class BattleTests
             run.Do("click AdvQuestUI.CallFriendHero");
             Assert.Equal("Friend1", AdvFriendListUI.Instance._friendHeroInfo.nickname);
             Assert.True(PlayerManager.Instance.FriendHero.gameObject.activeSelf);
+            Assert.NotNull(PlayerManager.Instance.FriendHero._baseAttackSkillProproperty[0]);
             Assert.True(Shown(run, AdvQuestResultUI.Instance, 60));
             Assert.Contains("_label_Success_CurrentArea: \"Wolf Den\"", run.Do("screen"));
             Assert.Equal(101003, (int)run.Account["user"]["adv_clear_index"]);
@@ -138,12 +156,12 @@ public class BattleTests
     {
         using (GameRun run = new GameRun())
         {
-            Application.LoadLevel("MapTestScene");
-            Assert.True(run.Until(() => MapTestSceneMain.Instance));
-            run.Do("key F7");
+            Assert.True(run.InLobby());
+            run.Do("load MapTestScene", "key F7", "key Mouse0", "wait 2");
             Assert.Equal(0f, MotionBlur.Instance.blurAmount);
+            Assert.NotEqual(Vector3.zero, MapTestSceneMain.Instance.transform.position);
             Assert.NotEqual(Vector3.zero, Camera.main.transform.position);
-            Application.LoadLevel("TestScene");
+            run.Do("load TestScene");
             Assert.True(run.Until(() => run.Do("screen").Contains("_labelFPS: \"Screen W")));
         }
     }

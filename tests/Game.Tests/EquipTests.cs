@@ -131,6 +131,21 @@ public class EquipTests
         }
     }
 
+    [Fact]
+    public void ItemsOfTheCollectEventGotInTheArenaShowForASecond()
+    {
+        using (GameRun run = new GameRun())
+        {
+            Assert.True(run.InLobby());
+            run.Do("click MainLobbyUI.OnBattleButtonClick", "click PvpModeUI.OnClickArena", "click PvpArenaUI.OnClickJoin");
+            Assert.True(run.Until(() => PvpArenaManager.Instance._isPvpArenaStart));
+            string screen = run.Do("send Pvp_Arena_GetEventGatherItem {\"gather_type\":1,\"count\":1200}", "screen");
+            Assert.Contains("GetCollectItemUI/_sprite_ItemIcon: sprite=icon_ore", screen);
+            Assert.Contains("GetCollectItemUI/_label_Count: \"X 1,200\"", screen);
+            Assert.DoesNotContain("GetCollectItemUI", run.Do("wait 1.5", "screen"));
+        }
+    }
+
     // ItemManageCriteria: helm and shoes count as armour, attribute stones as other; grade, then
     // star, rarity and enchant, or table id, either way round.
     [Fact]

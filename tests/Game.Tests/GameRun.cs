@@ -12,8 +12,10 @@ public sealed class GameRun : IDisposable
     {
         Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", Path.GetTempFileName());
         Engine.Reset();
-        // Each run of the game is a new process: the SDK listener made by the last run goes.
+        // Each run of the game is a new process: the SDK listener made by the last run goes, and so
+        // does a screen's pending return from the management screens.
         StoveGameListener.Instance = null;
+        ManagementUI.AfterExitManagementDel = null;
         PlayerHost.Start(0);
     }
 

@@ -27,21 +27,31 @@ public class GuildTests
         }
     }
 
+    // The master names Friend1 sub-master, then normal, then hands him the master's rank: from then
+    // on the player may appoint no one.
     [Fact]
-    public void TheMasterNamesASubMasterAndAttendanceGivesItsReward()
+    public void AttendanceGivesItsRewardAndTheMasterAppointsUntilHeHandsHisRankOver()
     {
         using (GameRun run = new GameRun())
         {
             Guild(run, () => run.Do("screen").Contains("label_guild_name: \"Loopback\""), "click GuildUI.OnClickAttend");
             Assert.True(run.Until(() => run.Do("screen").Contains("\"Achieve get item: Guild Coin 10\"")));
-            run.Do("click MessageBoxUI.OnOkButtonClick", "click GuildUI+GuildMemberSlot.OnClickAppoint 2", "click GuildAppointUI.OnClickButtonSubMaster",
-                "click GuildAppointUI.OnClickAppoint", "click MessageBoxUI.OnOkButtonClick");
-            Assert.True(run.Until(() => (int)run.Account["guild"]["members"].First(m => (string)m["nickname"] == "Friend1")["grade"] == 1));
+            run.Do("click MessageBoxUI.OnOkButtonClick");
+            int Grade(string name) => (int)run.Account["guild"]["members"].First(m => (string)m["nickname"] == name)["grade"];
+            foreach ((string button, int grade) in new[] { ("SubMaster", 1), ("Normal", 0), ("Master", 2) })
+            {
+                run.Do("click GuildUI+GuildMemberSlot.OnClickAppoint 2", "click GuildAppointUI.OnClickButton" + button, "click GuildAppointUI.OnClickAppoint",
+                    "click MessageBoxUI.OnOkButtonClick");
+                Assert.True(run.Until(() => Grade("Friend1") == grade));
+                run.Do("click MessageBoxUI.OnOkButtonClick");
+            }
+            Assert.Equal(0, Grade("Player1"));
+            Assert.Contains("_labelMessage: \"Guild appoint no master\"", run.Do("click GuildUI+GuildMemberSlot.OnClickAppoint 2", "screen"));
         }
     }
 
     [Fact]
-    public void AHeroIsSentToAMemberOnlyOnceOneIsPicked()
+    public void AHeroIsSentToAMemberOnlyOnceOneIsPickedAndRecalled()
     {
         using (GameRun run = new GameRun())
         {
@@ -53,6 +63,8 @@ public class GuildTests
             Assert.True(run.Until(() => run.Do("screen").Contains("_lblDispatchHeroNum: \"(1 / 2)\"")));
             screen = run.Do("click GuildSupportSlotUI.OnClickDispatchHeroFirst 2", "screen");
             Assert.Contains("GuildSupportHeroInfoUI/_label_Sender: \"Player1\"", screen);
+            run.Do("click UIRoot/GuildSupportUI/_slotTable/GuildSupportUI._slotRes/_dispatchHero1/_discardButton", "click MessageBoxUI.OnOkButtonClick");
+            Assert.True(run.Until(() => !run.Account["guild_support"]["10002"].Any()));
         }
     }
 

@@ -130,6 +130,46 @@ public class HeroTests
     }
 
     [Fact]
+    public void SkillUpgradeOfTheInfoStatesHeroCostsHeartsAndReachesTheMaxLevel()
+    {
+        using (GameRun run = new GameRun())
+        {
+            Assert.True(run.InLobby());
+            Act(run, "click MainLobbyUI.OnItemInvenButtonClick");
+            Assert.True(Shows(run, "HeroUIStateInfo/_lblName: \"Knight\""));
+            Act(run, "click HeroUIStateInfo.OnClickSkillUpgrade", "click HeroSkillUpgradeSlotUI.SendSkillUpgrade");
+            Assert.True(Shows(run, "_skillSlotUI0/_staticLabel_Upgrade: \"Skill upgrade max\""));
+            Assert.Equal(2, (int)Hero(run, 1)["skill_enchant_list"]["2001"]);
+            Assert.Equal(10, (int)run.Account["user"]["friendship_point"]);
+        }
+    }
+
+    // The leader at its max level 30; uid 10 made the grade 6 hero the Knight's row names (+5).
+    [Fact]
+    public void TranscendenceRaisesTheMaxLevelForTheTablesPriceAndRefusesALowGradeMaterial()
+    {
+        using (GameRun run = new GameRun())
+        {
+            Assert.True(run.InLobby());
+            Hero(run, 1)["level"] = 30;
+            Hero(run, 10)["hero_table_id"] = 107;
+            Act(run, "click MainLobbyUI.OnItemInvenButtonClick");
+            Assert.True(Shows(run, "HeroUIStateInfo/_lblLevel: \"Lv.30/30\""));
+            string slot = "click UIRoot/HeroUIShareList/HeroUIShare/_slotRoot/_slotPrefab";
+            string[] trans = { "click HeroUITransLevel.OnClickHeroTransLevelBegin", "click HeroUITransLevel.OnClickHeroTrnasFinalAsk", "click MessageBoxUI.OnOkButtonClick" };
+            Act(run, "click HeroUIStateInfo.OnClickTransLevel", slot + " 2");
+            Act(run, trans);
+            Assert.True(Shows(run, "_labelMessage: \"Hero info trans level error require grade material\""));
+            Assert.Contains("_lblTransMaxLevel: \"30 → 35\"", Act(run, "click MessageBoxUI.OnOkButtonClick", "click HeroUITransLevel.OnClickCancle", slot, "screen"));
+            Act(run, trans);
+            Assert.True(Shows(run, "_lblLevelAfter: \"35\""));
+            Assert.Equal(5, (int)Hero(run, 1)["trans_level"]);
+            Assert.Null(Hero(run, 10));
+            Assert.Equal(35000, (int)run.Account["user"]["gold"]);
+        }
+    }
+
+    [Fact]
     public void TeamsArePlacedRemovedAndARepeatedHeroKindIsRefused()
     {
         using (GameRun run = new GameRun())
@@ -182,11 +222,12 @@ public class HeroTests
             Act(run, "click UIRoot/PictureBookUI/_tabs1");
             Assert.True(Shows(run, "_slotTable1/_subTitleObj/_label: \"Casters\""));
             Act(run, "click UIRoot/PictureBookUI/_tabs0", "click UIRoot/PictureBookUI/_slotTable0/New Game Object/_slotPrefab");
-            string screen = Act(run, "click PictureBookUI.OnClickSubtractLevel", "click PictureBookUI.OnClickSubtractStep", "screen");
+            string screen = Act(run, "click PictureBookUI.OnClickSubtractLevel", "click PictureBookUI.OnClickSubtractStep", "click PictureBookUI.OnclickSkill1", "screen");
             Assert.Contains("_characterName: \"Brave  Knight\"", screen);
             Assert.Contains("_characterLevel: \"29\"", screen);
             Assert.Contains("_characterStep: \"+9\"", screen);
             Assert.Contains("_skills0: sprite=skill_power_strike", screen);
+            Assert.Contains("_label_ToolTipTitle: \"Power Strike\"", screen);
             Assert.Contains("_evolutionCharStep21/_imgPortrait: sprite=hero_paladin", screen);
         }
     }

@@ -40,9 +40,15 @@ public class PvpTests
             run.Do("click PvpArenaUI.OnClickJoin");
             Assert.True(run.Until(() => PvpArenaManager.Instance._isPvpArenaStart && PvpArenaBattleUI.Instance.gameObject.activeSelf));
             Assert.Contains("_arenaBattleRankListPlayer/_label_NickName: \"Player1\"", run.Do("screen"));
+            Assert.True(Shows(run, "_arenaBattleRankList0/_label_NickName: \"Stranger1\""));
             run.Do("click PartyHeroSlot.OnHeroSlotClick 2");
             Assert.Equal(1, PlayerManager.Instance.CurPlayCharacterIdx);
             Assert.True(run.Until(() => PlayerHost.Server.ArenaLog.Contains(PacketType.Pvp_Arena_Battle_ChangeHero)));
+            // The rival's target and hits come through the arena server, the player's hits go to it.
+            run.Do("click PlayerManager.UsePvpBaseAttack");
+            Character me = PlayerManager.Instance.GetPlayCharacter();
+            Character rival = PvpArenaManager.Instance._pvpArenaUserInfo.Values.First(u => u.nick_name == "Stranger1").heroCharacter[0];
+            Assert.True(run.Until(() => rival._target == me && me._hp < me._maxHp && rival._hp < rival._maxHp));
             run.Do("click PvpArenaBattleUI.GoLobby");
             Assert.True(run.InLobby());
         }
@@ -59,7 +65,8 @@ public class PvpTests
             Assert.True(Shown(run, PvpTeamBattleUI.Instance));
             Assert.Equal(3, PvpTeamManager.Instance._enemmyParty.Count);
             Assert.True(Shown(run, PvpTeamResultUI.Instance, 60));
-            Assert.Equal(1, (int)run.Account["pvp_team"]["cur_season_play_count"]);
+            Assert.True(Shows(run, "PvpTeamResultUI/_label_Score: \"10 (+10)\""));
+            Assert.Equal(1, (int)run.Account["pvp_team"]["cur_season_win_count"]);
             Assert.Equal(4, (int)run.Account["pvp_team"]["pvp_play_point"]);
         }
     }

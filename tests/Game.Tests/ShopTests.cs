@@ -72,20 +72,19 @@ public class ShopTests
     }
 
     // A raid while away shows the looted history at login, which queues the event packages opened
-    // by it (PopStore Open_Type RECENT_LOGOUT); the lobby's popup place then shows them.
+    // by it (PopStore Open_Type RECENT_LOGOUT); the lobby's event popup shows one, bought for money: unpaid.
     [Fact]
-    public void ALootedHistoryAtLoginOffersTheRecentLogoutPackage()
+    public void ALootedHistoryAtLoginOffersTheRecentLogoutPackageWhichEndsUnpaid()
     {
         using (GameRun run = new GameRun())
         {
             run.Account["town_battle_history"][0]["recent_logout_history"] = true;
+            string items = run.Account["items"].ToString();
             Assert.True(run.InLobby());
-            Assert.True(run.Until(() => LootedHistoryUI.Instance.gameObject.activeSelf));
-            run.Do("click LootedHistoryUI.OnCloseButtonClick", "click MainLobbyUI.OnClickCastleButton");
-            Assert.True(run.Until(() => CastleLobbyUI.Instance.gameObject.activeSelf));
-            run.Do("click CastleLobbyUI.OnCreateItemClick");
             Assert.True(run.Until(() => run.Do("screen").Contains("BigSizeEventPopupUI/_uiObj/_label_Name: \"Hero Starter Pack\"")));
-            Assert.Contains("_label_Cost: \"4.99\"", run.Do("screen"));
+            run.Do("click LootedHistoryUI.OnCloseButtonClick", "click BigSizeEventPopupUI.OnClickBuy");
+            Assert.True(run.Until(() => run.Do("screen").Contains("ErrorCode(1)")));
+            Assert.Equal(items, run.Account["items"].ToString());
         }
     }
 }

@@ -123,7 +123,7 @@ public class SocialTests
         using (GameRun run = new GameRun())
         {
             Assert.True(run.InLobby());
-            string screen = run.Do("click ChattingUI.FirstChannelJoin", "wait 1", "click UIRoot/MainLobbyUI/ChatButton", "type ChattingUI._input you RudeKnight", "screen");
+            string screen = run.Do("click UIRoot/MainLobbyUI/ChatButton", "type ChattingUI._input you RudeKnight", "screen");
             Assert.Contains("_label_Channel: \"Chat channel: 1\"", screen);
             Assert.True(run.Until(() => run.Do("screen").Contains("_label_Chat: \"[Player1] you ****Knight\"")));
         }

@@ -12,6 +12,13 @@ public class StartTests
     {
         using (GameRun run = new GameRun())
         {
+            // A first start: the bundles load under the prologue, and the tables wait until it has played through.
+            Assert.True(run.Until(() => PrologueUI.Instance && PrologueUI.Instance.gameObject.activeSelf && PrologueUI.Instance._skipButton.activeSelf));
+            Assert.Equal(Table<PrologueTableData>.GetProperty(1).Text, PrologueUI.Instance._labels[0].text);
+            Assert.Equal(LoginMain.LoginState.kBundleDownload, LoginMain.Instance._state);
+            Assert.True(run.Until(() => LoginMain.Instance._state != LoginMain.LoginState.kBundleDownload));
+            Assert.True(PrologueUI.Instance.LoopPlay && ResourceManager.Instance._bNeedPatch);
+            Assert.Equal("1", PlayerPrefs.GetString("BundleVersion"));
             Assert.True(run.InLobby());
             string screen = run.Do("screen");
             Assert.Contains("\"" + (string)run.Account["user"]["nickname"] + "\"", screen);
@@ -120,6 +127,8 @@ public class StartTests
             string w = "click UIRoot/GameOptionsUI/_windowMainOptions0/";
             run.Do("click MainLobbyUI.OnStartGameOption", "click UIRoot/GameOptionsUI/_toggleMainOptions0", w + "_toggleOptionType0", w + "_toggleOptionType1",
                 w + "_toggleOptionType2", w + "_toggleOptionGraphic2", w + "_toggleOptionFrame0", "click GameOptionsUI.OnClickedPushAllamOnOff");
+            Assert.Equal(InGameMessageTable.GetPropertyFromLanguage("_txtGameOptionTitle"), GameOptionsUI.Instance.label_mainTitle.text);
+            Assert.Equal(ClientSocket.Instance._loginResult.userID, GameOptionsUI.Instance.label_PlayerID.text);
             Assert.Equal(new[] { 0, 0, -2, 25 }, new[] { SoundManager.Instance.m_musicOnOff, SoundManager.Instance.m_soundOnOff, Screen.sleepTimeout, Application.targetFrameRate });
             Assert.Equal(new[] { 0, 0, -2, 2, 25 }, new[] { "BGM", "SoundOnOff", "ScreenSleep", "Quality", "TargetFPS" }.Select(k => PlayerPrefs.GetInt(k)));
             Assert.Equal(StoveGameListener.PushStateEnum.kOff, StoveGameListener.Instance.PushState);
@@ -127,7 +136,7 @@ public class StartTests
                 "click UIRoot/GameOptionsUI/_msgBoxObjType2/table_Country/GameOptionsUI.pref_CountryObj/_toggleSlot 3", "click GameOptionsUI.OnClickedCountryChange");
             Assert.Equal(StoveGameListener.PushStateEnum.kOn, StoveGameListener.Instance.PushState);
             Assert.Equal(CountryTypeEnum.kJapan, CountryManager.GetCountry());
-            Assert.Equal(3, (int)run.Account["user"]["country"]);
+            Assert.True(run.Until(() => (int?)run.Account["user"]["country"] == 3));
             run.Do("click GameOptionsUI.OnClickedStaff");
             Assert.Equal(Table<StaffTableData>.TableList.Count, GameOptionsUI.Instance.table_Staff.transform.childCount);
             Console.SetError(log);
@@ -137,6 +146,12 @@ public class StartTests
             Assert.Contains("LAUNCHUI {\"ui_num\":5}", log.ToString());
             Assert.Contains("LAUNCHUI {\"ui_num\":6}", log.ToString());
             Assert.True(run.InLobby());
+            Assert.False(ResourceManager.Instance._bNeedPatch);
+            run.Do("click MainLobbyUI.OnStartGameOption", "click GameOptionsUI.OnClickedLanguageSetting",
+                "click UIRoot/GameOptionsUI/_msgBoxObjType2/table_Country/GameOptionsUI.pref_CountryObj/_toggleSlot 1", "click GameOptionsUI.OnClickedCountryChange");
+            Assert.True(run.Until(() => LoginMain.Instance));
+            Assert.True(run.InLobby());
+            Assert.Equal(LanguageEnum.kKorean, LanguageManager.GetLanguage());
         }
     }
 }

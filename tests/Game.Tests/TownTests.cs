@@ -41,6 +41,24 @@ public class TownTests
         }
     }
 
+    // Heroes placed from the mine's info fill the castle's three places first; one of a kind already
+    // there is refused; the next goes to the mine.
+    [Fact]
+    public void HeroesPlacedFromABuildingFillTheCastleFirst()
+    {
+        using (GameRun run = new GameRun())
+        {
+            const string Card = "click UIRoot/FormationManageUI/_heroListRoot/1@";
+            Castle(run, "click CastleLobbyUI.OnClickTownInfo", "click TownInfoUI.OnClickObject2", "click TownObjectInfoUI.OnClickPetPlace");
+            Assert.True(run.Until(() => !CastleLobbyUI.Instance.gameObject.activeSelf));
+            run.Do(Card + 4, Card + 5, Card + 7);
+            Assert.Contains("\"Hero place error code 10\"", run.Do(Card + 6, "screen"));
+            run.Do("click MessageBoxUI.OnOkButtonClick", Card + 1, "click TopInfoUI.OnBackButtonClick", "click CastleLobbyUI.OnClickTownInfo", "click TownInfoUI.OnClickObject2");
+            Assert.Contains("_spritePlaceHeros0: sprite=hero_knight", run.Do("screen"));
+            Assert.Equal(new[] { 32, 36, 36, 36 }, run.Account["heroes"].Select(h => (int?)h["town_object_seq"] ?? 0).Where(s => s > 0).OrderBy(s => s));
+        }
+    }
+
     // The castle's upgrade costs its table's gold, a cancel gives it back, and finishing at once costs
     // UpJewelCount gems for the share of UpTime left (all of it: 10).
     [Fact]
@@ -92,18 +110,21 @@ public class TownTests
         }
     }
 
+    // Five buildings down (the three gates first) give 200 of the target's 600 points: a win, a try
+    // counted, and the grade's first reward step (500 gold) shown.
     [Fact]
-    public void ACastleMissionOnItsTargetTownEndsWithItsPointsAndCountsATry()
+    public void ACastleMissionWonGivesItsPointsAndTheRewardOfTheStepReached()
     {
         using (GameRun run = new GameRun())
         {
-            Castle(run, "click CastleLobbyUI.OnClickCastleMission");
-            Assert.True(run.Until(() => run.Do("screen").Contains("label_try_count: \"0/3\"")));
-            Assert.Contains("label_mission_name: \"Easy\"", run.Do("click CastleMissionUI.OnClickTarget", "screen"));
-            run.Do("click CastleMissionEnemyInfoUI.OnClickMissionStart");
-            Assert.True(run.Until(() => TownBattleManager.Instance.State == TownBattleState.kPlaying && UnityEngine.Time.realtimeSinceStartup > 3));
+            Castle(run, "click CastleLobbyUI.OnClickCastleMission", "click CastleMissionUI.OnClickTarget", "click CastleMissionEnemyInfoUI.OnClickMissionStart");
+            Assert.True(run.Until(() => TownBattleManager.Instance.DestroyObjectCount() >= 5));
             run.Do("click TownBattleUI.OnBackButtonClick", "click ExitMessageBoxUI.OnOkButtonClick");
-            Assert.True(run.Until(() => run.Do("screen").Contains("_label_TotalMissionPoint: \"0 → 0\"")));
+            Assert.True(run.Until(() => CastleMissionRewardUI.Instance.gameObject.activeSelf));
+            string screen = run.Do("screen");
+            Assert.Contains("_label_TotalMissionPoint: \"0 → 200\"", screen);
+            Assert.Contains("CastleMissionRewardUI/lable_item_count: \"500\"", screen);
+            Assert.Equal(50500, (int)run.Account["user"]["gold"]);
             Assert.Equal(1, (int)run.Account["castle_mission"]["try_count"]);
         }
     }

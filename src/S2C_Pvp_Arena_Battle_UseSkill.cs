@@ -1,0 +1,7 @@
+/// <summary>
+/// Another player's C2S_Pvp_Arena_Battle_UseSkill, handed on by the arena server with its user_uid.
+/// </summary>
+public class S2C_Pvp_Arena_Battle_UseSkill : C2S_Pvp_Arena_Battle_UseSkill
+{
+    public int user_uid;
+}
