@@ -81,8 +81,13 @@ public class ShopTests
             run.Account["town_battle_history"][0]["recent_logout_history"] = true;
             string items = run.Account["items"].ToString();
             Assert.True(run.InLobby());
-            Assert.True(run.Until(() => run.Do("screen").Contains("BigSizeEventPopupUI/_uiObj/_label_Name: \"Hero Starter Pack\"")));
-            run.Do("click LootedHistoryUI.OnCloseButtonClick", "click BigSizeEventPopupUI.OnClickBuy");
+            Assert.True(run.Until(() => LootedHistoryUI.Instance.gameObject.activeInHierarchy));
+            // The lobby's own popup request may be answered before the history queues the package
+            // (two coroutines of the lobby race); the adventure's ready screen asks again.
+            string screen = run.Do("click LootedHistoryUI.OnCloseButtonClick", "click MainLobbyUI.OnAdventureLobbyClick",
+                "click QuestLobbyUI.OnClickArea0", "click AdvStageSllot.OnCliCkQuestButton 3", "screen");
+            Assert.Contains("BigSizeEventPopupUI/_uiObj/_label_Name: \"Hero Starter Pack\"", screen);
+            run.Do("click BigSizeEventPopupUI.OnClickBuy");
             Assert.True(run.Until(() => run.Do("screen").Contains("ErrorCode(1)")));
             Assert.Equal(items, run.Account["items"].ToString());
         }
