@@ -6,7 +6,8 @@ using System.Collections.Generic;
 /// The arena: the player's standing from the game server, joining a match (the game server names
 /// the arena server, ArenaSocket connects to it and asks to be ready), the arena map with the
 /// party at its start zone, the player's actions reported to the arena server while the match runs
-/// (_isPvpArenaStart), and the other players in the room, whose actions the arena server hands on.
+/// (_isPvpArenaStart), and the other players in the room, whose actions the arena server hands on;
+/// kills, rebirths, buff pickups and the match's end come from the arena server.
 /// </summary>
 public class PvpArenaManager : MonoBehaviour
 {
@@ -38,6 +39,10 @@ public class PvpArenaManager : MonoBehaviour
         PacketManager.Instance.AddPacket(PacketType.Pvp_Arena_Battle_UseSkill, Recv_S2C_Pvp_Arena_Battle_UseSkill);
         PacketManager.Instance.AddPacket(PacketType.Pvp_Arena_Battle_SetDamage, Recv_S2C_Pvp_Arena_Battle_SetDamage);
         PacketManager.Instance.AddPacket(PacketType.Pvp_Arena_Battle_ChangeHero, Recv_S2C_Pvp_Arena_Battle_ChangeHero);
+        PacketManager.Instance.AddPacket(PacketType.Pvp_Arena_Battle_KillCount, Recv_S2C_Pvp_Arena_Battle_KillCount);
+        PacketManager.Instance.AddPacket(PacketType.Pvp_Arena_Battle_UserRebirth, Recv_S2C_Pvp_Arena_Battle_UserRebirth);
+        PacketManager.Instance.AddPacket(PacketType.Pvp_Arena_Battle_End, Recv_S2C_Pvp_Arena_Battle_End);
+        PacketManager.Instance.AddPacket(PacketType.Pvp_Arena_Battle_CreateBuff, Recv_S2C_Pvp_Arena_Battle_CreateBuff);
     }
 
     void OnDestroy()
@@ -250,6 +255,51 @@ public class PvpArenaManager : MonoBehaviour
         hero.MoveSet(new Vector3(recv.x, recv.y, recv.z));
         CharacterManager.Instance.AddCharacter(hero);
     }
+
+    void Recv_S2C_Pvp_Arena_Battle_KillCount(CPacket packet)
+    {
+        S2C_Pvp_Arena_Battle_KillCount recv = packet.GetBsonPacket<S2C_Pvp_Arena_Battle_KillCount>();
+        PAUserHeroInfo info;
+        if (_pvpArenaUserInfo.TryGetValue(recv.user_uid, out info))
+        {
+            info.killCount = recv.kill_count;
+            PvpArenaBattleUI.Instance.UpdateBattleRankList();
+        }
+    }
+
+    /// <summary>A player back from the dead: the player's own party, or another's hero in play, at its start zone.</summary>
+    void Recv_S2C_Pvp_Arena_Battle_UserRebirth(CPacket packet)
+    {
+        S2C_Pvp_Arena_Battle_UserRebirth recv = packet.GetBsonPacket<S2C_Pvp_Arena_Battle_UserRebirth>();
+        if ((PAUserResponeResult)recv.result != PAUserResponeResult.kSuccess)
+        {
+            MessageBoxUI.Instance.PushMessageBox(InGameMessageTable.GetPropertyFromLanguage("PAUserResponeResult." + ((PAUserResponeResult)recv.result).ToString()));
+            return;
+        }
+        if (recv.user_uid == _pvpArenaReady.user_uid)
+        {
+            PvpArenaResponUI.Instance.Hide();
+            PlayerManager.Instance.PvpArenaPlayerReset(recv.start_zone_index);
+            return;
+        }
+        Character hero = Other(recv.user_uid);
+        if (hero == null)
+            return;
+        hero.CreateHpBar();
+        hero.IsDead = false;
+        hero._hp = hero._maxHp;
+        hero.ChangeState(CharacterStateType.eShow);
+        hero.MoveSet(PvpArenaPositionInfo.Instance.StartPosition[recv.start_zone_index].transform.localPosition);
+    }
+
+    /// <summary>The match is over: the player's place is shown, and its OK leads back to the lobby.</summary>
+    void Recv_S2C_Pvp_Arena_Battle_End(CPacket packet)
+    {
+        S2C_Pvp_Arena_Battle_End recv = packet.GetBsonPacket<S2C_Pvp_Arena_Battle_End>();
+        _isPvpArenaStart = false;
+        PvpArenaResponUI.Instance.Hide();
+        MessageBoxUI.Instance.PushMessageBox(string.Format(InGameMessageTable.GetPropertyFromLanguage("Label_PvpArenaResultRank"), recv.rank), PvpArenaBattleUI.Instance.gameObject, "GoLobby");
+    }
     #endregion
 
     #region During the match
@@ -257,6 +307,16 @@ public class PvpArenaManager : MonoBehaviour
     {
         S2C_Pvp_Arena_GetEventGatherItem recv = packet.GetBsonPacket<S2C_Pvp_Arena_GetEventGatherItem>();
         GetCollectItemUI.Instance.Show((EventGatherType)recv.gather_type, recv.count);
+    }
+
+    /// <summary>A pickup that the first hero to step on takes (BuffObject).</summary>
+    void Recv_S2C_Pvp_Arena_Battle_CreateBuff(CPacket packet)
+    {
+        S2C_Pvp_Arena_Battle_CreateBuff recv = packet.GetBsonPacket<S2C_Pvp_Arena_Battle_CreateBuff>();
+        GameObject obj = new GameObject("BuffObject");
+        obj.transform.localPosition = new Vector3(recv.x, recv.y, recv.z);
+        obj.AddComponent<BoxCollider>().isTrigger = true;
+        obj.AddComponent<BuffObject>().SetBuffID(recv.buff_table_id);
     }
 
     public void Send_C2S_Pvp_Arena_Battle_Move()
@@ -333,6 +393,12 @@ public class PvpArenaManager : MonoBehaviour
     {
         SendArena(new C2S_Pvp_Arena_Battle_UserDead(), PacketType.Pvp_Arena_Battle_UserDead);
         PvpArenaResponUI.Instance.Show();
+    }
+
+    /// <summary>From the respawn screen; the arena server refuses it until the wait after the death is over.</summary>
+    public void Send_C2S_Pvp_Arena_Battle_UserRebirth()
+    {
+        SendArena(new C2S_Pvp_Arena_Battle_UserRebirth(), PacketType.Pvp_Arena_Battle_UserRebirth);
     }
     #endregion
 }

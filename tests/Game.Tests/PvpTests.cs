@@ -31,7 +31,7 @@ public class PvpTests
     }
 
     [Fact]
-    public void ArenaMatchRunsWithItsRankListAndReportsToTheServer()
+    public void ArenaMatchRunsToItsEndWithDeathRebirthAndKills()
     {
         using (GameRun run = new GameRun())
         {
@@ -44,12 +44,29 @@ public class PvpTests
             run.Do("click PartyHeroSlot.OnHeroSlotClick 2");
             Assert.Equal(1, PlayerManager.Instance.CurPlayCharacterIdx);
             Assert.True(run.Until(() => PlayerHost.Server.ArenaLog.Contains(PacketType.Pvp_Arena_Battle_ChangeHero)));
+            // The buff the arena server put where the player stood goes to the first hero on it, shown on its line.
+            Assert.True(Shows(run, "_sprite_Buff: sprite=buff_defence"));
+            Assert.Contains(PacketType.Pvp_Arena_Battle_GetBuff, PlayerHost.Server.ArenaLog);
             // The rival's target and hits come through the arena server, the player's hits go to it.
             run.Do("click PlayerManager.UsePvpBaseAttack");
             Character me = PlayerManager.Instance.GetPlayCharacter();
             Character rival = PvpArenaManager.Instance._pvpArenaUserInfo.Values.First(u => u.nick_name == "Stranger1").heroCharacter[0];
             Assert.True(run.Until(() => rival._target == me && me._hp < me._maxHp && rival._hp < rival._maxHp));
-            run.Do("click PvpArenaBattleUI.GoLobby");
+            // The rival's kill is counted; the rebirth is refused until its wait is over, then the party stands again.
+            Assert.True(Shows(run, "PvpArenaResponUI/_btnRebirth: button"));
+            Assert.True(Shows(run, "_arenaBattleRankList0/_label_KillCount: \"1\""));
+            run.Do("click PvpArenaResponUI.OnClickRebirth");
+            Assert.True(Shows(run, "_labelMessage: \"Wait time\""));
+            run.Until(() => false, GameServer.Server.RebirthSeconds);
+            run.Do("click MessageBoxUI.OnOkButtonClick", "click PvpArenaResponUI.OnClickRebirth");
+            Assert.True(run.Until(() => !PvpArenaResponUI.Instance.gameObject.activeSelf && PlayerManager.Instance.GetPlayCharacter()._hp == PlayerManager.Instance.GetPlayCharacter()._maxHp));
+            // The end: the place by kills (one more than those with more), that place's points on the account.
+            Assert.True(Shows(run, "_labelMessage: \"PvP arena result rank: "));
+            int[] kills = PvpArenaManager.Instance._pvpArenaUserInfo.Values.OrderBy(u => u.nick_name != "Player1").Select(u => u.killCount).ToArray();
+            int rank = kills[1] > kills[0] ? 2 : 1;
+            Assert.Contains("result rank: " + rank, run.Do("screen"));
+            Assert.Equal(rank == 1 ? 30 : 20, (int)run.Account["pvp_arena"]["season_point"]);
+            run.Do("click MessageBoxUI.OnOkButtonClick");
             Assert.True(run.InLobby());
         }
     }

@@ -1,0 +1,3 @@
+public class C2S_Pvp_Arena_Battle_UserRebirth
+{
+}
