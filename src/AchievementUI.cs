@@ -159,21 +159,9 @@ public class AchievementUI : MonoBehaviour
 			: new List<AchieveInfo>();
 		list.Sort(Compare);
 
-		for (int i = list.Count; i < _slots.Count; i++)
-		{
-			_slots[i].gameObject.SetActive(false);
-		}
+		GameUtil.ShowSlots(_slots, list.Count, _slotTable.gameObject, _slotRes);
 		for (int i = 0; i < list.Count; i++)
 		{
-			if (i >= _slots.Count)
-			{
-				GameObject obj = NGUITools.AddChild(_slotTable.gameObject, _slotRes);
-				AchievementSlot slot = obj.GetComponent<AchievementSlot>();
-				if (slot == null)
-					slot = obj.AddComponent<AchievementSlot>();
-				_slots.Add(slot);
-			}
-			_slots[i].gameObject.SetActive(true);
 			_slots[i].SetInfo(list[i]);
 		}
 		_slotTable.Reposition();

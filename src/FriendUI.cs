@@ -151,22 +151,9 @@ public class FriendUI : MonoBehaviour
 		FriendInfo[] list = UserInfo.Instance.FriendList != null ? UserInfo.Instance.FriendList.friend_list : null;
 		int count = list != null ? list.Length : 0;
 
-		for (int i = count; i < _slots.Count; i++)
-		{
-			_slots[i].gameObject.SetActive(false);
-		}
-
+		GameUtil.ShowSlots(_slots, count, _friendListTable.gameObject, _friendSlotRes);
 		for (int i = 0; i < count; i++)
 		{
-			if (i >= _slots.Count)
-			{
-				GameObject obj = NGUITools.AddChild(_friendListTable.gameObject, _friendSlotRes);
-				FriendSlot slot = obj.GetComponent<FriendSlot>();
-				if (slot == null)
-					slot = obj.AddComponent<FriendSlot>();
-				_slots.Add(slot);
-			}
-			_slots[i].gameObject.SetActive(true);
 			_slots[i].SetInfo(list[i]);
 		}
 

@@ -1,7 +1,10 @@
 using System;
+using System.Collections.Generic;
+using UnityEngine;
 
 /// <summary>
-/// Time helpers: the current time in seconds as the game stores it, and a count of seconds as text.
+/// Time helpers: the current time in seconds as the game stores it, and a count of seconds as text;
+/// and the pool of slots that the list screens fill.
 /// </summary>
 public class GameUtil
 {
@@ -26,5 +29,25 @@ public class GameUtil
         if (hours > 0)
             return string.Format("{0}:{1:00}:{2:00}", hours, minutes, secs);
         return string.Format("{0:00}:{1:00}", minutes, secs);
+    }
+
+    /// <summary>
+    /// Shows the first count slots of a list screen's pool, made from the prefab under the table as
+    /// more are needed (with the slot's component added if the prefab lacks it), and hides the rest.
+    /// </summary>
+    public static void ShowSlots<T>(List<T> slots, int count, GameObject table, GameObject prefab) where T : Component
+    {
+        for (int i = slots.Count; i < count; i++)
+        {
+            GameObject obj = NGUITools.AddChild(table, prefab);
+            T slot = obj.GetComponent<T>();
+            if (slot == null)
+                slot = obj.AddComponent<T>();
+            slots.Add(slot);
+        }
+        for (int i = 0; i < slots.Count; i++)
+        {
+            slots[i].gameObject.SetActive(i < count);
+        }
     }
 }

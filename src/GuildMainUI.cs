@@ -112,21 +112,9 @@ public class GuildMainUI : MonoBehaviour
 		S2C_Guild_List data = packet.GetBsonPacket<S2C_Guild_List>();
 		S2C_Guild_List.Guild[] guilds = data.guild_list ?? new S2C_Guild_List.Guild[0];
 
-		for (int i = guilds.Length; i < _slots.Count; i++)
-		{
-			_slots[i].gameObject.SetActive(false);
-		}
+		GameUtil.ShowSlots(_slots, guilds.Length, _guildTable.gameObject, _guildSlotRes);
 		for (int i = 0; i < guilds.Length; i++)
 		{
-			if (i >= _slots.Count)
-			{
-				GameObject obj = NGUITools.AddChild(_guildTable.gameObject, _guildSlotRes);
-				GuildListSlot slot = obj.GetComponent<GuildListSlot>();
-				if (slot == null)
-					slot = obj.AddComponent<GuildListSlot>();
-				_slots.Add(slot);
-			}
-			_slots[i].gameObject.SetActive(true);
 			_slots[i].SetInfo(guilds[i]);
 		}
 		_label_NoGuild.gameObject.SetActive(guilds.Length == 0);

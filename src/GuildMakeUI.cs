@@ -181,21 +181,9 @@ public class GuildMakeUI : MonoBehaviour
 		}
 		heroes.Sort((a, b) => a.tableData.Grade != b.tableData.Grade ? b.tableData.Grade.CompareTo(a.tableData.Grade) : b.level.CompareTo(a.level));
 
-		for (int i = heroes.Count; i < _dispatchSlots.Count; i++)
-		{
-			_dispatchSlots[i].gameObject.SetActive(false);
-		}
+		GameUtil.ShowSlots(_dispatchSlots, heroes.Count, _dispatchTable.gameObject, _dispatchSlotRes);
 		for (int i = 0; i < heroes.Count; i++)
 		{
-			if (i >= _dispatchSlots.Count)
-			{
-				GameObject obj = NGUITools.AddChild(_dispatchTable.gameObject, _dispatchSlotRes);
-				DispatchHeroSlot slot = obj.GetComponent<DispatchHeroSlot>();
-				if (slot == null)
-					slot = obj.AddComponent<DispatchHeroSlot>();
-				_dispatchSlots.Add(slot);
-			}
-			_dispatchSlots[i].gameObject.SetActive(true);
 			_dispatchSlots[i].SetInfo(heroes[i]);
 		}
 		_dispatchTable.Reposition();

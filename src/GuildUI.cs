@@ -131,21 +131,9 @@ public class GuildUI : MonoBehaviour
 		// Higher ranks first, then by level.
 		list.Sort((a, b) => a.grade != b.grade ? b.grade.CompareTo(a.grade) : b.level.CompareTo(a.level));
 
-		for (int i = list.Count; i < _memberSlots.Count; i++)
-		{
-			_memberSlots[i].gameObject.SetActive(false);
-		}
+		GameUtil.ShowSlots(_memberSlots, list.Count, memberTable.gameObject, memberSlotRes);
 		for (int i = 0; i < list.Count; i++)
 		{
-			if (i >= _memberSlots.Count)
-			{
-				GameObject obj = NGUITools.AddChild(memberTable.gameObject, memberSlotRes);
-				GuildMemberSlot slot = obj.GetComponent<GuildMemberSlot>();
-				if (slot == null)
-					slot = obj.AddComponent<GuildMemberSlot>();
-				_memberSlots.Add(slot);
-			}
-			_memberSlots[i].gameObject.SetActive(true);
 			_memberSlots[i].SetInfo(list[i]);
 		}
 		memberTable.Reposition();

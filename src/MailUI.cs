@@ -156,21 +156,9 @@ public class MailUI : MonoBehaviour
 			list.AddRange(_mailList.mail_list);
 		Sort(list, _sortType);
 
-		for (int i = list.Count; i < _slots.Count; i++)
-		{
-			_slots[i].gameObject.SetActive(false);
-		}
+		GameUtil.ShowSlots(_slots, list.Count, _mailTable.gameObject, _mailSlotRes);
 		for (int i = 0; i < list.Count; i++)
 		{
-			if (i >= _slots.Count)
-			{
-				GameObject obj = NGUITools.AddChild(_mailTable.gameObject, _mailSlotRes);
-				MailSlot slot = obj.GetComponent<MailSlot>();
-				if (slot == null)
-					slot = obj.AddComponent<MailSlot>();
-				_slots.Add(slot);
-			}
-			_slots[i].gameObject.SetActive(true);
 			_slots[i].SetInfo(list[i]);
 		}
 
