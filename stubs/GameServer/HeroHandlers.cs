@@ -7,6 +7,8 @@
 // level is one level up; a skill upgrade one grade up for the GlobalTable's HeroSkillUpgradeHeart
 // hearts; a transcendence raises the max level by the HeroTranscendence row's gain for the material
 // (grade 6 or 7), up to GlobalTable MaxTransLevel, for the HeroTranscendencePrice of the base hero.
+// A hero carries each skill of its HeroTable row, at its first level (1) until upgraded; an evolved
+// hero keeps the grades it had.
 using System;
 using System.Linq;
 using Newtonsoft.Json.Linq;
@@ -20,6 +22,8 @@ namespace GameServer
             On(PacketType.Hero_Inven, p =>
             {
                 JObject inven = (JObject)HeroInven.DeepClone();
+                foreach (JObject hero in Account.List("heroes").OfType<JObject>())
+                    hero["skill_enchant_list"] = Skills(hero);
                 inven["hero"] = Account.List("heroes").DeepClone();
                 return inven;
             });
@@ -157,8 +161,8 @@ namespace GameServer
                 hero["hero_table_id"] = next.ID;
                 hero["level"] = 1;
                 hero["exp"] = 0;
-                hero["skill_enchant_list"] = new JObject();
-                return new JObject { ["result"] = 0, ["uid"] = uids[0], ["table_id"] = next.ID, ["skill_enchant_list"] = new JObject() };
+                hero["skill_enchant_list"] = Skills(hero);
+                return new JObject { ["result"] = 0, ["uid"] = uids[0], ["table_id"] = next.ID, ["skill_enchant_list"] = Skills(hero) };
             });
             On(PacketType.Hero_RandomLv, p =>
             {
@@ -246,11 +250,13 @@ namespace GameServer
 
         JObject NewHero(int tableId)
         {
-            return new JObject
+            JObject hero = new JObject
             {
                 ["uid"] = Account.NewUid(), ["hero_table_id"] = tableId, ["level"] = 1, ["exp"] = 0, ["enchant"] = 0,
                 ["enchant_exp"] = 0, ["trans_level"] = 0, ["is_lock"] = 0, ["create_time"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds(),
             };
+            hero["skill_enchant_list"] = Skills(hero);
+            return hero;
         }
 
         /// <summary>Removes heroes, their places in parties and the equipment they wore.</summary>
@@ -286,9 +292,15 @@ namespace GameServer
             return row != null && step < row.EnchantSetps_EXP.Length ? row.EnchantSetps_EXP[step] : 0;
         }
 
+        /// <summary>The hero's skill grades; a skill of its table row that it holds none of is at its first level.</summary>
         JObject Skills(JObject hero)
         {
-            return (JObject)hero["skill_enchant_list"]?.DeepClone() ?? new JObject();
+            JObject skills = (JObject)hero["skill_enchant_list"]?.DeepClone() ?? new JObject();
+            HeroTableData table = Table<HeroTableData>.GetProperty((int)hero["hero_table_id"]);
+            for (int i = 0; table != null && i < table.SkillCount; i++)
+                if (table.SkillID[i] > 0 && skills[table.SkillID[i].ToString()] == null)
+                    skills[table.SkillID[i].ToString()] = 1;
+            return skills;
         }
 
         /// <summary>Takes the price of an action priced in an item (gold and gems included).</summary>

@@ -24,6 +24,7 @@ public static partial class Scenes
         Popups(Find<ManagementPopupUI>());
         foreach (MonoBehaviour screen in new MonoBehaviour[] { Find<HeroEnchantUI>(), Find<HeroEvolutionUI>(), Find<HeroMixUI>(), Find<EquipEnchantUI>() })
             Popups(screen);
+        Find<HeroEnchantUI>()._aniEnchant.clip = new AnimationClip { name = "hero_enchant" };
         EquipSellAllPopupUI sellAll = Find<ManagementPopupUI>()._equipSellAllPopupUI;
         foreach (UIToggle t in sellAll._tglCheckBoxes)
             t.onChange.Add(new EventDelegate(sellAll.OnClickCheckBox));
@@ -53,6 +54,8 @@ public static partial class Scenes
         models._modelTweens = new UITweener[] { Add<TweenPosition>("_modelTweens0", models.transform) };
         GameObject title = Find<HeroUITransLevel>()._heroSlotTitlePrefab;
         FillArrays(title.AddComponent<HeroBG_Slot>(), title.transform);
+        GameObject sub = Find<ManagementPopupUI>()._heroMixPopupUI._subPopupPrefab; // the evolution popup's too
+        FillArrays(sub.GetComponent<HeroMixPopupSub>(), sub.transform);
         PictureBookUI book = Find<PictureBookUI>();
         book._state = PictureBookUI.PictureBookTabState.kTab_1;
         foreach (GameObject[] step in new[] { book._evolutionCharStep2, book._evolutionCharStep3, book._evolutionCharStep4, book._evolutionCharStep5 })

@@ -144,6 +144,21 @@ public class HeroTests
         }
     }
 
+    // The Archer (uid 2) has no skill list in the account: it opens with its table skill at its first level.
+    [Fact]
+    public void SkillUpgradeOpensForAHeroWithoutAStoredSkillList()
+    {
+        using (GameRun run = new GameRun())
+        {
+            Assert.True(run.InLobby());
+            run.Account["hero_inven"]["leader_uid"] = 2;
+            Act(run, "click MainLobbyUI.OnItemInvenButtonClick");
+            Assert.True(Shows(run, "HeroUIStateInfo/_lblName: \"Archer\""));
+            Act(run, "click HeroUIStateInfo.OnClickSkillUpgrade");
+            Assert.True(Shows(run, "_skillSlotUI0/_label_SkillName: \"Arrow Rain\""));
+        }
+    }
+
     // The leader at its max level 30; uid 10 made the grade 6 hero the Knight's row names (+5).
     [Fact]
     public void TranscendenceRaisesTheMaxLevelForTheTablesPriceAndRefusesALowGradeMaterial()
