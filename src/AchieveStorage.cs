@@ -511,6 +511,7 @@ public class AchieveStorage : MonoBehaviour
                     if (itemData != null)
                     {
                         achieveData.reward = false;
+                        UserInfo.Instance.SendUserInfo();
 
                         if (!SaveData(achieveData))
                         {

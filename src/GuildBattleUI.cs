@@ -311,9 +311,8 @@ public class GuildBattleUI : MonoBehaviour
     }
 
     /// <summary>
-    /// When the deploy state changes, the castle list is requested for the other guild and not the
-    /// one named in the new state: kEnemyGuild asks for this player's own guild, and kMyGuild asks
-    /// for the enemy guild.
+    /// When the deploy state changes, the castle list is requested for the guild named in the new
+    /// state: kEnemyGuild asks for the enemy guild, and kMyGuild for this player's own guild.
     /// </summary>
     public void OnClickAreaChange()
     {
@@ -324,14 +323,14 @@ public class GuildBattleUI : MonoBehaviour
             if (GuildBattleTownInfo != null)
             {
                 _deployState = GuildBattleUIDeployState.kEnemyGuild;
-                Send_C2S_Guild_Battle_Deploy_List(UserInfo.Instance.UserInfoData.guild_id);
+                Send_C2S_Guild_Battle_Deploy_List(GuildBattleTownInfo.enemy_guild_id);
             }
         }
         else if (_deployState == GuildBattleUIDeployState.kEnemyGuild)
         {
             _deployState = GuildBattleUIDeployState.kMyGuild;
             // GuildBattleTownInfo is read without a null check on this path.
-            Send_C2S_Guild_Battle_Deploy_List(GuildBattleTownInfo.enemy_guild_id);
+            Send_C2S_Guild_Battle_Deploy_List(UserInfo.Instance.UserInfoData.guild_id);
         }
         // Runs right away, so the labels change before the castle list reply comes back.
         UpdateGuildInfoUI();
@@ -351,7 +350,8 @@ public class GuildBattleUI : MonoBehaviour
     {
         CPacket packet = new CPacket();
         C2S_Guild_Battle_Town_Start data = new C2S_Guild_Battle_Town_Start();
-        data.user_id = ClientSocket.Instance._loginResult.userID;
+        data.user_id = TownBattleManager.Instance.guildBattleEnemyUID;
+        data.guild_id = TownBattleManager.Instance.guildBattleEnemyGID;
 
         packet.AddBsonPacket(data, PacketType.Guild_Battle_Town_Start);
 

@@ -367,7 +367,7 @@ public class GuildSupportSlotUI : MonoBehaviour
 
             if (null != GuildSupportUI.Instance)
             {
-                GuildSupportUI.Instance.Send_C2S_Guild_Support_Dispatch(datas);
+                GuildSupportUI.Instance.Send_C2S_Guild_Support_Dispatch(datas, _slotInfo.member_uid);
             }
         }
     }

@@ -122,12 +122,12 @@ public class GuildSupportUI : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Sends the heroes the picked member keeps; what is left out is recalled.
+	/// Sends the heroes the member keeps (the picked one unless named); what is left out is recalled.
 	/// </summary>
-	public void Send_C2S_Guild_Support_Dispatch(C2S_Guild_Support_Dispatch.DispatchData[] datas)
+	public void Send_C2S_Guild_Support_Dispatch(C2S_Guild_Support_Dispatch.DispatchData[] datas, string memberUid = null)
 	{
 		C2S_Guild_Support_Dispatch data = new C2S_Guild_Support_Dispatch();
-		data.member_uid = _selectUid;
+		data.member_uid = memberUid ?? _selectUid;
 		data.dispatch_datas = datas;
 		CPacket packet = new CPacket();
 		packet.AddBsonPacket(data, PacketType.Guild_Support_Dispatch);

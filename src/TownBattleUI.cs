@@ -292,6 +292,7 @@ public class TownBattleUI : MonoBehaviour
 
             GuildBattleUI.Instance.Show();
             GuildBattleUI.Instance.panel_enemy_info.gameObject.SetActive(false);
+            GuildBattleUI.Instance.SendGuildBattleInfo();
         }
         else if (TownBattleManager.Instance.isPlunderMissionMode)
         {

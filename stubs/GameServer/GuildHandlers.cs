@@ -2,10 +2,12 @@
 // (S2C_Guild_Info's names), other guilds its "other_guilds" list, the guild battle its
 // "guild_battle" entry (S2C_Guild_Battle_Town_Info's names), heroes sent to support guild members
 // its "guild_support" entry (member uid to Dispatch_Hero list).
-// Grades: 2 master, 1 sub-master, 0 member; a new guild costs GuildCreateCost gold. Decided here:
+// Grades: 2 master, 1 sub-master, 0 member; a new guild costs GuildCreateCost gold; attendance
+// gives the items of the GuildAttendRewardTable row of the new attend count. Decided here:
 // joining a guild costs nothing; a master who names another master becomes a member; a guild
-// battle is fought against the "rival" town; a new guild has no battle record; guild skills are
-// those the guild entry lists; every castle in a guild battle is at the first castle level.
+// battle is fought against the picked castle's owner in the "rival" town; a new guild has no battle
+// record; guild skills are those the guild entry lists; every castle in a guild battle is at the
+// first castle level; a guild battle request puts the battle in its kRequestIng phase.
 using System.Linq;
 using Newtonsoft.Json.Linq;
 
@@ -63,6 +65,10 @@ namespace GameServer
                     return Result(1);
                 Guild["is_attend"] = true;
                 Guild["attend_count"] = (int)Guild["attend_count"] + 1;
+                GuildAttendRewardData reward = GuildUI.GetAttendReward((int)Guild["attend_count"]);
+                foreach ((int item, int count) in reward == null ? new (int, int)[0] : new[] { (reward.Item_ID1, reward.Item_Count1), (reward.Item_ID2, reward.Item_Count2), (reward.Item_ID3, reward.Item_Count3) })
+                    if (item > 0)
+                        AddItem(item, count);
                 return new S2C_Guild_Attend { result = 0, attend_count = (int)Guild["attend_count"] };
             });
             On(PacketType.Guild_Member_Appoint, p =>
@@ -94,8 +100,13 @@ namespace GameServer
                 C2S_Guild_Support_Dispatch dispatch = Read<C2S_Guild_Support_Dispatch>(p);
                 if (Member(dispatch.member_uid) == null)
                     return Result(1);
+                // A sent hero is marked (HeroInfo.guild_dispatch_seq 1: guild support) until it is recalled.
+                foreach (JToken sent in (JArray)Support[dispatch.member_uid] ?? new JArray())
+                    Hero((int)sent["hero_uid"])?.Remove("guild_dispatch_seq");
                 Support[dispatch.member_uid] = new JArray((dispatch.dispatch_datas ?? new C2S_Guild_Support_Dispatch.DispatchData[0]).Select(d => Hero(d.dispatch_hero_uid)).Where(h => h != null)
                     .Select(h => new JObject { ["hero_uid"] = h["uid"], ["hero_tid"] = h["hero_table_id"], ["trans"] = h["trans_level"], ["dispatch_member_uid"] = Account["login"]["userID"], ["dispatch_member_name"] = User["nickname"], ["remain_time"] = 0 }));
+                foreach (JToken sent in (JArray)Support[dispatch.member_uid])
+                    Hero((int)sent["hero_uid"])["guild_dispatch_seq"] = 1;
                 return Result(0);
             });
             On(PacketType.Guild_Support_Building, p =>
@@ -113,7 +124,7 @@ namespace GameServer
                     return Result((int)GuildBattleRequestResult.kFail);
                 if ((int)Guild["my_grade"] != 2)
                     return Result(3);
-                GuildBattle["requested"] = true;
+                GuildBattle["guild_battle_state"] = (int)GuildBattleState.kRequestIng;
                 return Result((int)GuildBattleRequestResult.kSuccess);
             });
             On(PacketType.Guild_Battle_Town_Member_List, p => new JObject
@@ -138,17 +149,23 @@ namespace GameServer
             });
             On(PacketType.Guild_Battle_Town_Start, p =>
             {
-                if ((int)GuildBattle["my_battle_count"] <= 0)
+                // my_battle_count counts the attacks made, up to GuildAttackCount.
+                if ((int)GuildBattle["my_battle_count"] >= Table<GlobalTableData>.GetProperty("GuildAttackCount").Note)
                     return new JObject { ["guild_battle_start_result"] = (int)GuildBattleStartResult.kAttackCountOver };
+                C2S_Guild_Battle_Town_Start start = Read<C2S_Guild_Battle_Town_Start>(p);
+                JObject castle = ((JArray)Account.Find("other_guilds", start.guild_id, "guild_id")?["members"])?.OfType<JObject>().FirstOrDefault(m => (string)m["user_uid"] == start.user_id);
+                if (castle == null)
+                    return new JObject { ["guild_battle_start_result"] = (int)GuildBattleStartResult.kNotFoundEnemy };
                 JObject reply = RivalReply("guild_battle_start_result");
                 _authKey = (string)reply["auth_key"];
-                reply["star_count"] = 0;
+                reply["nickname"] = castle["nickname"];
+                reply["star_count"] = castle["star_count"] ?? 0;
                 reply["support_hero"] = new JArray();
                 return reply;
             });
             On(PacketType.Guild_Battle_Town_PlayStart, p =>
             {
-                GuildBattle["my_battle_count"] = (int)GuildBattle["my_battle_count"] - 1;
+                GuildBattle["my_battle_count"] = (int)GuildBattle["my_battle_count"] + 1;
                 return Result(0);
             });
             On(PacketType.Guild_Battle_Town_End, p =>

@@ -4,8 +4,9 @@
 // go no further, chat is echoed back to the sender.
 // Decided here by the simplest reading of the tables: a mail gives what its table_type and
 // table_id name (a hero pick ticket gives nothing more: the hero came with the pick); an
-// achievement reward gives its AchievementTable row's item and hero; friendship points are one
-// heart per friend; attendance counts days without rewards; gather events end without rewards.
+// achievement reward gives its AchievementTable row's item, hero and account experience (no level
+// is gained); friendship points are one heart per friend; attendance counts days without rewards;
+// a gather event's reward takes the need_count its entry names and gives its reward_item.
 using System;
 using System.Linq;
 using Newtonsoft.Json.Linq;
@@ -106,6 +107,7 @@ namespace GameServer
                     return Result((int)info["status"] == 2 ? 1 : 2);
                 if (row.ItemID > 0)
                     AddItem(row.ItemID, row.ItemCount);
+                User["accountInfo"]["exp"] = (int)User["accountInfo"]["exp"] + row.AccountEXP;
                 if (row.HeroID > 0)
                     Account.List("heroes").Add(NewHero(row.HeroID));
                 info["reward"] = false;
@@ -116,7 +118,15 @@ namespace GameServer
             Entry(PacketType.Event_List, "events");
             List(PacketType.Event_Gather_List, "gather_list", "gather_events");
             On(PacketType.Event_Gather_RankRewardList, p => Result(0));
-            On(PacketType.Event_Gather_GetReward, p => Result(1));
+            On(PacketType.Event_Gather_GetReward, p =>
+            {
+                JObject gather = Account.Find("gather_events", Read<C2S_Event_Gather_GetReward>(p).event_id, "event_id");
+                if (gather == null || (int)gather["gather_count"] < (int)gather["need_count"])
+                    return Result(1);
+                gather["gather_count"] = (int)gather["gather_count"] - (int)gather["need_count"];
+                AddItem((int)gather["reward_item_id"], (int)gather["reward_item_count"]);
+                return new S2C_Event_Gather_GetReward { result = 0, reward_item_id = (int)gather["reward_item_id"], reward_item_count = (int)gather["reward_item_count"] };
+            });
             On(PacketType.Event_Popup, p => new JObject { ["result"] = 0, ["popup_ids"] = new JArray() });
             On(PacketType.Event_Count, p => Result(0));
             On(PacketType.Attend_Event, p =>

@@ -63,7 +63,10 @@ public static partial class Scenes
         members.listSlot.AddComponent<UIDragCamera>();
         FillArrays(members.listSlot.AddComponent<GuildBattleMemberSlot>(), members.listSlot.transform);
         Engine.Post(members.CreateListSlot);
+        // The building icons, in HeroInven.PlacementEnum's order: the town table's IconID of each building type.
+        Find<HeroTeamUI>()._buildingImgs = new[] { "", "town_tree", "town_mine", "town_skin", "town_magic", "town_forge", "town_castle" };
         foreach (GameObject castle in Find<GuildBattleUI>().castleList) FillArrays(castle.AddComponent<GuildBattleCastleUI>(), castle.transform);
+        Panel(Find<GuildBattleUI>(), "panel_battle_state_request", false, "static_label_request_ing", "static_label_requset_ing_explain");
         Panel(Find<TutorialUI>(), "_uiObj", false, "_labelTitle", "_labelDialogue");
         Panel(Find<BigSizeEventPopupUI>(), "_uiObj", false, "_label_Name", "_label_Cost");
         MessageBoxUI box = Find<MessageBoxUI>();

@@ -1,4 +1,5 @@
 using System.Linq;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 public class GuildTests
@@ -68,18 +69,46 @@ public class GuildTests
         }
     }
 
+    // Friend2 is picked when the hero sent to Friend1 is recalled from Friend1's slot.
     [Fact]
-    public void AGuildBattleIsFoughtFromACastleThroughTheTownBattle()
+    public void ARecallTakesTheHeroFromTheMemberWhoseSlotItIsIn()
+    {
+        using (GameRun run = new GameRun())
+        {
+            ((JArray)run.Account["guild"]["members"]).Add(new JObject { ["user_uid"] = "10004", ["nickname"] = "Friend2", ["grade"] = 0, ["rep_chr_table_id"] = 102 });
+            JToken Sent(string uid) => run.Account["guild_support"]?[uid];
+            Guild(run, () => run.Do("screen").Contains("label_guild_name: \"Loopback\""), "click GuildUI.OnClickGuildSupport", "wait 1");
+            foreach ((string slot, string uid) in new[] { ("2", "10002"), ("3", "10004") })
+            {
+                run.Do("click GuildSupportSlotUI.OnClickSlot " + slot, "click GuildSupportUI.OnClickDispatch", "click GuildMakeUI+DispatchHeroSlot.OnClickDispatch");
+                Assert.True(run.Until(() => Sent(uid)?.Any() == true));
+            }
+            run.Do("click UIRoot/GuildSupportUI/_slotTable/GuildSupportUI._slotRes/_dispatchHero1/_discardButton 1", "click MessageBoxUI.OnOkButtonClick");
+            Assert.True(run.Until(() => !Sent("10002").Any() || !Sent("10004").Any()));
+            Assert.Empty(Sent("10002"));
+            Assert.Single(Sent("10004"));
+        }
+    }
+
+    // The enemy side lists Far Keep's castles; the second (Stranger3's) is fought, and the attack
+    // counts up to the limit, on the account and on the screen once back.
+    [Fact]
+    public void AGuildBattleIsFoughtAgainstThePickedEnemyCastleAndCountsTheAttack()
     {
         using (GameRun run = new GameRun())
         {
             run.Account["guild_battle"]["guild_battle_state"] = (int)GuildBattleState.kBattle;
+            ((JArray)run.Account["other_guilds"][0]["members"]).Add(new JObject { ["user_uid"] = "10005", ["nickname"] = "Stranger3", ["grade"] = 0, ["rep_chr_table_id"] = 103 });
             Guild(run, () => run.Do("screen").Contains("label_guild_name: \"Loopback\""), "click GuildUI.OnClickGuildBattle");
             Assert.True(run.Until(() => run.Do("screen").Contains("label_enemy_guild_name: \"Far Keep\"")));
-            run.Do("click GuildBattleUI.OnClickAreaChange", "wait 1", "click GuildBattleCastleUI.OnClickCastle", "wait 1", "click HeroUIStateGuildBattle.OnClickStart");
-            Assert.True(run.Until(() => run.Do("screen").Contains("_label_EnemmyNickname: \"Stranger1\"")));
+            run.Do("click GuildBattleUI.OnClickAreaChange", "wait 1", "click GuildBattleCastleUI.OnClickCastle 2", "wait 1", "click HeroUIStateGuildBattle.OnClickStart");
+            Assert.True(run.Until(() => run.Do("screen").Contains("_label_EnemmyNickname: \"Stranger3\"")));
             run.Do("click GuildBattleEnemyInfoUI.OnClickGuildBattleStart");
-            Assert.True(run.Until(() => (int)run.Account["guild_battle"]["my_battle_count"] == 1));
+            Assert.True(run.Until(() => (int)run.Account["guild_battle"]["my_battle_count"] == 3));
+            run.Do("wait 2", "click TownBattleUI.OnBackButtonClick", "click ExitMessageBoxUI.OnOkButtonClick");
+            Assert.True(run.Until(() => TownBattleResultUI.Instance && TownBattleResultUI.Instance.gameObject.activeInHierarchy));
+            run.Do("click TownBattleResultUI.OnClickOk");
+            Assert.True(run.Until(() => run.Do("screen").Contains("label_my_battle_count: \"3/3\"")));
         }
     }
 }
