@@ -86,6 +86,31 @@ public class PvpArenaBattleUI : MonoBehaviour
         ChangeHeroSlot(PlayerManager.Instance.CurPlayCharacterIdx);
     }
 
+    public void OnSkill1()
+    {
+        PlayerManager.Instance.UseSkill(1);
+    }
+
+    public void OnSkill2()
+    {
+        PlayerManager.Instance.UseSkill(2);
+    }
+
+    public void OnSkill3()
+    {
+        PlayerManager.Instance.UseSkill(3);
+    }
+
+    public void OnSkill4()
+    {
+        PlayerManager.Instance.UseSkill(4);
+    }
+
+    public void OnAccessorySkillClick()
+    {
+        PlayerManager.Instance.UseSkillAccessorySkill();
+    }
+
     public void ClearTarget()
     {
         for (int i = 0; i < _arenaBattleRankList.Length; i++)

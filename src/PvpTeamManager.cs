@@ -33,6 +33,7 @@ public class PvpTeamManager : MonoBehaviour
     {
         PacketManager.Instance.AddPacket(PacketType.Pvp_Team_Info, Recv_S2C_Pvp_Team_Info);
         PacketManager.Instance.AddPacket(PacketType.Pvp_Team_PreInfo, Recv_S2C_Pvp_Team_PreInfo);
+        PacketManager.Instance.AddPacket(PacketType.Pvp_Team_Reward_Check, Recv_S2C_Pvp_Team_Reward_Check);
         PacketManager.Instance.AddPacket(PacketType.Pvp_Team_Reward_List, Recv_S2C_Pvp_Team_Reward_List);
         PacketManager.Instance.AddPacket(PacketType.Pvp_Team_Battle_Start, Recv_S2C_Pvp_Team_Battle_Start);
         PacketManager.Instance.AddPacket(PacketType.Pvp_Team_Battle_End, Recv_S2C_Pvp_Team_Battle_End);
@@ -75,6 +76,37 @@ public class PvpTeamManager : MonoBehaviour
         _pvpTeamPreSeasonInfo = packet.GetBsonPacket<S2C_Pvp_Team_PreInfo>();
         if (_pvpTeamPreSeasonInfo.result == 0)
             PvpTeamMyReward.Instance.Show();
+    }
+
+    /// <summary>
+    /// The claim of last season's reward: the items got, back to the team battle's lobby with the
+    /// gems read again; or why not, as the lobby's reward button tells it (1 taken, 2 no data).
+    /// </summary>
+    void Recv_S2C_Pvp_Team_Reward_Check(CPacket packet)
+    {
+        S2C_GetPvpTeamPreSeasonReward recv = packet.GetBsonPacket<S2C_GetPvpTeamPreSeasonReward>();
+        switch (recv.result)
+        {
+            case 0:
+                List<string> got = new List<string>();
+                S2C_Pvp_Team_PreInfo.RewardItems items = _pvpTeamPreSeasonInfo.pre_season_reward_items;
+                foreach (S2C_Pvp_Team_PreInfo.RewardItem[] list in new[] { items.total, items.group })
+                    for (int i = 0; list != null && i < list.Length; i++)
+                        got.Add(string.Format(InGameMessageTable.GetPropertyFromLanguage("_valueAchieveMsgBoxGetItem"), Table<ItemTableData>.GetProperty(list[i].table_id).Name, list[i].count));
+                MessageBoxUI.Instance.PushMessageBox(string.Join("\n", got.ToArray()));
+                UserInfo.Instance.SendUserInfo();
+                PvpTeamMyReward.Instance.OnClickBack();
+                break;
+            case 1:
+                MessageBoxUI.Instance.PushMessageBox(InGameMessageTable.GetPropertyFromLanguage("GetPvpTeamAlreadGetRewrad"));
+                break;
+            case 2:
+                MessageBoxUI.Instance.PushMessageBox(InGameMessageTable.GetPropertyFromLanguage("PvpTeamPreSeasonNoData"));
+                break;
+            default:
+                MessageBoxUI.Instance.PushMessageBox("ErrCode : " + recv.result);
+                break;
+        }
     }
 
     public void Send_C2S_Pvp_Team_reward_List(PvpTeamRewardList.RewardState rewardState)

@@ -65,6 +65,16 @@ public class QuestManager : MonoBehaviour
         Instance = this;
     }
 
+    void Update()
+    {
+        // A wiped party loses the stage, on the time-out's path.
+        if (_state == QuestState.kPlaying && PlayerManager.Instance.PlayerHeroAllDead())
+        {
+            ChallengeTimeOutFail();
+            _state = QuestState.kEnd;
+        }
+    }
+
     void OnDestroy()
     {
         if (Instance == this)
@@ -346,6 +356,7 @@ public class QuestManager : MonoBehaviour
     public void GetGold(int gold)
     {
         _getGold += (int)(gold * (1f + _goldRate));
+        AdvQuestUI.Instance.SetGetGold(_getGold);
     }
 
     public void GetExp(int exp)

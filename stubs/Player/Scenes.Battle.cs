@@ -29,7 +29,7 @@ public static partial class Scenes
     static readonly string[] BattlePrefabs = { "StageDataPanel.obj_stage_list_slot:AdvStageSllot",
         "AdvFriendListUI._advFriendSlotUIRes:AdvFriendSlotUI", "AdvReadyUI.obj_monster_list_slot", "AdvReadyUI.obj_reward_item_list_slot",
         "AdvReadyUI._portionPrefab", "AdvQuestUI._prefabGuildBuffUI:GuildBuffToolTip", "ChallengeTowerUI._slotObj:ChallengeSlot", "ChallengeTowerUI._towerBottomObj",
-        "ChallengeTowerUI._towerTopObj", "ChallengeTowerReady._heroCardPrefabs", "BossRaidReadyUI._heroCardPrefabs", "PvpTeamBattleUI._prefabBuffToolTip",
+        "ChallengeTowerUI._towerTopObj", "ChallengeTowerReady._heroCardPrefabs", "BossRaidReadyUI._heroCardPrefabs", "PvpTeamBattleUI._prefabBuffToolTip:BattleBuffToolTip",
         "PvpTeamBattleUI._prefabGuildBuffUI:GuildBuffToolTip", "PvpTeamRewardList._itemPrefab:PvpTeamRewardListItem" };
 
     // "Type.field": a field of one of the game's component types that each instance's own child held.
@@ -54,6 +54,9 @@ public static partial class Scenes
             FieldInfo f = typeof(Main).Assembly.GetType(tf[0]).GetField(tf[1]);
             foreach (Component c in Object.FindObjectsOfType(f.DeclaringType)) f.SetValue(c, Add(f.FieldType, f.Name, c.transform));
         }
+        // A team battle hero slot's enchant label sits on its own backing, which the slot hides at +0.
+        foreach (PvpTeamHeroSlot slot in Object.FindObjectsOfType<PvpTeamHeroSlot>())
+            slot._label_Enchant.transform.SetParent(Place("EnchantBG", 0, 0, slot.transform).transform, false);
         // A friend slot's "with" toggle picks its friend as the helper.
         AdvFriendSlotUI friendSlot = Find<AdvFriendListUI>()._advFriendSlotUIRes.GetComponent<AdvFriendSlotUI>();
         friendSlot._withButton.onChange.Add(new EventDelegate(friendSlot, "OnToggleClick"));

@@ -134,6 +134,23 @@ public class BattleTests
         }
     }
 
+    // A lone priest on Troll Bridge dies: the stage is lost as a give-up is.
+    [Fact]
+    public void AWipedPartyFailsTheStage()
+    {
+        using (GameRun run = new GameRun())
+        {
+            run.Do("account user.adv_clear_index 102001", "account user.adv_area_info[1].isOpen true", "account hero_inven.party [[5,0,0],[0,0,0],[0,0,0]]");
+            Assert.True(run.InLobby());
+            run.Do("click MainLobbyUI.OnAdventureLobbyClick", "click QuestLobbyUI.OnClickArea1", "click AdvStageSllot.OnCliCkQuestButton 2");
+            Assert.True(Shown(run, AdvReadyUI.Instance));
+            run.Do("click AdvReadyUI.OnClickStartAdv", "click AdvFriendListUI.OnAdvStartButtonClick");
+            Assert.True(Shown(run, AdvQuestResultUI.Instance, 60));
+            Assert.True(PlayerManager.Instance.PlayerHeroAllDead());
+            Assert.Contains("_label_ResultTiele: \"Adventure quest result fail title\"", run.Do("screen"));
+        }
+    }
+
     [Fact]
     public void ShardsGetANormalMonsterAndNotABossShort()
     {

@@ -101,10 +101,32 @@ public class PvpTests
             Assert.True(Shows(run, "_listJoinTable/PvpTeamRewardList._itemPrefab/_label_Reward: \"PvP arena reward: Gold 1000\""));
             run.Do("click PvpTeamRewardList.OnClickBack", "click PvpTeamUI.OnPvpTeamGetRewardClick");
             Assert.True(Shows(run, "PvpTeamMyReward/_preSeasonAllRewardText0: \"300\""));
-            run.Do("click PvpTeamMyReward.OnClickGetMyReward", "click PvpTeamMyReward.OnClickBack");
+            run.Do("click PvpTeamMyReward.OnClickGetMyReward");
             Assert.True(run.Until(() => (int)run.Account["user"]["gem"] == 1800));
             run.Do("click PvpTeamUI.OnPvpTeamGetRewardClick");
             Assert.True(Shows(run, "_labelMessage: \"Get PvP team alread get rewrad\""));
+        }
+    }
+
+    // The claim's answer: refused when the reward was taken already (elsewhere), the screen stays;
+    // else the items got are told, the gems read again and the team battle's lobby is back.
+    [Fact]
+    public void SeasonRewardClaimIsAnsweredWithWhatWasGotOrWhyNot()
+    {
+        using (GameRun run = new GameRun())
+        {
+            Mode(run, "TeamBattle");
+            run.Do("click PvpTeamUI.OnPvpTeamGetRewardClick");
+            Assert.True(Shown(run, PvpTeamMyReward.Instance));
+            run.Account["pvp_team"]["pre_season_reward"] = 1;
+            run.Do("click PvpTeamMyReward.OnClickGetMyReward");
+            Assert.True(Shows(run, "_labelMessage: \"Get PvP team alread get rewrad\""));
+            Assert.True(PvpTeamMyReward.Instance.gameObject.activeSelf);
+            run.Account["pvp_team"]["pre_season_reward"] = 0;
+            run.Do("click MessageBoxUI.OnOkButtonClick", "click PvpTeamMyReward.OnClickGetMyReward");
+            Assert.True(Shows(run, "_labelMessage: \"Achieve get item: Gem 300\\nAchieve get item: Gem 500\""));
+            Assert.True(Shows(run, "TopInfoUI/_label_Gem: \"1,800\""));
+            Assert.False(PvpTeamMyReward.Instance.gameObject.activeSelf);
         }
     }
 

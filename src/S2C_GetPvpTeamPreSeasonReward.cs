@@ -1,0 +1,4 @@
+public class S2C_GetPvpTeamPreSeasonReward
+{
+    public int result;
+}
