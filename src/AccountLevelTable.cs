@@ -20,11 +20,12 @@ public class AccountLevelTable : Table<AccountLevelTableData>
     }
 
     /// <summary>
-    /// The lowest account level whose row opens the castle (CastleOpen above 0); 0 when none does.
+    /// The lowest account level whose row opens the castle (CastleOpen above 0 keeps it locked); 0
+    /// when none does.
     /// </summary>
     public static int GetCatleOpenNeedLevel()
     {
-        AccountLevelTableData data = m_table.Find(row => row.CastleOpen > 0);
+        AccountLevelTableData data = m_table.Find(row => row.CastleOpen <= 0);
         return data != null ? data.ID : 0;
     }
 }

@@ -92,12 +92,13 @@ public class TopInfoUI : MonoBehaviour
     }
 
     /// <summary>
-    /// The title is the state's text from the message table; the lobby has no title and no back
-    /// button.
+    /// Shows the bar with the state's title, its text from the message table; the lobby has no
+    /// title and no back button.
     /// </summary>
     public void ChangeState(TopInfoUIState state)
     {
         _state = state;
+        Show();
 
         bool isLobby = state == TopInfoUIState.kMainLobbyUI;
         _button_BackButton.gameObject.SetActive(!isLobby);
@@ -139,7 +140,8 @@ public class TopInfoUI : MonoBehaviour
     /// <summary>
     /// Leaves the screen that _state names for the one it was opened from: the shop and the
     /// management screens close themselves, the adventure screens step back to the adventure map,
-    /// the castle goes back to the lobby map, and every other state returns to the main lobby.
+    /// the castle goes back to the lobby map, the screens named below close themselves for the
+    /// lobby they came from, and every other state returns to the main lobby.
     /// </summary>
     public void OnBackButtonClick()
     {
@@ -171,6 +173,7 @@ public class TopInfoUI : MonoBehaviour
                 break;
             case TopInfoUIState.kChallengeTowerReady:
                 ChallengeTowerReady.Instance.Hide();
+                ChallengeTowerUI.Instance.Show(ChallengeTowerUI.Instance.c_info, ChallengeTowerUI.Instance._initType);
                 ChangeState(TopInfoUIState.kChallengeTowerUI);
                 break;
             case TopInfoUIState.kQuestLobby:
@@ -217,6 +220,51 @@ public class TopInfoUI : MonoBehaviour
                 BossRaidReadyUI.Instance.Hide();
                 BossRaidInfoUI.Instance.Show();
                 ChangeState(TopInfoUIState.kBossRaidInfoUI);
+                break;
+            case TopInfoUIState.kGuildMainUI:
+                GuildUI.Instance.Hide();
+                GuildMainUI.Instance.OnClickClose();
+                break;
+            case TopInfoUIState.kAchievementUI:
+                AchievementUI.Instance.OnClickClose();
+                break;
+            case TopInfoUIState.kCostumeListUI:
+                CostumeUI.Instance.Hide();
+                ChangeState(TopInfoUIState.kMainLobbyUI);
+                break;
+            case TopInfoUIState.kTownInfoUI:
+                TownInfoUI.Instance.Hide();
+                break;
+            case TopInfoUIState.kCastleMissionUI:
+                CastleMissionUI.Instance.Hide();
+                break;
+            case TopInfoUIState.kCastleBattleReadyUI:
+                // From the castle lobby, Hide brings the castle lobby back.
+                CastleBattleUI.Instance.Hide();
+                if (_state == TopInfoUIState.kCastleBattleReadyUI)
+                    ChangeState(TopInfoUIState.kMainLobbyUI);
+                break;
+            case TopInfoUIState.kItemCreateUI:
+            case TopInfoUIState.kConstellationUI:
+                // Both open from the main lobby and from the castle lobby.
+                ItemCreateResult.Instance.Hide();
+                ItemCreateUI.Instance.Hide();
+                ConstellationUI.Instance.Hide();
+                if (Application.loadedLevelName == "castle_lobby")
+                    CastleLobbyUI.Instance.Show();
+                else
+                    ChangeState(TopInfoUIState.kMainLobbyUI);
+                break;
+            case TopInfoUIState.kSkillUpgrade:
+                // The skill upgrade and the hero info it was opened from close for the lobby.
+                HeroSkillUpgradeUI.Instance.Hide();
+                HeroUIStateInfo.Instance.Hide();
+                ChangeState(TopInfoUIState.kMainLobbyUI);
+                break;
+            case TopInfoUIState.kHeroUITransLevel:
+            case TopInfoUIState.kHeroUITransLevel1:
+                HeroUIStateTransLevel.Instance.Hide();
+                ChangeState(TopInfoUIState.kMainLobbyUI);
                 break;
             default:
                 ChangeState(TopInfoUIState.kMainLobbyUI);

@@ -20,12 +20,14 @@ public static class PlayerHost
     public static GameServer.Server Server;
 
     // Starts the game server stand-in on loopback (on the SDK's configured port, or the one given; 0
-    // takes a free one), points the SDK's settings at it, registers the scene builders and loads scene 0.
+    // takes a free one), points the SDK's settings at it and it at the SDK's CDN, registers the scene
+    // builders and loads scene 0.
     public static void Start(int port = -1)
     {
         Server = new GameServer.Server();
         Server.Start(port >= 0 ? port : Convert.ToInt32(StoveSDK.Settings["server_port"]));
         StoveSDK.Settings["server_port"] = (long)Server.Port;
+        Server.Account["cdn"] = (string)StoveSDK.Settings["cdn_aos"];
         Scenes.Register();
         Engine.LoadFirstScene();
     }

@@ -45,6 +45,10 @@ public static partial class Scenes
             UnityEngine.Object.DestroyImmediate((GameObject)f.GetValue(c));
             f.SetValue(c, Live(tf[2]).gameObject);
         }
+        // The present panel lays its friend slots out through its list's table; a slot names the friend in Label_User_NickName.
+        ShopUIPresentPanel present = Find<ShopUIPresentPanel>();
+        present._friendListPanel.AddComponent<UITable>();
+        Add<UILabel>("Label_User_NickName", present._slotUI.transform);
         GuildSupportSlotUI support = Find<GuildSupportUI>()._slotRes.GetComponent<GuildSupportSlotUI>();
         foreach (string f in new[] { "_mainHero", "_dispatchHero1", "_dispatchHero2" })
         {

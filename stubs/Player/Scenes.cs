@@ -46,7 +46,13 @@ public static partial class Scenes
         Panel(chat, "_uiObj", false, "_input", "_label_Chat", "_label_Channel");
         Panel(chat, "_simpleChatObj", true, "_label_SimpleChat");
         chat._input.onSubmit.Add(new EventDelegate(chat.OnSubmit));
-        UnityEngine.Object.FindObjectOfType<ClientSocket>().connectServer = ClientSocket.ServerType.kStove;
+        // GAME_SERVER_TYPE names the server type (default kStove: the address comes from the SDK's
+        // settings); every login server address is the server stand-in's.
+        ClientSocket socket = UnityEngine.Object.FindObjectOfType<ClientSocket>();
+        string type = Environment.GetEnvironmentVariable("GAME_SERVER_TYPE");
+        socket.connectServer = Enum.Parse<ClientSocket.ServerType>(string.IsNullOrEmpty(type) ? "kStove" : type);
+        socket._loginServerIP = Enum.GetNames(typeof(ClientSocket.ServerType)).Select(n => "127.0.0.1").ToArray();
+        socket._loginServerPort = socket._loginServerIP.Select(ip => Convert.ToInt32(StoveSDK.Settings["server_port"])).ToArray();
         LoginLoadingUI loading = Add<LoginLoadingUI>("LoginLoadingUI");
         loading._root = Add<UIRoot>("LoginRoot");
         loading.transform.SetParent(loading._root.transform, false);
@@ -58,6 +64,7 @@ public static partial class Scenes
         LoginMain login = Add<LoginMain>("LoginMain");
         Panel(login, "_loginNoticeObj", false, "_loginNoticeSprite", "_noticeTodayViewCheck", "_noticeCheck");
         Panel(login, "_loadPanelObj", true, "_label_TotalProgress", "_label_CurFileProgress", "_sprite_CurProgress", "_staticLabel_DownloadTip");
+        Panel(Find<PrologueUI>(), "_downloadPanelObj", true, "_label_TotalProgress", "_label_CurFileProgress", "_sprite_CurProgress", "_staticLabel_DownloadTip");
     }
 
     // A panel of the owner, shown or hidden as the scene holds it, with the owner's parts named after it inside.

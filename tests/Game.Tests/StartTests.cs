@@ -117,6 +117,26 @@ public class StartTests
     }
 
     [Fact]
+    public void BackLeavesTheScreenOpenedFromTheLobbyForTheLobby()
+    {
+        using (GameRun run = new GameRun())
+        {
+            Assert.True(run.InLobby());
+            foreach (string pair in new[] { "OnGuildButtonClick GuildUI", "OnCustumeButtonClick CostumeUI", "OnTownBattleLobbyClick CastleBattleUI",
+                "OnCreateItemClick ItemCreateUI", "OnAchievementButtonClick AchievementUI", "OnClickConstellation ConstellationUI" })
+            {
+                string[] hs = pair.Split(' ');
+                run.Do("click MainLobbyUI." + hs[0]);
+                Component screen = (Component)typeof(MainLobbyUI).Assembly.GetType(hs[1]).GetField("Instance").GetValue(null);
+                Assert.True(run.Until(() => screen.gameObject.activeInHierarchy, 5), pair);
+                run.Do("click TopInfoUI.OnBackButtonClick");
+                Assert.False(screen.gameObject.activeSelf, pair);
+                Assert.True(MainLobbyUI.Instance.gameObject.activeSelf && TopInfoUI.Instance._state == TopInfoUI.TopInfoUIState.kMainLobbyUI, pair);
+            }
+        }
+    }
+
+    [Fact]
     public void OptionsKeepTheirSettingsAndLogOutToTheLoginScene()
     {
         TextWriter stderr = Console.Error;

@@ -13,6 +13,22 @@ public class TownTests
 
     static int Place(GameRun run, int uid) => (int)run.Account["town"]["town_objects"].First(o => (int)o["uid"] == uid)["town_place_index"];
 
+    // Levels whose row has CastleOpen above 0 (1 and 2) keep the castle locked; it opens from level 3.
+    [Theory]
+    [InlineData(2, true)]
+    [InlineData(3, false)]
+    public void TheCastleOpensFromTheLevelItsLockNames(int level, bool locked)
+    {
+        using (GameRun run = new GameRun())
+        {
+            run.Account["user"]["accountInfo"]["level"] = level;
+            Assert.True(run.InLobby());
+            Assert.Equal(locked, MainLobbyUI.Instance._castleButton_Lock.activeSelf);
+            Assert.Equal(locked, run.Do("click MainLobbyUI.OnClickCastleButton", "screen").Contains("_labelMessage: \"Castle open condition: 3\""));
+            Assert.True(locked || run.Until(() => CastleLobbyUI.Instance.gameObject.activeSelf));
+        }
+    }
+
     [Fact]
     public void ABuildingsInfoGoesToTheNextAndPreviousBuilding()
     {
