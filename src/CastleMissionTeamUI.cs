@@ -165,9 +165,5 @@ public class CastleMissionTeamUI : MonoBehaviour
 	
 	public void OnAfterHeroManagement()
 	{
-		CastleLobbyUI.Instance.gameObject.SetActive(true);
-		TopInfoUI.Instance.ChangeState(TopInfoUI.TopInfoUIState.kCastleMissionEnemyInfoUI);
-		TopInfoUI.Instance.Hide();
-		Show();
 	}
 }

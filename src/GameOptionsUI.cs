@@ -330,6 +330,8 @@ public class GameOptionsUI : UIWindow
 
     public override void Hide()
     {
+        // The tab toggles leave their group while hidden, so the info tab is turned on before.
+        _toggleMainOptions[TAB_GAME_INFO].value = true;
         base.Hide();
     }
 

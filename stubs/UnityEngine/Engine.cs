@@ -179,12 +179,11 @@ namespace UnityEngine
 
         // ---- activation and messages ----
         // Brings each object of the tree in line with activeInHierarchy: Awake (once) and OnEnable
-        // when it becomes active, OnDisable (and its coroutines stop) when it goes inactive. As Unity
-        // does, children come first: each child's tree in turn, then the object itself.
+        // when it becomes active, OnDisable (and its coroutines stop) when it goes inactive.
         internal static void Sync(GameObject root)
         {
             if (building > 0) return;
-            foreach (GameObject g in ChildrenFirst(root))
+            foreach (GameObject g in Tree(root))
             {
                 bool now = g.activeInHierarchy;
                 if (now == g.live) continue;
@@ -195,12 +194,6 @@ namespace UnityEngine
                     if (now) Activate(c); else Deactivate(c);
                 }
             }
-        }
-        static List<GameObject> ChildrenFirst(GameObject g)
-        {
-            List<GameObject> list = g.transform.children.ToList().SelectMany(c => ChildrenFirst(c.gameObject)).ToList();
-            list.Add(g);
-            return list;
         }
         internal static void Activate(Component c)
         {
