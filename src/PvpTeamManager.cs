@@ -80,7 +80,7 @@ public class PvpTeamManager : MonoBehaviour
 
     /// <summary>
     /// The claim of last season's reward: the items got, back to the team battle's lobby with the
-    /// gems read again; or why not, as the lobby's reward button tells it (1 taken, 2 no data).
+    /// gems read again; or why not, as the lobby's reward button tells it.
     /// </summary>
     void Recv_S2C_Pvp_Team_Reward_Check(CPacket packet)
     {
@@ -97,14 +97,10 @@ public class PvpTeamManager : MonoBehaviour
                 UserInfo.Instance.SendUserInfo();
                 PvpTeamMyReward.Instance.OnClickBack();
                 break;
-            case 1:
-                MessageBoxUI.Instance.PushMessageBox(InGameMessageTable.GetPropertyFromLanguage("GetPvpTeamAlreadGetRewrad"));
-                break;
-            case 2:
-                MessageBoxUI.Instance.PushMessageBox(InGameMessageTable.GetPropertyFromLanguage("PvpTeamPreSeasonNoData"));
-                break;
             default:
-                MessageBoxUI.Instance.PushMessageBox("ErrCode : " + recv.result);
+                // Not given: the lobby's reward button tells why, from the same state.
+                _pvpTeamInfo.pre_season_reward = recv.result;
+                PvpTeamUI.Instance.OnPvpTeamGetRewardClick();
                 break;
         }
     }
