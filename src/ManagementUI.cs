@@ -5,7 +5,7 @@ using System.Collections.Generic;
 /// Stacks the management screens (hero management, enchant, evolution, mix, formation, equipment
 /// enchant): the top one is shown with its top bar state, and closing it shows the one below.
 /// Closing the last one calls AfterExitManagementDel once (the screen that opened management
-/// returns), or goes back to the main lobby when none is set.
+/// returns), or goes back to the lobby of the scene (TopInfoUI.ShowLobby) when none is set.
 /// </summary>
 public class ManagementUI : MonoBehaviour
 {
@@ -109,9 +109,7 @@ public class ManagementUI : MonoBehaviour
         AfterExitManagementDel = null;
         if (afterExit != null)
             afterExit();
-        else if (Application.loadedLevelName == "castle_lobby")
-            CastleLobbyUI.Instance.Show();
         else
-            TopInfoUI.Instance.ChangeState(TopInfoUI.TopInfoUIState.kMainLobbyUI);
+            TopInfoUI.Instance.ShowLobby();
     }
 }

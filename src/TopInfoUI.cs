@@ -137,6 +137,15 @@ public class TopInfoUI : MonoBehaviour
         ShopUI.Instance.OnClickTopJewelButton();
     }
 
+    /// <summary>The lobby of the scene: the castle lobby in the castle, else the main lobby.</summary>
+    public void ShowLobby()
+    {
+        if (Application.loadedLevelName == "castle_lobby")
+            CastleLobbyUI.Instance.Show();
+        else
+            ChangeState(TopInfoUIState.kMainLobbyUI);
+    }
+
     /// <summary>
     /// Leaves the screen that _state names for the one it was opened from: the shop and the
     /// management screens close themselves, the adventure screens step back to the adventure map,
@@ -250,10 +259,7 @@ public class TopInfoUI : MonoBehaviour
                 ItemCreateResult.Instance.Hide();
                 ItemCreateUI.Instance.Hide();
                 ConstellationUI.Instance.Hide();
-                if (Application.loadedLevelName == "castle_lobby")
-                    CastleLobbyUI.Instance.Show();
-                else
-                    ChangeState(TopInfoUIState.kMainLobbyUI);
+                ShowLobby();
                 break;
             case TopInfoUIState.kSkillUpgrade:
                 // The skill upgrade and the hero info it was opened from close for the lobby.
