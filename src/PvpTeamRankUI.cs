@@ -55,10 +55,11 @@ public class PvpTeamRankUI : MonoBehaviour
         }
         else
         {
-            int[] party = HeroInven.Instance.HeroInvenData.teamBattle_party;
+            // The party's members wherever they stand: a refill puts them in slots 3 to 5.
+            int[] party = System.Array.FindAll(HeroInven.Instance.HeroInvenData.teamBattle_party ?? new int[0], uid => uid > 0);
             for (int i = 0; i < _teamCards.Length; i++)
             {
-                bool show = party != null && i < party.Length && party[i] > 0;
+                bool show = i < party.Length;
                 _teamCards[i].gameObject.SetActive(show);
                 if (show)
                 {

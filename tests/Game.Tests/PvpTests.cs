@@ -93,8 +93,12 @@ public class PvpTests
     {
         using (GameRun run = new GameRun())
         {
+            run.Account["hero_inven"]["teamBattle_party"] = new Newtonsoft.Json.Linq.JArray(0, 2, 3, 1, 0, 0);
             Mode(run, "TeamBattle");
             Assert.True(Shows(run, "PvpTeamRankUI/_rankSlots0/_label_NickName: \"Player1\""));
+            run.Do("click PvpTeamInfoUI.OnClickRankInfo");
+            Assert.True(Shows(run, "_teamCards2/_imgPortrait: sprite=hero_knight"));
+            run.Do("click PvpTeamInfoUI.OnClickRankInfo");
             run.Do("click PvpTeamUI.OnPvpTeamRewardClick");
             Assert.True(Shows(run, "_listRankTable/PvpTeamRewardList._itemPrefab/_label_Reward: \"PvP arena reward: Gem 300\""));
             run.Do("click UIRoot/PvpTeamRewardList/Tab_AllRank");
