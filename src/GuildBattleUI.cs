@@ -230,12 +230,13 @@ public class GuildBattleUI : MonoBehaviour
                 ViewBattleRequestIng();
                 MoveBgAni();
                 break;
-            // Battle and view mode both show the battle panel and ask for the castle list of this
-            // player's own guild. View mode keeps the background moving, while battle stops it and
+            // Battle and view mode both show the battle panel, on this player's own side, and ask
+            // for the castle list of this player's own guild. View mode keeps the background moving, while battle stops it and
             // puts it back at x = 0.
             case GuildBattleState.kBattle:
                 StopCoroutine("CoBattleLimitTime");
 				StartCoroutine("CoBattleLimitTime");
+                _deployState = GuildBattleUIDeployState.kMyGuild;
                 ViewBattleIng();
                 StopBgAni();
                 Send_C2S_Guild_Battle_Deploy_List(UserInfo.Instance.UserInfoData.guild_id);
@@ -253,6 +254,7 @@ public class GuildBattleUI : MonoBehaviour
             case GuildBattleState.kViewMode:
                 StopCoroutine("CoBattleLimitTime");
 				StartCoroutine("CoBattleLimitTime");
+                _deployState = GuildBattleUIDeployState.kMyGuild;
                 ViewBattleIng();
                 Send_C2S_Guild_Battle_Deploy_List(UserInfo.Instance.UserInfoData.guild_id);
                 break;

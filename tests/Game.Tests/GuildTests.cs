@@ -91,7 +91,7 @@ public class GuildTests
     }
 
     // The enemy side lists Far Keep's castles; the second (Stranger3's) is fought, and the attack
-    // counts up to the limit, on the account and on the screen once back.
+    // counts up to the limit, on the account and on the screen once back, which shows the own side.
     [Fact]
     public void AGuildBattleIsFoughtAgainstThePickedEnemyCastleAndCountsTheAttack()
     {
@@ -109,6 +109,7 @@ public class GuildTests
             Assert.True(run.Until(() => TownBattleResultUI.Instance && TownBattleResultUI.Instance.gameObject.activeInHierarchy));
             run.Do("click TownBattleResultUI.OnClickOk");
             Assert.True(run.Until(() => run.Do("screen").Contains("label_my_battle_count: \"3/3\"")));
+            Assert.Contains("label_guild_name: \"Loopback Guild camp\"", run.Do("screen"));
         }
     }
 }
