@@ -6,9 +6,10 @@
 // are made, a star reward the AdvClearPointRewardTable row; a hero levels up while its EXP reaches
 // LevelTable's LevelUpExp for its grade; a boss shard gives ShardTable's BossID hero, a normal one
 // the lowest-grade hero of the hero table, for the row's shard count or GetJewelCount gems; the
-// account gets no EXP of its own from a run; PvP's only other player is the "rival" entry: team
-// battles are fought against its heroes (a win adds its win_trophy to the season points), the arena
-// as ArenaHandlers says, ranks list the player alone and seasons end without rewards.
+// account gets the clear's EXP too and levels up while it reaches its level's AccountLevelTable
+// NeedExp; PvP's only other player is the "rival" entry: team battles are fought against its heroes
+// (a win adds its win_trophy to the season points), the arena as ArenaHandlers says, ranks list the
+// player alone and seasons end without rewards.
 using System;
 using System.Linq;
 using Newtonsoft.Json.Linq;
@@ -204,7 +205,8 @@ namespace GameServer
             User["gold"] = (int)User["gold"] + gold;
             foreach (int uid in ((JArray)HeroInven["party"])[(int)HeroInven["selectPartyNumber"]].Values<int>())
                 AddHeroExp(Hero(uid), exp);
-            S2C_AdvClear reply = new S2C_AdvClear { advClearResult = 0, getGold = gold, getExp = exp, clearAdvIndex = advIdx, reward_item = new RewardItem[0] };
+            AddAccountExp(exp);
+            S2C_AdvClear reply = new S2C_AdvClear { advClearResult = 0, getGold = gold, getExp = exp, getAccountExp = exp, clearAdvIndex = advIdx, reward_item = new RewardItem[0] };
             if (advIdx > (int)User["adv_clear_index"])
             {
                 User["adv_clear_index"] = advIdx;
@@ -242,6 +244,19 @@ namespace GameServer
             }
             hero["level"] = level;
             hero["exp"] = total;
+        }
+
+        // exp is within the level; prevLevelExp / nextLevelExp are the last and the current level's NeedExp.
+        void AddAccountExp(int exp)
+        {
+            JObject info = (JObject)User["accountInfo"];
+            int level = (int)info["level"], total = (int)info["exp"] + exp;
+            while (AccountLevelTable.GetAccountLevelData(level + 1) != null && total >= AccountLevelTable.GetAccountLevelData(level).NeedExp)
+                total -= AccountLevelTable.GetAccountLevelData(level++).NeedExp;
+            info["level"] = level;
+            info["exp"] = total;
+            info["prevLevelExp"] = AccountLevelTable.GetAccountLevelData(level - 1)?.NeedExp ?? 0;
+            info["nextLevelExp"] = AccountLevelTable.GetAccountLevelData(level).NeedExp;
         }
 
         JObject Shard(int areaIndex, int useType, bool boss)

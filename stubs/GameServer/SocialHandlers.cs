@@ -4,8 +4,8 @@
 // go no further, chat is echoed back to the sender.
 // Decided here by the simplest reading of the tables: a mail gives what its table_type and
 // table_id name (a hero pick ticket gives nothing more: the hero came with the pick); an
-// achievement reward gives its AchievementTable row's item, hero and account experience (no level
-// is gained); friendship points are one heart per friend; attendance counts days without rewards;
+// achievement reward gives its AchievementTable row's item, hero and account experience (levelled as
+// a clear's); friendship points are one heart per friend; attendance counts days without rewards;
 // a gather event's reward takes the need_count its entry names and gives its reward_item.
 using System;
 using System.Linq;
@@ -107,7 +107,7 @@ namespace GameServer
                     return Result((int)info["status"] == 2 ? 1 : 2);
                 if (row.ItemID > 0)
                     AddItem(row.ItemID, row.ItemCount);
-                User["accountInfo"]["exp"] = (int)User["accountInfo"]["exp"] + row.AccountEXP;
+                AddAccountExp(row.AccountEXP);
                 if (row.HeroID > 0)
                     Account.List("heroes").Add(NewHero(row.HeroID));
                 info["reward"] = false;

@@ -100,6 +100,7 @@ public class BattleTests
     {
         using (GameRun run = new GameRun())
         {
+            run.Do("account user.accountInfo.exp 990");
             Fight(run, 3, true);
             run.Do("click AdvQuestUI.CallFriendHero");
             Assert.Equal("Friend1", AdvFriendListUI.Instance._friendHeroInfo.nickname);
@@ -109,6 +110,8 @@ public class BattleTests
             Assert.Contains("_label_Success_CurrentArea: \"Wolf Den\"", run.Do("screen"));
             Assert.Equal(101003, (int)run.Account["user"]["adv_clear_index"]);
             Assert.Equal(3, (int)run.Account["user"]["adv_area_info"][0]["levelGetStarCount"]["0"]["101003"]);
+            run.Do("click QuestClearRewardUI.Hide");
+            Assert.True(Shown(run, AccountLevelUpPopup.Instance));
             run.Do("click AdvQuestUI.OnNextAdventurePlayClick");
             Assert.True(Shows(run, "label_stage_name: \"King's Hall\""));
         }
