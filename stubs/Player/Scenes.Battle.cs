@@ -97,6 +97,10 @@ public static partial class Scenes
         AdvReadyUI ready = Find<AdvReadyUI>();
         ready.first_clear_reward = (AdvReadyUI.FirstClearReward)Element(ready.transform, typeof(AdvReadyUI.FirstClearReward), "first_clear_reward");
         ready.repeat_clear_reward = (AdvReadyUI.RepeatClearReward)Element(ready.transform, typeof(AdvReadyUI.RepeatClearReward), "repeat_clear_reward");
+        // The dropped coin's prefab holds its drop clip (playing from the start, as its default clip) and its get clip.
+        Animation coin = Resources.Load<InstantCoin>("Resources/Arts/Effect/Instant_Coin/Instant_Coin")._animation;
+        foreach (string clip in new[] { "get", "drop" }) coin.AddClip(new AnimationClip { name = clip }, clip);
+        coin.Play("drop");
     }
 
     static void SetPrefab(Component owner, FieldInfo f, System.Type component)
