@@ -93,10 +93,11 @@ public static partial class Scenes
         AdvQuestResultUI result = Find<AdvQuestResultUI>();
         foreach (UILabel l in new[] { result._staticlabel_Popup_Title, result._staticlabel_popup1, result._staticlabel_popup2, result._staticlabel_popupOk, result._label_autoRepeatCount })
             l.transform.SetParent(result._autoRepeat_Popup.transform, false);
-        // The ready screen's reward boxes (inspector-filled [Serializable] parts).
+        // The ready screen's reward boxes (inspector-filled [Serializable] parts) and its one group of team toggles.
         AdvReadyUI ready = Find<AdvReadyUI>();
         ready.first_clear_reward = (AdvReadyUI.FirstClearReward)Element(ready.transform, typeof(AdvReadyUI.FirstClearReward), "first_clear_reward");
         ready.repeat_clear_reward = (AdvReadyUI.RepeatClearReward)Element(ready.transform, typeof(AdvReadyUI.RepeatClearReward), "repeat_clear_reward");
+        foreach (UIToggle t in ready._advTeamSelect) t.group = 32;
         // The dropped coin's prefab holds its drop clip (playing from the start, as its default clip) and its get clip.
         Animation coin = Resources.Load<InstantCoin>("Resources/Arts/Effect/Instant_Coin/Instant_Coin")._animation;
         foreach (string clip in new[] { "get", "drop" }) coin.AddClip(new AnimationClip { name = clip }, clip);
