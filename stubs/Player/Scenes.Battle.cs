@@ -88,11 +88,16 @@ public static partial class Scenes
         // A party slot reads its number from its name.
         foreach (PartyHeroSlot[] slots in new[] { Find<AdvQuestUI>()._partyHeroSlot, Find<PvpArenaBattleUI>()._partyHeroSlot })
             for (int i = 0; i < slots.Length; i++) slots[i].name = "PartyHeroSlot" + (i + 1);
-        // The battle's auto-repeat button and the result's auto-repeat popup hold their labels.
+        // The battle's auto-repeat button, the result's auto-repeat popup and its success, fail and tower fail panels hold their parts.
         Find<AdvQuestUI>()._label_autoRepeatButton.transform.SetParent(Find<AdvQuestUI>()._autoRepeatObj.transform, false);
         AdvQuestResultUI result = Find<AdvQuestResultUI>();
         foreach (UILabel l in new[] { result._staticlabel_Popup_Title, result._staticlabel_popup1, result._staticlabel_popup2, result._staticlabel_popupOk, result._label_autoRepeatCount })
             l.transform.SetParent(result._autoRepeat_Popup.transform, false);
+        Into(result._successPanel, result, "_label_Success_Gold _label_Success_GetExp _label_Success_VipGold _label_Success_VipGetExp _label_Success_CurrentArea _buttonLabel_Success_NextArea " +
+            "_staticButtonLabel_Ok _staticButtonLabel_Replay _staticButtonLabel_Select_Stage _static_Success_ClearTime _label_Success_ClearTime _label_Success_AccountExp _successHeroSlot _getStar _getStarBG");
+        Into(result._failPanel, result, "_label_Fail_Gold _label_Fail_GetExp _label_Fail_VipGold _label_Fail_VipGetExp _label_Fail_EventGold _label_Fail_CurrentArea _buttonLabel_Fail_NextArea " +
+            "_staticButtonLabel_Fail_Ok _staticButtonLabel_Fail_Replay _staticButtonLabel_Fail_Select_Stage _failHeroSlot _result_Tip_UI");
+        Into(result._challengeFailButtonObj, result, "_label_challenge_Fail_OK _label_challenge_Fail_TowerUI _label_challenge_Fail_ReadyUI");
         // The ready screen's reward boxes (inspector-filled [Serializable] parts) and its one group of team toggles.
         AdvReadyUI ready = Find<AdvReadyUI>();
         ready.first_clear_reward = (AdvReadyUI.FirstClearReward)Element(ready.transform, typeof(AdvReadyUI.FirstClearReward), "first_clear_reward");
