@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// The hero screens: one HeroUIStateBase per StateType, of which one is shown at a time, and the
 /// content (adventure, PvP, town battle, ...) that opened them. Team contents open on the team
-/// state, the others on the info state.
+/// state, the others on the leader's info state.
 /// </summary>
 public class HeroUIManager : MonoBehaviour
 {
@@ -49,6 +49,7 @@ public class HeroUIManager : MonoBehaviour
                 SwitchState(HeroUIConst.StateType.kStateTeam);
                 break;
             default:
+                HeroInven.Instance.ActiveHero = HeroInven.Instance.GetHeroInfo(HeroInven.Instance.HeroInvenData.leader_uid);
                 SwitchState(HeroUIConst.StateType.kStateInfo);
                 break;
         }

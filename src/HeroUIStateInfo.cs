@@ -17,10 +17,7 @@ public class HeroUIStateInfo : HeroUIStateBase
 	public override void Show()
 	{
 		base.Show();
-		HeroInven inven = HeroInven.Instance;
-		if (inven.ActiveHero == null)
-			inven.ActiveHero = inven.GetHeroInfo(inven.HeroInvenData.leader_uid);
-		HeroInfo hero = inven.ActiveHero;
+		HeroInfo hero = HeroInven.Instance.ActiveHero;
 		_lblName.text = hero.tableData.Name;
 		_lblLevel.text = string.Format("Lv.{0}/{1}", hero.level, hero.MaxLevel);
 	}

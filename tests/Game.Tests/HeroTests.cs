@@ -144,15 +144,19 @@ public class HeroTests
         }
     }
 
-    // The Archer (uid 2) has no skill list in the account: it opens with its table skill at its first level.
+    // The Archer (uid 2), made leader after the Knight's info was shown, has no skill list in the
+    // account: its info opens its table skill at its first level.
     [Fact]
     public void SkillUpgradeOpensForAHeroWithoutAStoredSkillList()
     {
         using (GameRun run = new GameRun())
         {
             Assert.True(run.InLobby());
-            run.Account["hero_inven"]["leader_uid"] = 2;
             Act(run, "click MainLobbyUI.OnItemInvenButtonClick");
+            Assert.True(Shows(run, "HeroUIStateInfo/_lblName: \"Knight\""));
+            Manage(run);
+            Act(run, "click UIRoot/HeroManageUI/_slotRoot/3ManageHeroCard", "click HeroManageUI.OnClickLeaderSet", "click MessageBoxUI.OnOkButtonClick",
+                "click TopInfoUI.OnBackButtonClick", "click MainLobbyUI.OnItemInvenButtonClick");
             Assert.True(Shows(run, "HeroUIStateInfo/_lblName: \"Archer\""));
             Act(run, "click HeroUIStateInfo.OnClickSkillUpgrade");
             Assert.True(Shows(run, "_skillSlotUI0/_label_SkillName: \"Arrow Rain\""));
