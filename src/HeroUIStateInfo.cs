@@ -17,6 +17,9 @@ public class HeroUIStateInfo : HeroUIStateBase
 	public override void Show()
 	{
 		base.Show();
+		// Opened from a lobby it has its bar; the other contents keep theirs.
+		if (HeroUIManager.Instance._contentType == HeroUIConst.ContentType.kTownEquip)
+			TopInfoUI.Instance.ChangeState(TopInfoUI.TopInfoUIState.kHeroUIInfo);
 		HeroInfo hero = HeroInven.Instance.ActiveHero;
 		_lblName.text = hero.tableData.Name;
 		_lblLevel.text = string.Format("Lv.{0}/{1}", hero.level, hero.MaxLevel);

@@ -13,6 +13,7 @@ public class TopInfoUI : MonoBehaviour
         kMainLobbyUI,
         kQuestLobby,
         kHeroUIAdv,
+        kHeroUIInfo,
         kHeroUIAdvTeam,
         kHeroUITeam,
         kHeroUIUp,
@@ -86,9 +87,11 @@ public class TopInfoUI : MonoBehaviour
         UpdateGemLabel();
     }
 
+    /// <summary>The hero info keeps its bar (the transcendence's cancel hides it after showing the info).</summary>
     public void Hide()
     {
-        gameObject.SetActive(false);
+        if (_state != TopInfoUIState.kHeroUIInfo)
+            gameObject.SetActive(false);
     }
 
     /// <summary>
@@ -259,6 +262,10 @@ public class TopInfoUI : MonoBehaviour
                 ItemCreateResult.Instance.Hide();
                 ItemCreateUI.Instance.Hide();
                 ConstellationUI.Instance.Hide();
+                ShowLobby();
+                break;
+            case TopInfoUIState.kHeroUIInfo:
+                HeroUIStateInfo.Instance.Hide();
                 ShowLobby();
                 break;
             case TopInfoUIState.kSkillUpgrade:

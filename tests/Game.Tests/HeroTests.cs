@@ -185,6 +185,10 @@ public class HeroTests
             Assert.Equal(5, (int)Hero(run, 1)["trans_level"]);
             Assert.Null(Hero(run, 10));
             Assert.Equal(35000, (int)run.Account["user"]["gold"]);
+            // Its cancel goes back to the info with its bar, whose back leaves it for the lobby.
+            Assert.Contains("TopInfoUI/_label_TopInfoTitle: \"Hero info\"", Act(run, "click HeroUIStateTransLevel.OnClickCancle", "screen"));
+            Act(run, "click TopInfoUI.OnBackButtonClick");
+            Assert.True(!HeroUIStateInfo.Instance.gameObject.activeSelf && TopInfoUI.Instance._state == TopInfoUI.TopInfoUIState.kMainLobbyUI);
         }
     }
 
