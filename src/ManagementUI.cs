@@ -4,8 +4,9 @@ using System.Collections.Generic;
 /// <summary>
 /// Stacks the management screens (hero management, enchant, evolution, mix, formation, equipment
 /// enchant): the top one is shown with its top bar state, and closing it shows the one below.
-/// Closing the last one calls AfterExitManagementDel once (the screen that opened management
-/// returns), or goes back to the lobby of the scene (TopInfoUI.ShowLobby) when none is set.
+/// Closing the last one puts the top bar back in its state from before, then calls
+/// AfterExitManagementDel once (the screen that opened management returns), or goes back to the
+/// lobby of the scene (TopInfoUI.ShowLobby) when none is set.
 /// </summary>
 public class ManagementUI : MonoBehaviour
 {
@@ -40,6 +41,7 @@ public class ManagementUI : MonoBehaviour
     public ManagementBase[] _manageUIs;
 
     List<ManagementBase> _openUIs = new List<ManagementBase>();
+    TopInfoUI.TopInfoUIState _openState;
 
     public ManagementBase CurrentManageUI
     {
@@ -80,6 +82,8 @@ public class ManagementUI : MonoBehaviour
 
         if (CurrentManageUI != null)
             CurrentManageUI.Hide();
+        else
+            _openState = TopInfoUI.Instance._state;
 
         _openUIs.Remove(ui);
         _openUIs.Add(ui);
@@ -105,6 +109,7 @@ public class ManagementUI : MonoBehaviour
             return;
         }
 
+        TopInfoUI.Instance.ChangeState(_openState);
         AfterExitManagementDelegate afterExit = AfterExitManagementDel;
         AfterExitManagementDel = null;
         if (afterExit != null)

@@ -153,7 +153,7 @@ public class TopInfoUI : MonoBehaviour
     /// Leaves the screen that _state names for the one it was opened from: the shop and the
     /// management screens close themselves, the adventure screens step back to the adventure map,
     /// the castle goes back to the lobby map, the screens named below close themselves for the
-    /// lobby they came from, and every other state returns to the main lobby.
+    /// lobby they came from, and every other state returns to the lobby of the scene.
     /// </summary>
     public void OnBackButtonClick()
     {
@@ -280,7 +280,7 @@ public class TopInfoUI : MonoBehaviour
                 ChangeState(TopInfoUIState.kMainLobbyUI);
                 break;
             default:
-                ChangeState(TopInfoUIState.kMainLobbyUI);
+                ShowLobby();
                 break;
         }
     }

@@ -126,14 +126,21 @@ public class TownTests
         }
     }
 
-    // Five buildings down (the three gates first) give 200 of the target's 600 points: a win, a try
-    // counted, and the grade's first reward step (500 gold) shown.
+    // The team's formation, left by back, gives the bar back to the mission and then the castle
+    // lobby. Five buildings down (the three gates first) give 200 of the target's 600 points: a win,
+    // a try counted, and the grade's first reward step (500 gold) shown.
     [Fact]
     public void ACastleMissionWonGivesItsPointsAndTheRewardOfTheStepReached()
     {
         using (GameRun run = new GameRun())
         {
-            Castle(run, "click CastleLobbyUI.OnClickCastleMission", "click CastleMissionUI.OnClickTarget", "click CastleMissionEnemyInfoUI.OnClickMissionStart");
+            const string Mission = "click CastleLobbyUI.OnClickCastleMission", Target = "click CastleMissionUI.OnClickTarget";
+            Castle(run, Mission, Target, "click CastleMissionEnemyInfoUI.OnClickMemberChange", "click CastleMissionTeamUI.OnClickTeamMake");
+            Assert.True(run.Until(() => FormationManageUI.Instance.gameObject.activeSelf));
+            Assert.Contains("_label_TopInfoTitle: \"Castle mission enemy info\"", run.Do("click TopInfoUI.OnBackButtonClick", "screen"));
+            run.Do("click TopInfoUI.OnBackButtonClick");
+            Assert.True(CastleLobbyUI.Instance.gameObject.activeSelf && TopInfoUI.Instance._state == TopInfoUI.TopInfoUIState.kCastleLobby);
+            run.Do(Mission, Target, "click CastleMissionEnemyInfoUI.OnClickMissionStart");
             Assert.True(run.Until(() => TownBattleManager.Instance.DestroyObjectCount() >= 5));
             run.Do("click TownBattleUI.OnBackButtonClick", "click ExitMessageBoxUI.OnOkButtonClick");
             Assert.True(run.Until(() => CastleMissionRewardUI.Instance.gameObject.activeSelf));
