@@ -13,6 +13,7 @@ public class TopInfoUI : MonoBehaviour
         kMainLobbyUI,
         kQuestLobby,
         kHeroUIAdv,
+        kHeroUIInfo,
         kHeroUIAdvTeam,
         kHeroUITeam,
         kHeroUIUp,
@@ -86,9 +87,11 @@ public class TopInfoUI : MonoBehaviour
         UpdateGemLabel();
     }
 
+    /// <summary>The hero info keeps its bar (the transcendence's cancel hides it after showing the info).</summary>
     public void Hide()
     {
-        gameObject.SetActive(false);
+        if (_state != TopInfoUIState.kHeroUIInfo)
+            gameObject.SetActive(false);
     }
 
     /// <summary>
@@ -150,7 +153,7 @@ public class TopInfoUI : MonoBehaviour
     /// Leaves the screen that _state names for the one it was opened from: the shop and the
     /// management screens close themselves, the adventure screens step back to the adventure map,
     /// the castle goes back to the lobby map, the screens named below close themselves for the
-    /// lobby they came from, and every other state returns to the main lobby.
+    /// lobby they came from, and every other state returns to the lobby of the scene.
     /// </summary>
     public void OnBackButtonClick()
     {
@@ -261,6 +264,10 @@ public class TopInfoUI : MonoBehaviour
                 ConstellationUI.Instance.Hide();
                 ShowLobby();
                 break;
+            case TopInfoUIState.kHeroUIInfo:
+                HeroUIStateInfo.Instance.Hide();
+                ShowLobby();
+                break;
             case TopInfoUIState.kSkillUpgrade:
                 // The skill upgrade and the hero info it was opened from close for the lobby.
                 HeroSkillUpgradeUI.Instance.Hide();
@@ -273,7 +280,7 @@ public class TopInfoUI : MonoBehaviour
                 ChangeState(TopInfoUIState.kMainLobbyUI);
                 break;
             default:
-                ChangeState(TopInfoUIState.kMainLobbyUI);
+                ShowLobby();
                 break;
         }
     }
