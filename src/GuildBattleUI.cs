@@ -231,8 +231,8 @@ public class GuildBattleUI : MonoBehaviour
                 MoveBgAni();
                 break;
             // Battle and view mode both show the battle panel, on this player's own side, and ask
-            // for the castle list of this player's own guild. View mode keeps the background moving, while battle stops it and
-            // puts it back at x = 0.
+            // for the castle list of this player's own guild. View mode keeps the background
+            // moving, while battle stops it and puts it back at x = 0.
             case GuildBattleState.kBattle:
                 StopCoroutine("CoBattleLimitTime");
 				StartCoroutine("CoBattleLimitTime");
