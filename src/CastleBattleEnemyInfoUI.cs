@@ -112,6 +112,7 @@ public class CastleBattleEnemyInfoUI : MonoBehaviour
 
 	public void OnClickCancel()
 	{
+		Hide();
 		TownBattleUI.Instance.GoBack();
 	}
 }

@@ -45,6 +45,8 @@ public class CastleMissionUI : MonoBehaviour
 	public void Hide()
 	{
 		gameObject.SetActive(false);
+		// The team's formation hides the castle lobby, and its return hook leaves it hidden.
+		CastleLobbyUI.Instance.gameObject.SetActive(true);
 		CastleLobbyUI.Instance.TownLobbyUIObjectShow();
 		TopInfoUI.Instance.ChangeState(TopInfoUI.TopInfoUIState.kCastleLobby);
 	}

@@ -246,6 +246,7 @@ public class GuildBattleEnemyInfoUI : MonoBehaviour
 
 	public void OnTownBattleCancelClick()
 	{
+		Hide();
 		TownBattleUI.Instance.GoBack();	
 	}
 }

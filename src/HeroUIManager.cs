@@ -58,6 +58,16 @@ public class HeroUIManager : MonoBehaviour
             HeroUIStateGuildBattle.Instance.Show();
     }
 
+    /// <summary>Closes the hero screen: its shown state and the guild battle's ready state.</summary>
+    public void Hide()
+    {
+        HeroUIStateBase current = GetState(_stateType);
+        if (current != null && current.IsActive())
+            current.Hide();
+        HeroUIStateGuildBattle.Instance.Hide();
+        gameObject.SetActive(false);
+    }
+
     public void SwitchState(HeroUIConst.StateType stateType)
     {
         HeroUIStateBase current = GetState(_stateType);

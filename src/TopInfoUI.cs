@@ -152,7 +152,9 @@ public class TopInfoUI : MonoBehaviour
     /// <summary>
     /// Leaves the screen that _state names for the one it was opened from: the shop and the
     /// management screens close themselves, the adventure screens step back to the adventure map,
-    /// the castle goes back to the lobby map, the screens named below close themselves for the
+    /// the castle goes back to the lobby map, the castle's and the guild battle's inner screens
+    /// step back to the screen under them (a hero screen over a battle's screen closes first, and
+    /// a battle's enemy info cancels the battle), the screens named below close themselves for the
     /// lobby they came from, and every other state returns to the lobby of the scene.
     /// </summary>
     public void OnBackButtonClick()
@@ -251,10 +253,46 @@ public class TopInfoUI : MonoBehaviour
                 CastleMissionUI.Instance.Hide();
                 break;
             case TopInfoUIState.kCastleBattleReadyUI:
-                // From the castle lobby, Hide brings the castle lobby back.
+                // The hero screen it opened (no main team) closes for it; from the castle lobby,
+                // Hide brings the castle lobby back.
+                if (HideHeroScreen())
+                    break;
                 CastleBattleUI.Instance.Hide();
                 if (_state == TopInfoUIState.kCastleBattleReadyUI)
                     ChangeState(TopInfoUIState.kMainLobbyUI);
+                break;
+            case TopInfoUIState.kCastleMissionEnemyInfoUI:
+                CastleMissionTeamUI.Instance.Hide();
+                CastleMissionEnemyInfoUI.Instance.Hide();
+                ChangeState(TopInfoUIState.kCastleMissionUI);
+                break;
+            case TopInfoUIState.kCaatleMissionTeamUI:
+                CastleMissionTeamUI.Instance.OnClickExit();
+                ChangeState(TopInfoUIState.kCastleMissionEnemyInfoUI);
+                break;
+            case TopInfoUIState.kCastleEnemyInfoUI:
+                CastleBattleEnemyInfoUI.Instance.OnClickCancel();
+                break;
+            case TopInfoUIState.kGuildBattleWaitUI:
+                GuildBattleEnemyInfoUI.Instance.OnTownBattleCancelClick();
+                break;
+            case TopInfoUIState.kGuildBattleUI:
+                // The hero screen of an enemy castle closes for it.
+                if (HideHeroScreen())
+                    break;
+                GuildBattleUI.Instance.Hide();
+                GuildUI.Instance.Show();
+                break;
+            case TopInfoUIState.kGuildBattleMemberListUI:
+                GuildBattleMemberListUI.Instance.Hide();
+                GuildBattleUI.Instance.Show();
+                break;
+            case TopInfoUIState.kGuardianInfo:
+                GuardianUI.Instance.OnClickClose();
+                break;
+            case TopInfoUIState.kGuardianUpgrade:
+                GuardianUpgradeUI.Instance.Hide();
+                ChangeState(TopInfoUIState.kGuardianInfo);
                 break;
             case TopInfoUIState.kItemCreateUI:
             case TopInfoUIState.kConstellationUI:
@@ -283,5 +321,14 @@ public class TopInfoUI : MonoBehaviour
                 ShowLobby();
                 break;
         }
+    }
+
+    /// <summary>Closes the hero screen that a battle's screen opened over itself, if it is shown.</summary>
+    bool HideHeroScreen()
+    {
+        if (!HeroUIStateInfo.Instance.IsActive())
+            return false;
+        HeroUIManager.Instance.Hide();
+        return true;
     }
 }

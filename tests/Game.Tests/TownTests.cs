@@ -111,6 +111,23 @@ public class TownTests
         }
     }
 
+    // Back from a found town leaves it as its cancel does, for the castle lobby without the town's screens.
+    [Fact]
+    public void BackFromAFoundTownLeavesItForTheCastleLobby()
+    {
+        using (GameRun run = new GameRun())
+        {
+            Castle(run, "click CastleLobbyUI.OnClickCastleBattle", "click CastleBattleUI.OnClickSearch");
+            Assert.True(run.Until(() => run.Do("screen").Contains("_label_EnemyNickname: \"Stranger1\"")));
+            run.Do("click TopInfoUI.OnBackButtonClick");
+            Assert.True(run.Until(() => !LoadingUI.Instance.IsLoading && CastleLobbyUI.Instance.gameObject.activeSelf));
+            string screen = run.Do("screen");
+            Assert.Contains("_label_TopInfoTitle: \"Castle lobby\"", screen);
+            Assert.DoesNotContain("EnemyInfoUI/", screen);
+            Assert.DoesNotContain("TownBattleUI/", screen);
+        }
+    }
+
     // The level-up is paid in the magic well's starlight (its stock): 100 of 150, then 200 is too much.
     [Fact]
     public void AGuardianLevelUpSpendsTheWellsStarlightAndRefusesTooLittle()
@@ -126,8 +143,8 @@ public class TownTests
         }
     }
 
-    // The team's formation, left by back, gives the bar back to the mission and then the castle
-    // lobby. Five buildings down (the three gates first) give 200 of the target's 600 points: a win,
+    // The team's formation, left by back, gives the bar back to the mission's enemy, then the
+    // mission screen without the team, then the castle lobby. Five buildings down (the three gates first) give 200 of the target's 600 points: a win,
     // a try counted, and the grade's first reward step (500 gold) shown.
     [Fact]
     public void ACastleMissionWonGivesItsPointsAndTheRewardOfTheStepReached()
@@ -138,6 +155,8 @@ public class TownTests
             Castle(run, Mission, Target, "click CastleMissionEnemyInfoUI.OnClickMemberChange", "click CastleMissionTeamUI.OnClickTeamMake");
             Assert.True(run.Until(() => FormationManageUI.Instance.gameObject.activeSelf));
             Assert.Contains("_label_TopInfoTitle: \"Castle mission enemy info\"", run.Do("click TopInfoUI.OnBackButtonClick", "screen"));
+            run.Do("click TopInfoUI.OnBackButtonClick");
+            Assert.True(!CastleMissionTeamUI.Instance.gameObject.activeSelf && TopInfoUI.Instance._state == TopInfoUI.TopInfoUIState.kCastleMissionUI);
             run.Do("click TopInfoUI.OnBackButtonClick");
             Assert.True(CastleLobbyUI.Instance.gameObject.activeSelf && TopInfoUI.Instance._state == TopInfoUI.TopInfoUIState.kCastleLobby);
             run.Do(Mission, Target, "click CastleMissionEnemyInfoUI.OnClickMissionStart");
