@@ -27,6 +27,7 @@ public class LoadingUI : MonoBehaviour
     public UISprite _progressBar;
 
     LoadingUIState _state = LoadingUIState.kNone;
+    TopInfoUI.TopInfoUIState _barState;
     bool _isLoading = false;
     System.Action _afterLoad = null;
 
@@ -74,6 +75,10 @@ public class LoadingUI : MonoBehaviour
                 MainLobbyUI.Instance.Hide();
             MainLobbyUI.Instance.SceneChangeFromLobby();
         }
+        // So do the hero screens (the guild battle's ready screen is left for its fight).
+        if (HeroUIManager.Instance != null)
+            HeroUIManager.Instance.Hide();
+        _barState = TopInfoUI.Instance._state;
 
         StopCoroutine("Load");
         StartCoroutine("Load", sceneName);
@@ -95,6 +100,9 @@ public class LoadingUI : MonoBehaviour
         switch (_state)
         {
             case LoadingUIState.kMainLobby:
+                // A screen opened while loading (the guild battle after its fight) keeps its bar.
+                if (TopInfoUI.Instance._state != _barState)
+                    break;
                 MainLobbyUI.Instance.Show();
                 TopInfoUI.Instance.ChangeState(TopInfoUI.TopInfoUIState.kMainLobbyUI);
                 break;

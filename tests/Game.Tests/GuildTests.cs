@@ -105,11 +105,17 @@ public class GuildTests
             Assert.True(run.Until(() => run.Do("screen").Contains("_label_EnemmyNickname: \"Stranger3\"")));
             run.Do("click GuildBattleEnemyInfoUI.OnClickGuildBattleStart");
             Assert.True(run.Until(() => (int)run.Account["guild_battle"]["my_battle_count"] == 3));
+            Assert.False(HeroUIStateInfo.Instance.gameObject.activeSelf);
             run.Do("wait 2", "click TownBattleUI.OnBackButtonClick", "click ExitMessageBoxUI.OnOkButtonClick");
             Assert.True(run.Until(() => TownBattleResultUI.Instance && TownBattleResultUI.Instance.gameObject.activeInHierarchy));
             run.Do("click TownBattleResultUI.OnClickOk");
             Assert.True(run.Until(() => run.Do("screen").Contains("label_my_battle_count: \"3/3\"")));
             Assert.Contains("label_guild_name: \"Loopback Guild camp\"", run.Do("screen"));
+            // The guild battle screen keeps its bar once the lobby is in, and back leaves it for the guild's.
+            Assert.Contains("_label_TopInfoTitle: \"Guild battle\"", run.Do("screen"));
+            run.Do("click TopInfoUI.OnBackButtonClick");
+            Assert.Contains("_label_TopInfoTitle: \"Guild main\"", run.Do("screen"));
+            Assert.False(GuildBattleUI.Instance.gameObject.activeSelf);
         }
     }
 }
