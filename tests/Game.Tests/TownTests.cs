@@ -144,8 +144,9 @@ public class TownTests
     }
 
     // The team's formation, left by back, gives the bar back to the mission's enemy, then the
-    // mission screen without the team, then the castle lobby. Five buildings down (the three gates first) give 200 of the target's 600 points: a win,
-    // a try counted, and the grade's first reward step (500 gold) shown.
+    // mission screen without the team, then the castle lobby. Five buildings down (the three gates
+    // first) give 200 of the target's 600 points: a win, a try counted, and the grade's first
+    // reward step (500 gold) shown.
     [Fact]
     public void ACastleMissionWonGivesItsPointsAndTheRewardOfTheStepReached()
     {
