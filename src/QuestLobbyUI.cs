@@ -534,6 +534,7 @@ public class QuestLobbyUI : MonoBehaviour {
 	}
 
 	public void OnClickItem() {
+		MainLobbyUI.Instance.Show();
 		MainLobbyUI.Instance.OnItemInvenButtonClick();
 		Hide();	
 	}
