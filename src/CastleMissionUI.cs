@@ -45,6 +45,12 @@ public class CastleMissionUI : MonoBehaviour
 	public void Hide()
 	{
 		gameObject.SetActive(false);
+		// Opened from the PvP mode choice (in the main lobby), it goes back to the choice.
+		if (Application.loadedLevelName != "castle_lobby")
+		{
+			PvpModeUI.Instance.Show();
+			return;
+		}
 		// The team's formation hides the castle lobby, and its return hook leaves it hidden.
 		CastleLobbyUI.Instance.gameObject.SetActive(true);
 		CastleLobbyUI.Instance.TownLobbyUIObjectShow();

@@ -105,6 +105,7 @@ public class PvpModeUI : MonoBehaviour
     public void OnClickMissionButton()
     {
         CurUIType = PVPMODE_UITYPE.CastleMission;
+        Hide();
         CastleLobbyUI.Instance.Send_C2S_Castle_Mission_Info();
     }
 

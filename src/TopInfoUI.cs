@@ -182,6 +182,11 @@ public class TopInfoUI : MonoBehaviour
                 break;
             case TopInfoUIState.kChallengeTowerUI:
                 ChallengeTowerUI.Instance.Hide();
+                if (ChallengeTowerUI.Instance._initType == ChallengeTowerUI.ChallengeInItType.PvpMode)
+                {
+                    PvpModeUI.Instance.Show();
+                    break;
+                }
                 QuestLobbyUI.Instance.Show();
                 ChangeState(TopInfoUIState.kQuestLobby);
                 break;
@@ -211,8 +216,7 @@ public class TopInfoUI : MonoBehaviour
                 TownInfo.Instance.LoadTownLobby();
                 break;
             case TopInfoUIState.kPvpMode:
-                PvpModeUI.Instance.Hide();
-                ChangeState(TopInfoUIState.kMainLobbyUI);
+                PvpModeUI.Instance.OnClickBack();
                 break;
             case TopInfoUIState.kPvpTeam:
             case TopInfoUIState.kPvpArena:
@@ -228,7 +232,15 @@ public class TopInfoUI : MonoBehaviour
             case TopInfoUIState.kBossRaidInfoUI:
                 BossRaidReadyUI.Instance.Hide();
                 BossRaidInfoUI.Instance.Hide();
-                ChangeState(TopInfoUIState.kMainLobbyUI);
+                if (BossRaidInfoUI.Instance._initType == BossRaidInfoUI.BossInitType.PvpMode)
+                    PvpModeUI.Instance.Show();
+                else if (BossRaidInfoUI.Instance._initType == BossRaidInfoUI.BossInitType.QuestLobby)
+                {
+                    QuestLobbyUI.Instance.Show();
+                    ChangeState(TopInfoUIState.kQuestLobby);
+                }
+                else
+                    ChangeState(TopInfoUIState.kMainLobbyUI);
                 break;
             case TopInfoUIState.kBossRaidReadyUI:
                 BossRaidReadyUI.Instance.Hide();
@@ -254,11 +266,13 @@ public class TopInfoUI : MonoBehaviour
                 break;
             case TopInfoUIState.kCastleBattleReadyUI:
                 // The hero screen it opened (no main team) closes for it; from the castle lobby,
-                // Hide brings the castle lobby back.
+                // Hide brings the castle lobby back, and from the PvP mode choice it goes back to it.
                 if (HideHeroScreen())
                     break;
                 CastleBattleUI.Instance.Hide();
-                if (_state == TopInfoUIState.kCastleBattleReadyUI)
+                if (_state == TopInfoUIState.kCastleBattleReadyUI && PvpModeUI.Instance.IsPvpModeUI)
+                    PvpModeUI.Instance.Show();
+                else if (_state == TopInfoUIState.kCastleBattleReadyUI)
                     ChangeState(TopInfoUIState.kMainLobbyUI);
                 break;
             case TopInfoUIState.kCastleMissionEnemyInfoUI:
