@@ -82,7 +82,7 @@ namespace GameServer
                 string uid = Read<C2S_Someone_Hero>(p).user_uid;
                 JObject other = Account.Find("friends", uid, "user_uid") ?? Account.Find("recommended_friends", uid, "user_uid") ?? Account.Find("friend_requests", uid, "user_uid");
                 if (other == null)
-                    return new JObject { ["heros"] = new JArray(), ["party"] = new JArray(new JArray(0, 0, 0)) };
+                    return new JObject { ["heros"] = new JArray(), ["party"] = new JArray(new JArray(0, 0, 0), new JArray(0, 0, 0), new JArray(0, 0, 0)) };
                 JObject hero = new JObject
                 {
                     ["uid"] = 1, ["hero_table_id"] = other["rep_chr_table_id"], ["level"] = other["hero_level"], ["enchant"] = other["hero_enchant"],

@@ -15,7 +15,7 @@ public static partial class Scenes
     static readonly string[] Prefabs = { "AchievementUI._slotRes", "CastleBattleUI._historySlotRes:TownBattleDefenceSlotUI", "EventUI._eventSlotRes",
         "FollowFriendUI._answerWaitSlotUIRes:AnswerWaitFriendSlotUI", "FollowFriendUI._serchFriendSlotUIRes:SearchFriendSlotUI",
         "FriendUI._friendSlotRes:FriendUI+FriendSlot", "GuildSupportUI._slotRes:GuildSupportSlotUI", "HelpUI.pref_ListItem_MainTap", "HelpUI.pref_ListItem_SubTap", "MailUI._mailSlotRes",
-        "ShopUI._slotPrefab", "ShopUIPresentPanel._slotUI" };
+        "ShopUI._slotPrefab", "ShopUIPresentPanel._slotUI", "SomeoneHeroInfo._slotPrefabs:SomeOneHeroCard" };
 
     // "Type.field Other": a GameObject field that is the object of the screen Other.
     static readonly string[] Links = { "ShopUI._presentFriendList ShopUIPresentPanel" };
