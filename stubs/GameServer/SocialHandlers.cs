@@ -1,7 +1,7 @@
-// Stand-in for the game server's user info, mail, friend, achievement, event and chat requests
-// ("user", "mails", "friends", "friend_requests", "recommended_friends", "achievements", "events",
-// "gather_events" in the account). There are no other players: requests to them are answered and
-// go no further, chat is echoed back to the sender.
+// Stand-in for the game server's user info, mail, friend, achievement, event, chat and hero
+// assessment requests ("user", "mails", "friends", "friend_requests", "recommended_friends",
+// "achievements", "events", "gather_events", "hero_assessments" in the account). There are no other
+// players: requests to them are answered and go no further, chat is echoed back to the sender.
 // Decided here by the simplest reading of the tables: a mail gives what its table_type and
 // table_id name (a hero pick ticket gives nothing more: the hero came with the pick); an
 // achievement reward gives its AchievementTable row's item, hero and account experience (levelled as
@@ -90,7 +90,13 @@ namespace GameServer
                 };
                 return new JObject { ["heros"] = new JArray(hero), ["party"] = new JArray(new JArray(1, 0, 0), new JArray(0, 0, 0), new JArray(0, 0, 0)) };
             });
-            On(PacketType.Book_Hero_Assess_Data, p => new S2C_Book_Hero_Assess_Data { result = 0, hero_table_id = Read<C2S_Book_Hero_Assess_Data>(p).hero_table_id, assess_list = new HeroAssessInfo[0] });
+            On(PacketType.Book_Hero_Assess_Data, p =>
+            {
+                int id = Read<C2S_Book_Hero_Assess_Data>(p).hero_table_id;
+                JObject reply = (JObject)(Account.Find("hero_assessments", id, "hero_table_id")?.DeepClone() ?? new JObject { ["hero_table_id"] = id });
+                reply["result"] = 0;
+                return reply;
+            });
             On(PacketType.Achieve_List, p => new JObject { ["infos"] = Account.List("achievements").DeepClone(), ["update_time"] = Now });
             On(PacketType.Achieve_List_Extend, p => new JObject
             {

@@ -78,6 +78,12 @@ public static partial class Scenes
         }));
         Add<UILabel>("_label", book._subTitleObj.transform);
         Add<UISprite>("_sprite", book._subTitleObj.transform);
+        // The assessment panel (AssessmentUI's object) shows the hero's portrait, name and grade.
+        Transform assess = new GameObject("HeroUI").transform;
+        assess.SetParent(Find<AssessmentUI>().transform, false);
+        Add<UISprite>("HeroImage", assess);
+        Add<UILabel>("HeroName", assess);
+        book._label_assessmentPanel_grade.transform.SetParent(assess.parent, false);
         SelectPluckUI pluck = Find<SelectPluckUI>();
         pluck.obj_list_slot = Prefab("SelectPluckItem", "OnClickItem");
         pluck.heroInfoLayout = (SelectPluckUI.HeroInfoLayout)Element(pluck.transform, typeof(SelectPluckUI.HeroInfoLayout), "heroInfoLayout");

@@ -18,7 +18,7 @@ public static partial class Scenes
         "ShopUI._slotPrefab", "ShopUIPresentPanel._slotUI", "SomeoneHeroInfo._slotPrefabs:SomeOneHeroCard" };
 
     // "Type.field Other": a GameObject field that is the object of the screen Other.
-    static readonly string[] Links = { "ShopUI._presentFriendList ShopUIPresentPanel" };
+    static readonly string[] Links = { "ShopUI._presentFriendList ShopUIPresentPanel", "PictureBookUI._assessmentPanel AssessmentUI" };
 
     // "Type.field": a field of one of the game's component types, a child of the screen holding it.
     static readonly string[] Parts = { "HelpUI.downloadSprite_HelpImage", "TownBattleUI._townObjectHpBar", "TownBattleUI._accessorySkillButton" };
