@@ -54,5 +54,7 @@ public class AssessmentUI : MonoBehaviour
     public void Hide()
     {
         gameObject.SetActive(false);
+        foreach (GameObject info in PictureBookUI.Instance._heroInfoObjects)
+            info.SetActive(true);
     }
 }
