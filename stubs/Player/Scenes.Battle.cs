@@ -35,7 +35,8 @@ public static partial class Scenes
     // "Type.field": a field of one of the game's component types that each instance's own child held.
     static readonly string[] BattleParts = { "AdvQuestUI._accessorySkillButton", "PvpTeamHeroSlot._heroAccSkillSlot",
         "PvpTeamHeroSlot._heroEquipWeaponSlot", "PvpTeamHeroSlot._heroEquipArmorSlot", "PvpTeamHeroSlot._heroEquipAccessorySlot", "PvpTeamRankUI._myRankSlot",
-        "PvpArenaBattleUI._accessorySkillButton", "PvpArenaBattleUI._arenaBattleRankListPlayer", "AdvQuestResultUI._result_Tip_UI" };
+        "PvpArenaBattleUI._accessorySkillButton", "PvpArenaBattleUI._arenaBattleRankListPlayer", "AdvQuestResultUI._result_Tip_UI",
+        "AdvQuestTipUI._detailTipUI", "AdvQuestDetailTipUI._label_Tip_Image" };
 
     static void BattleScreens()
     {
@@ -98,6 +99,7 @@ public static partial class Scenes
         Into(result._failPanel, result, "_label_Fail_Gold _label_Fail_GetExp _label_Fail_VipGold _label_Fail_VipGetExp _label_Fail_EventGold _label_Fail_CurrentArea _buttonLabel_Fail_NextArea " +
             "_staticButtonLabel_Fail_Ok _staticButtonLabel_Fail_Replay _staticButtonLabel_Fail_Select_Stage _failHeroSlot _result_Tip_UI");
         Into(result._challengeFailButtonObj, result, "_label_challenge_Fail_OK _label_challenge_Fail_TowerUI _label_challenge_Fail_ReadyUI");
+        result._result_Tip_UI._detailTipUI.gameObject.SetActive(false); // the fail tip's details popup, opened by a click on the tip
         // The ready screen's reward boxes (inspector-filled [Serializable] parts) and its one group of team toggles.
         AdvReadyUI ready = Find<AdvReadyUI>();
         ready.first_clear_reward = (AdvReadyUI.FirstClearReward)Element(ready.transform, typeof(AdvReadyUI.FirstClearReward), "first_clear_reward");
