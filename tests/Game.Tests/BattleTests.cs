@@ -132,6 +132,7 @@ public class BattleTests
             string screen = run.Do("screen");
             Assert.Contains("_label_ResultTiele: \"Adventure quest result fail title\"", screen);
             Assert.Contains("_result_Tip_UI/_label_Tip_Title: \"", screen);
+            Assert.Contains("_detailTipUI/_label_Tip_Title: \"Level up your heroes\"", run.Do("click AdvQuestTipUI.OnClickTip", "screen"));
             run.Do("click AdvQuestUI.OnReplayGameClick");
             Assert.True(Shows(run, "label_stage_name: \"Goblin Camp\""));
         }
