@@ -54,14 +54,10 @@ public class GuildMainUI : MonoBehaviour
 		PacketManager.Instance.AddPacket(PacketType.Guild_Join, Recv_S2C_Guild_Join);
 	}
 
-	void Start()
-	{
-		_uiObj.SetActive(true);
-	}
-
 	public void Show()
 	{
 		gameObject.SetActive(true);
+		_uiObj.SetActive(true);
 		if (MainLobbyUI.Instance != null)
 			MainLobbyUI.Instance.Hide();
 		TopInfoUI.Instance.ChangeState(TopInfoUI.TopInfoUIState.kGuildMainUI);
@@ -102,7 +98,9 @@ public class GuildMainUI : MonoBehaviour
 
 		if (MainLobbyUI.Instance != null)
 			MainLobbyUI.Instance.Hide();
-		Hide();
+		// The guild screen sits on this one, whose list is hidden; the shop's return looks for it.
+		gameObject.SetActive(true);
+		_uiObj.SetActive(false);
 		GuildUI.Instance.GuildInfo = data;
 		GuildUI.Instance.Show();
 	}

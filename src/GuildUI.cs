@@ -328,7 +328,6 @@ public class GuildUI : MonoBehaviour
 	public void OnClickClose()
 	{
 		Hide();
-		TopInfoUI.Instance.ChangeState(TopInfoUI.TopInfoUIState.kMainLobbyUI);
-		MainLobbyUI.Instance.Show();
+		GuildMainUI.Instance.OnClickClose();
 	}
 }

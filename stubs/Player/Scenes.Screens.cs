@@ -73,6 +73,7 @@ public static partial class Scenes
         Panel(Find<GuildBattleUI>(), "panel_battle_state_request", false, "static_label_request_ing", "static_label_requset_ing_explain");
         Panel(Find<TutorialUI>(), "_uiObj", false, "_labelTitle", "_labelDialogue");
         Panel(Find<BigSizeEventPopupUI>(), "_uiObj", false, "_label_Name", "_label_Cost");
+        Panel(Find<GuildMainUI>(), "_uiObj", true, "_guildTable", "_label_NoGuild");
         MessageBoxUI box = Find<MessageBoxUI>();
         Panel(box, "_priceObj", true, "_spritePriceIcon", "_labelPrice");
         Panel(box, "_btnOk", true, "_labelOkButton");

@@ -51,6 +51,26 @@ public class GuildTests
         }
     }
 
+    // The shop opened over the guild returns to the guild's main screen with its bar; the next back
+    // leaves the guild for the lobby.
+    [Fact]
+    public void TheShopOpenedInTheGuildReturnsToTheGuildMainScreen()
+    {
+        using (GameRun run = new GameRun())
+        {
+            Guild(run, () => run.Do("screen").Contains("label_guild_name: \"Loopback\""), "click TopInfoUI.OnJewelButtonClick");
+            Assert.True(run.Until(() => ShopUI.Instance.gameObject.activeSelf));
+            string screen = run.Do("click TopInfoUI.OnBackButtonClick", "screen");
+            Assert.Contains("_label_TopInfoTitle: \"Guild main\"", screen);
+            Assert.Contains("label_guild_name: \"Loopback\"", screen);
+            Assert.DoesNotContain("UIRoot/MainLobbyUI", screen);
+            Assert.DoesNotContain("UIRoot/ShopUI", screen);
+            run.Do("click TopInfoUI.OnBackButtonClick");
+            Assert.True(MainLobbyUI.Instance.gameObject.activeSelf);
+            Assert.False(GuildUI.Instance.gameObject.activeSelf);
+        }
+    }
+
     [Fact]
     public void AHeroIsSentToAMemberOnlyOnceOneIsPickedAndRecalled()
     {
