@@ -169,10 +169,12 @@ public class GuildMakeUI : MonoBehaviour
 	#region Dispatch
 
 	/// <summary>
-	/// The heroes not sent anywhere yet, strongest grade first.
+	/// The heroes not sent anywhere yet, strongest grade first, under the guild's bar (also on the
+	/// shop's return).
 	/// </summary>
 	public void RefreshDispatchHeroList()
 	{
+		TopInfoUI.Instance.ChangeState(TopInfoUI.TopInfoUIState.kGuildMainUI);
 		List<HeroInfo> heroes = new List<HeroInfo>();
 		foreach (HeroInfo info in HeroInven.Instance.InfoLists.Values)
 		{

@@ -46,7 +46,7 @@ public class GuildSupportUI : MonoBehaviour
 	{
 		_showFrom = from;
 		gameObject.SetActive(true);
-		TopInfoUI.Instance.Show();
+		TopInfoUI.Instance.ChangeState(TopInfoUI.TopInfoUIState.kGuildMainUI);
 		Send_C2S_Guild_Support_Info();
 	}
 
