@@ -100,7 +100,13 @@ public class LoadingUI : MonoBehaviour
         switch (_state)
         {
             case LoadingUIState.kMainLobby:
-                // A screen opened while loading (the guild battle after its fight) keeps its bar.
+                // A screen opened while loading (the guild battle after its fight, the shop that the
+                // adventure result's shortcut asked for, once its info comes) keeps its bar.
+                while (PacketManager.Instance._recvWaitPacketSeq.Exists(p =>
+                    p.getType() == PacketType.Shop_Info))
+                {
+                    yield return null;
+                }
                 if (TopInfoUI.Instance._state != _barState)
                     break;
                 MainLobbyUI.Instance.Show();
