@@ -288,7 +288,11 @@ public class TopInfoUI : MonoBehaviour
                 GuildBattleUI.Instance.Show();
                 break;
             case TopInfoUIState.kGuardianInfo:
-                GuardianUI.Instance.OnClickClose();
+                // The grade info closes for the guardian screen it was opened from.
+                if (GuardianInfoUI.Instance.gameObject.activeSelf)
+                    GuardianInfoUI.Instance.Hide();
+                else
+                    GuardianUI.Instance.OnClickClose();
                 break;
             case TopInfoUIState.kGuardianUpgrade:
                 GuardianUpgradeUI.Instance.Hide();
