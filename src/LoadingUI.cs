@@ -3,9 +3,9 @@ using System.Collections;
 
 /// <summary>
 /// The loading screen of the UI scene: loads a map scene and, once it is in, opens the screen that
-/// the state names (the main lobby, the adventure map, the picture book, the castle lobby; the
-/// battle maps start themselves), then runs the caller's follow-up if one was given. It keeps the
-/// whole UI scene (its root) alive across the scene loads.
+/// the state names (the main lobby, the adventure map, the picture book, the castle lobby; the raid
+/// and the skill test start here, the other battle maps start themselves), then runs the caller's
+/// follow-up if one was given. It keeps the whole UI scene (its root) alive across the scene loads.
 /// </summary>
 public class LoadingUI : MonoBehaviour
 {
@@ -120,6 +120,36 @@ public class LoadingUI : MonoBehaviour
                 break;
             case LoadingUIState.kBossRaid:
                 BossRaidManager.Instance.BossRaidStart();
+                break;
+            case LoadingUIState.kSkillTest:
+                // The book's hero, by hand, against a dummy (the table's first monster) at each of
+                // the map's places; they are group 1, which the attack button aims at.
+                CharacterManager.Instance.ClearCharacter();
+                BattleManager.Instance.StartBattle(BattleTypeEnum.kSkillTest);
+                // A clear or a pause left by a quest would block the back or the buffs.
+                QuestManager.Instance.SetPause(false);
+                QuestManager.Instance._bQuestClear = false;
+                AdvQuestUI.Instance.ShowQuestUIPanel();
+                MonsterTableData dummyData = Table<MonsterTableData>.TableList[0];
+                GameObject dummyRes = ResourceManager.Instance.RetrieveObject<GameObject>(
+                    ResourceManager.CharacterPath() + dummyData.DataCode);
+                for (int i = 0; i < QuestManager.Instance._skillTestEnemmyPos.Length; i++)
+                {
+                    GameObject pos = GameObject.Find("SkillTestEnemyPos" + i);
+                    QuestManager.Instance._skillTestEnemmyPos[i] = pos;
+                    if (pos == null)
+                        continue;
+                    GameObject obj = (GameObject)Instantiate(dummyRes, pos.transform.position,
+                        pos.transform.rotation);
+                    MonsterCharacter dummy = obj.AddComponent<MonsterCharacter>();
+                    obj.name += i;
+                    dummy._groupID = 1;
+                    dummy.LoadMonster(dummyData.ID);
+                    CharacterManager.Instance.AddCharacter(dummy);
+                }
+                PlayerManager.Instance.CreateTutorialPlayerParty(GameObject.Find("SkillTest"),
+                    new int[] { PictureBookUI.Instance._heroData.ID });
+                PlayerManager.Instance.SkillTestSetting();
                 break;
         }
 

@@ -2,7 +2,9 @@
 // code that runs on it. Adventure and tower maps: the heroes' "StartPos", "Step1", "Step2" whose
 // children are the monsters' places, "BossPos" in the last step and a warp zone at the end of each
 // step but the last. The raid map: "MainCamPos", "PartyPos0..4", "BossPos". "PVP_3" (arena, team
-// battle, skill test): the arena's start zones, "TeamPos0..2"/"EnemyPos0..2" and the skill test's places.
+// battle, skill test): the arena's start zones, "TeamPos0..2"/"EnemyPos0..2" and the skill test's places
+// (its hero's start, and "SkillTest" at the origin, which holds its hero and its dummies' places
+// "SkillTestEnemyPos0..2").
 // The test scenes ("MapTestScene", "TestScene") hold their main object (and the map its ground).
 // Also what the battle's screens held in the UI scene: the prefabs they point at (LinkObjects' and the
 // slot lists'; loaded blank prefabs, each holding its component with its arrays where the code reads
@@ -164,5 +166,7 @@ public static partial class Scenes
         for (int i = 0; i < 3; i++) { Place("TeamPos" + i, 2 * i - 2, -6); Place("EnemyPos" + i, 2 * i - 2, 6); }
         Place("PvpTeamStartPos_2", 0, -6);
         Place("Summon_Position_0", 0, -6);
+        Transform skillTest = Place("SkillTest", 0, 0).transform;
+        for (int i = 0; i < 3; i++) Place("SkillTestEnemyPos" + i, 2 * i - 2, -2, skillTest);
     }
 }
