@@ -255,6 +255,30 @@ public class HeroTests
         }
     }
 
+    // The book's skill test: its hero (+10) by hand against the map's dummies, which its hits leave at
+    // full hit points; back and the box's OK return to the book and its bar.
+    [Fact]
+    public void PictureBookSkillTestHitsADummyThatStaysFullAndReturnsToTheBook()
+    {
+        using (GameRun run = new GameRun())
+        {
+            Assert.True(run.InLobby());
+            Act(run, "wait 1", "click MainLobbyUI.OnClickItemManagement", "wait 2", "click UIRoot/PictureBookUI/_tabs2", "wait 1",
+                "click UIRoot/PictureBookUI/_slotTable2/New Game Object/_slotPrefab", "wait 1", "click PictureBookUI.OnClickSkillTest");
+            Assert.True(Shows(run, "AdvQuestUI/SkillButton5/_button: button sprite=skill_shadow_step"));
+            Assert.Contains("AdvQuestUI/PartyHeroSlot1/_lblEnchant: \"+10\"", run.Do("screen"));
+            run.Do("click AdvQuestUI.OnClickAttckButton");
+            Character dummy = PlayerManager.Instance.GetPlayCharacter()._target;
+            Assert.True(run.Until(() => dummy.IsPlayAnimation("damage")));
+            Assert.Equal(1000000, (int)dummy._hp);
+            run.Until(() => UnityEngine.Time.realtimeSinceStartup > 3.5f);
+            run.Do("click AdvQuestUI.OnBackButtonClick", "click ExitMessageBoxUI.OnOkButtonClick");
+            Assert.True(Shows(run, "TopInfoUI/_label_TopInfoTitle: \"Picture book\""));
+            Assert.True(PictureBookUI.Instance.gameObject.activeSelf);
+            Assert.False(AdvQuestUI.Instance.gameObject.activeSelf);
+        }
+    }
+
     // HeroManageCriteria: the type and team filters, the leave-outs of the material lists and the orders.
     [Fact]
     public void HeroListsFilterAndOrderAsTheCriteriaSay()
