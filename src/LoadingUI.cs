@@ -136,22 +136,13 @@ public class LoadingUI : MonoBehaviour
                 QuestManager.Instance.SetPause(false);
                 QuestManager.Instance._bQuestClear = false;
                 AdvQuestUI.Instance.ShowQuestUIPanel();
-                MonsterTableData dummyData = Table<MonsterTableData>.TableList[0];
-                GameObject dummyRes = ResourceManager.Instance.RetrieveObject<GameObject>(
-                    ResourceManager.CharacterPath() + dummyData.DataCode);
+                int dummyID = Table<MonsterTableData>.TableList[0].ID;
                 for (int i = 0; i < QuestManager.Instance._skillTestEnemmyPos.Length; i++)
                 {
                     GameObject pos = GameObject.Find("SkillTestEnemyPos" + i);
                     QuestManager.Instance._skillTestEnemmyPos[i] = pos;
-                    if (pos == null)
-                        continue;
-                    GameObject obj = (GameObject)Instantiate(dummyRes, pos.transform.position,
-                        pos.transform.rotation);
-                    MonsterCharacter dummy = obj.AddComponent<MonsterCharacter>();
-                    obj.name += i;
-                    dummy._groupID = 1;
-                    dummy.LoadMonster(dummyData.ID);
-                    CharacterManager.Instance.AddCharacter(dummy);
+                    if (pos != null)
+                        QuestManager.Instance.SpawnMonster(dummyID, pos.transform.position, 1, false).name += i;
                 }
                 PlayerManager.Instance.CreateTutorialPlayerParty(GameObject.Find("SkillTest"),
                     new int[] { PictureBookUI.Instance._heroData.ID });

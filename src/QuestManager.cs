@@ -222,15 +222,15 @@ public class QuestManager : MonoBehaviour
         }
     }
 
-    void SpawnMonster(int monsterID, Vector3 position, int step, bool isBoss)
+    public MonsterCharacter SpawnMonster(int monsterID, Vector3 position, int step, bool isBoss)
     {
         MonsterTableData data = Table<MonsterTableData>.GetProperty(monsterID);
         if (data == null)
-            return;
+            return null;
 
         GameObject prefab = ResourceManager.Instance.RetrieveObject<GameObject>(ResourceManager.CharacterPath() + data.DataCode);
         if (prefab == null)
-            return;
+            return null;
 
         GameObject obj = (GameObject)Instantiate(prefab, position, Quaternion.identity);
         MonsterCharacter monster = obj.AddComponent<MonsterCharacter>();
@@ -244,6 +244,7 @@ public class QuestManager : MonoBehaviour
         if (isBoss)
             monster.CharacterAddEffect(EffectID.kBoss_mark, true);
         CharacterManager.Instance.AddCharacter(monster);
+        return monster;
     }
 
     IEnumerator BossAppear()
