@@ -100,10 +100,10 @@ public class LoadingUI : MonoBehaviour
         switch (_state)
         {
             case LoadingUIState.kMainLobby:
-                // A screen opened while loading (the guild battle after its fight, the shop that the
-                // adventure result's shortcut asked for, once its info comes) keeps its bar.
-                while (PacketManager.Instance._recvWaitPacketSeq.Exists(p =>
-                    p.getType() == PacketType.Shop_Info))
+                // A screen opened while loading, or by the answer to a request sent then (the guild
+                // battle after its fight, the shop that the adventure result's shortcut asked for),
+                // keeps its bar.
+                while (PacketManager.Instance._recvWaitPacketSeq.Count > 0)
                 {
                     yield return null;
                 }
