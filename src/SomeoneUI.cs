@@ -81,5 +81,7 @@ public class SomeoneUI : MonoBehaviour
             _someoneHeroInfo.Hide();
         _prSomeoneHero = null;
         gameObject.SetActive(false);
+        // The info's close hid the bar's title and back button: the screen under it gets its bar back.
+        TopInfoUI.Instance.ChangeState(TopInfoUI.Instance._state);
     }
 }

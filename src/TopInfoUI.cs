@@ -100,11 +100,15 @@ public class TopInfoUI : MonoBehaviour
     /// </summary>
     public void ChangeState(TopInfoUIState state)
     {
+        // The guild battle screen sits on the guild's: a return to the guild (the shop's) keeps it.
+        if (state == TopInfoUIState.kGuildMainUI && GuildBattleUI.Instance != null && GuildBattleUI.Instance.gameObject.activeSelf)
+            state = TopInfoUIState.kGuildBattleUI;
         _state = state;
         Show();
 
         bool isLobby = state == TopInfoUIState.kMainLobbyUI;
         _button_BackButton.gameObject.SetActive(!isLobby);
+        _label_TopInfoTitle.gameObject.SetActive(true);
         _label_TopInfoTitle.text = isLobby ? string.Empty : InGameMessageTable.GetPropertyFromLanguage("TopInfoUI_" + state.ToString());
 
         if (isLobby && MainLobbyUI.Instance != null && !MainLobbyUI.Instance.gameObject.activeSelf)
@@ -159,6 +163,13 @@ public class TopInfoUI : MonoBehaviour
     /// </summary>
     public void OnBackButtonClick()
     {
+        // A visit closes first, for the screen it was opened from.
+        if (SomeoneUI.Instance != null && SomeoneUI.Instance.IsEnable)
+        {
+            SomeoneUI.Instance.OnClickClose();
+            return;
+        }
+
         switch (_state)
         {
             case TopInfoUIState.kMainLobbyUI:
@@ -248,8 +259,16 @@ public class TopInfoUI : MonoBehaviour
                 ChangeState(TopInfoUIState.kBossRaidInfoUI);
                 break;
             case TopInfoUIState.kGuildMainUI:
-                GuildUI.Instance.Hide();
-                GuildMainUI.Instance.OnClickClose();
+                // The dispatch picker and the support screen close first, as their own closes do.
+                if (GuildMakeUI.Instance.gameObject.activeSelf)
+                    GuildMakeUI.Instance.OnClickClose();
+                else if (GuildSupportUI.Instance.gameObject.activeSelf)
+                    GuildSupportUI.Instance.OnClickClose();
+                else
+                {
+                    GuildUI.Instance.Hide();
+                    GuildMainUI.Instance.OnClickClose();
+                }
                 break;
             case TopInfoUIState.kAchievementUI:
                 AchievementUI.Instance.OnClickClose();

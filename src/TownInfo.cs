@@ -292,6 +292,8 @@ public class TownInfo : MonoBehaviour
 
     public void LoadCastleMission()
     {
+        // The fight's enemy info closes, as the way back to the PvP mode choice closes it.
+        CastleMissionEnemyInfoUI.Instance.Hide();
         LoadingUI.Instance.LoadSecene("castle_lobby", LoadingUI.LoadingUIState.kCastleLobby, () => CastleLobbyUI.Instance.Send_C2S_Castle_Mission_Info());
     }
     #endregion

@@ -3,7 +3,7 @@
 // prefabs, so a clone gets the component the code asks it for), the fields that point at another
 // screen's object or at a part of their own, the parts that sit inside a screen's panels, the
 // toggles' groups and onChange targets, and the buttons (the lobby's, for screens that no script
-// opens, and the castle's guardian slots) with what their onClick called.
+// opens, the castle's guardian slots and the bar's back) with what their onClick called.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -110,6 +110,7 @@ public static partial class Scenes
         Add<UIButton>("ChatButton", lobby).onClick.Add(new EventDelegate(Find<ChattingUI>().Show));
         HelpEnableObject help = Add<HelpEnableObject>("HelpButton", lobby);
         help.gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(help.PlayView));
+        Find<TopInfoUI>()._button_BackButton.onClick.Add(new EventDelegate(Find<TopInfoUI>().OnBackButtonClick));
     }
 
     static Component Live(string type) { return (Component)UnityEngine.Object.FindObjectOfType(typeof(Main).Assembly.GetType(type)); }

@@ -29,6 +29,24 @@ public class SocialTests
     }
 
     [Fact]
+    public void AFriendsVisitClosesForTheFriendListWithItsBarAndTheBarsBackReachesTheLobby()
+    {
+        using (GameRun run = new GameRun())
+        {
+            Lobby(run, "click MainLobbyUI.OnFriendButtonClick", () => run.Do("screen").Contains("_label_FriendCount: \"2/"),
+                "click FriendUI+FriendSlot.VisitButtonClick 1");
+            Assert.True(run.Until(() => SomeoneHeroInfo.Instance.gameObject.activeSelf));
+            string screen = run.Do("click SomeoneUI.OnClickClose", "screen");
+            Assert.Contains("_label_TopInfoTitle: \"Friend\"", screen);
+            Assert.Contains("TopInfoUI/_button_BackButton: button", screen);
+            Assert.DoesNotContain("UIRoot/SomeoneUI", screen);
+            run.Do("click TopInfoUI.OnBackButtonClick");
+            Assert.True(MainLobbyUI.Instance.gameObject.activeSelf);
+            Assert.False(FriendUI.Instance.gameObject.activeSelf || SomeoneUI.Instance.IsEnable);
+        }
+    }
+
+    [Fact]
     public void FetchingAllMailGivesWhatItHolds()
     {
         using (GameRun run = new GameRun())
