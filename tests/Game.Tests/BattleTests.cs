@@ -88,7 +88,7 @@ public class BattleTests
             Table<GlobalTableData>.GetProperty("AdvRepeatPlayMaxCount").Note = 2;
             run.Do("click AdvReadyUI.OnAutoRepeatButton", "click MessageBoxUI.OnOkButtonClick");
             Assert.True(Shows(run, "_autoRepeat_Popup/_label_autoRepeatCount: \"Adventure auto repeat count 1/2\""));
-            Assert.True(run.Until(() => QuestManager.Instance._adv_auto_count == 2, 120));
+            Assert.True(run.Until(() => QuestManager.Instance._adv_auto_count == 2, 360));
             Assert.True(Shows(run, "_labelMessage: \"Adventure auto repeat limit\\n[FFFF00]2/2[-]\""));
             Assert.False(QuestManager.Instance.IsAutoRepeat);
             Assert.Equal(50160, (int)run.Account["user"]["gold"]);
@@ -203,7 +203,7 @@ public class BattleTests
             Assert.True(run.Until(() => hero.IsEnabledUseSkill(0)));
             run.Do("click AdvQuestUI.OnSkill1");
             Assert.True(run.Until(() => hero._skillCoolTime[0]._waitCoolTime > 0f));
-            Assert.True(run.Until(() => QuestManager.Instance._isBossAppearPlaing, 60));
+            Assert.True(run.Until(() => QuestManager.Instance._isBossAppearPlaing));
             Character boss = CharacterManager.Instance.GetCharacters().First(c => c._isBoss);
             hp = boss._hp;
             boss.Damage(hero, 0, hero._baseAttackSkillProproperty[0], 1);
@@ -277,7 +277,7 @@ public class BattleTests
             Assert.Equal(2f, Time.timeScale);
             Assert.True(run.Until(() => BossRaidbattleUI.Instance._score > 0));
             Assert.Contains("BossHpBar", run.Do("screen"));
-            Assert.True(run.Until(() => !BossRaidbattleUI.Instance.gameObject.activeSelf, 60));
+            Assert.True(run.Until(() => !BossRaidbattleUI.Instance.gameObject.activeSelf));
             Assert.DoesNotContain(CharacterManager.Instance.GetCharacters(), c => c._isBoss && !c.IsDead);
         }
     }

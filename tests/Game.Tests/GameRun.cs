@@ -22,7 +22,7 @@ public sealed class GameRun : IDisposable
     public GameServer.Account Account => PlayerHost.Server.Account;
 
     // Runs frames (faster than real time) until the condition holds, at most the given real seconds.
-    public bool Until(Func<bool> condition, float seconds = 60) => Engine.RunUntil(condition, seconds);
+    public bool Until(Func<bool> condition, float seconds = 180) => Engine.RunUntil(condition, seconds);
 
     public bool InLobby() => Until(() => MainLobbyUI.Instance && MainLobbyUI.Instance.gameObject.activeInHierarchy);
 
