@@ -464,6 +464,10 @@ public class ShopUI : MonoBehaviour
 		
 			TopInfoUI.Instance.ChangeState(TopInfoUI.TopInfoUIState.kHeroManageUI);
 			
+		}else if(GuildBattleUI.Instance != null && GuildBattleUI.Instance.gameObject.activeSelf){
+
+			TopInfoUI.Instance.ChangeState(TopInfoUI.TopInfoUIState.kGuildBattleUI);
+
 		}else if(GuildMainUI.Instance != null && GuildMainUI.Instance.gameObject.activeInHierarchy){
 		
 			TopInfoUI.Instance.ChangeState(TopInfoUI.TopInfoUIState.kGuildMainUI);

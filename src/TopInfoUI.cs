@@ -100,9 +100,6 @@ public class TopInfoUI : MonoBehaviour
     /// </summary>
     public void ChangeState(TopInfoUIState state)
     {
-        // The guild battle screen sits on the guild's: a return to the guild (the shop's) keeps it.
-        if (state == TopInfoUIState.kGuildMainUI && GuildBattleUI.Instance != null && GuildBattleUI.Instance.gameObject.activeSelf)
-            state = TopInfoUIState.kGuildBattleUI;
         _state = state;
         Show();
 
