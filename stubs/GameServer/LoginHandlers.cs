@@ -16,6 +16,7 @@ namespace GameServer
             On(PacketType.CDNInfo, p => new S2C_CDNInfo { address = (string)Account["cdn"] ?? "http://127.0.0.1/cdn/", ui_present = true });
             On(PacketType.Login, p =>
             {
+                _game = _from;
                 JObject login = (JObject)Account["login"].DeepClone();
                 login["result"] = string.IsNullOrEmpty((string)User["nickname"]) ? (int)LoginResult.kEmptyNickname : (int)LoginResult.kLoginSuccess;
                 return login;

@@ -7,6 +7,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -22,6 +23,7 @@ namespace GameServer
         public Account Account;
 
         TcpListener _listener;
+        NetworkStream _game;
         readonly List<TcpClient> _clients = new List<TcpClient>();
         readonly Dictionary<PacketType, Func<CPacket, object>> _handlers = new Dictionary<PacketType, Func<CPacket, object>>();
 
@@ -67,6 +69,7 @@ namespace GameServer
                 while (_listener != null)
                 {
                     TcpClient client = _listener.AcceptTcpClient();
+                    client.NoDelay = true;
                     lock (_clients)
                         _clients.Add(client);
                     new Thread(() => ClientLoop(client)) { IsBackground = true }.Start();
@@ -125,18 +128,15 @@ namespace GameServer
             return true;
         }
 
-        /// <summary>A packet the server sends on its own (a kick), to every connected client.</summary>
+        /// <summary>A packet the server sends on its own (a kick), once, on the connection the game reads it
+        /// from: an arena packet during a match on the player's arena connection, any other on the one that logged in.</summary>
         public void Send(PacketType type, object body)
         {
-            CPacket packet = new CPacket();
-            packet.AddBsonPacket(body, type);
-            lock (_clients)
-                foreach (TcpClient client in _clients)
-                {
-                    NetworkStream stream = client.GetStream();
-                    lock (stream)
-                        stream.Write(packet.GetBuffer(), 0, packet.Size);
-                }
+            lock (Account)
+            {
+                NetworkStream arena = _arena.FirstOrDefault(u => (int)u.Value["user_uid"] != _rivalUid).Key;
+                SendTo(arena != null && type.ToString().StartsWith("Pvp_Arena_") ? arena : _game, type, body);
+            }
         }
 
         /// <summary>The reply to one request, with the request's type and sequence number.</summary>

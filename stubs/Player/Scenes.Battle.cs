@@ -57,9 +57,11 @@ public static partial class Scenes
             FieldInfo f = typeof(Main).Assembly.GetType(tf[0]).GetField(tf[1]);
             foreach (Component c in Object.FindObjectsOfType(f.DeclaringType)) f.SetValue(c, Add(f.FieldType, f.Name, c.transform));
         }
-        // A team battle hero slot's enchant label sits on its own backing, which the slot hides at +0.
+        // A team battle or party hero slot's enchant label sits on its own backing, which the slot hides at +0.
         foreach (PvpTeamHeroSlot slot in Object.FindObjectsOfType<PvpTeamHeroSlot>())
             slot._label_Enchant.transform.SetParent(Place("EnchantBG", 0, 0, slot.transform).transform, false);
+        foreach (PartyHeroSlot slot in Object.FindObjectsOfType<PartyHeroSlot>())
+            slot._lblEnchant.transform.SetParent(Place("EnchantBG", 0, 0, slot.transform).transform, false);
         // A friend slot's "with" toggle picks its friend as the helper.
         AdvFriendSlotUI friendSlot = Find<AdvFriendListUI>()._advFriendSlotUIRes.GetComponent<AdvFriendSlotUI>();
         friendSlot._withButton.onChange.Add(new EventDelegate(friendSlot, "OnToggleClick"));

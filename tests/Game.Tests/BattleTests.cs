@@ -216,6 +216,21 @@ public class BattleTests
         }
     }
 
+    // A swap brings the tapped hero to the front; the hero swapped out keeps a slot, shown and waiting on its cooldown.
+    [Fact]
+    public void ASwappedOutHerosSlotIsShownAndWaitsOnItsCooldown()
+    {
+        using (GameRun run = new GameRun())
+        {
+            Fight(run, 3);
+            string screen = run.Do("click PartyHeroSlot.OnHeroSlotClick 2", "screen");
+            Assert.Contains("AdvQuestUI/PartyHeroSlot1/_iconSprite: sprite=hero_archer", screen);
+            Assert.Contains("AdvQuestUI/PartyHeroSlot2: button(disabled)", screen);
+            Assert.Contains("AdvQuestUI/PartyHeroSlot2/_iconSprite: sprite=hero_knight", screen);
+            Assert.Contains("AdvQuestUI/PartyHeroSlot2/_coolTimeLabel: \"", screen);
+        }
+    }
+
     static void Tower(GameRun run)
     {
         AdventureLobby(run);

@@ -266,7 +266,7 @@ public class HeroTests
             Act(run, "wait 1", "click MainLobbyUI.OnClickItemManagement", "wait 2", "click UIRoot/PictureBookUI/_tabs2", "wait 1",
                 "click UIRoot/PictureBookUI/_slotTable2/New Game Object/_slotPrefab", "wait 1", "click PictureBookUI.OnClickSkillTest");
             Assert.True(Shows(run, "AdvQuestUI/SkillButton5/_button: button sprite=skill_shadow_step"));
-            Assert.Contains("AdvQuestUI/PartyHeroSlot1/_lblEnchant: \"+10\"", run.Do("screen"));
+            Assert.Contains("AdvQuestUI/PartyHeroSlot1/EnchantBG/_lblEnchant: \"+10\"", run.Do("screen"));
             run.Do("click AdvQuestUI.OnClickAttckButton");
             Character dummy = PlayerManager.Instance.GetPlayCharacter()._target;
             Assert.True(run.Until(() => dummy.IsPlayAnimation("damage")));
