@@ -33,10 +33,12 @@ public class BattleTests
         Assert.True(run.Until(() => QuestManager.Instance.GetQuestState() == QuestState.kPlaying));
     }
 
-    // The back button asks only once 3 s of real time have passed since the last cancel.
+    // The back button asks only once 3 s of real time have passed since the last cancel; the game
+    // is held still meanwhile, or its fast frames could end the battle before the back comes.
     static void Back(GameRun run)
     {
-        run.Until(() => Time.realtimeSinceStartup > 3.5f);
+        while (Time.realtimeSinceStartup <= 3.5f)
+            System.Threading.Thread.Sleep(10);
         run.Do("click AdvQuestUI.OnBackButtonClick");
     }
 
