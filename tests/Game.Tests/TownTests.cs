@@ -152,6 +152,9 @@ public class TownTests
     {
         using (GameRun run = new GameRun())
         {
+            // A knight of level 20 wins alone: the test taps no slot, and a leader that falls while the
+            // others wait on their swap cooldown waits for a tap.
+            run.Do("account heroes[0].level 20");
             const string Mission = "click CastleLobbyUI.OnClickCastleMission", Target = "click CastleMissionUI.OnClickTarget";
             Castle(run, Mission, Target, "click CastleMissionEnemyInfoUI.OnClickMemberChange", "click CastleMissionTeamUI.OnClickTeamMake");
             Assert.True(run.Until(() => FormationManageUI.Instance.gameObject.activeSelf));
@@ -162,6 +165,8 @@ public class TownTests
             Assert.True(CastleLobbyUI.Instance.gameObject.activeSelf && TopInfoUI.Instance._state == TopInfoUI.TopInfoUIState.kCastleLobby);
             run.Do(Mission, Target, "click CastleMissionEnemyInfoUI.OnClickMissionStart");
             Assert.True(run.Until(() => TownBattleManager.Instance.DestroyObjectCount() >= 5));
+            while (UnityEngine.Time.realtimeSinceStartup <= 3.5f) // the back asks only 3 real seconds after the start
+                System.Threading.Thread.Sleep(10);
             run.Do("click TownBattleUI.OnBackButtonClick", "click ExitMessageBoxUI.OnOkButtonClick");
             Assert.True(run.Until(() => CastleMissionRewardUI.Instance.gameObject.activeSelf));
             string screen = run.Do("screen");
