@@ -58,10 +58,8 @@ public static partial class Scenes
             foreach (Component c in Object.FindObjectsOfType(f.DeclaringType)) f.SetValue(c, Add(f.FieldType, f.Name, c.transform));
         }
         // A team battle or party hero slot's enchant label sits on its own backing, which the slot hides at +0.
-        foreach (PvpTeamHeroSlot slot in Object.FindObjectsOfType<PvpTeamHeroSlot>())
-            slot._label_Enchant.transform.SetParent(Place("EnchantBG", 0, 0, slot.transform).transform, false);
-        foreach (PartyHeroSlot slot in Object.FindObjectsOfType<PartyHeroSlot>())
-            slot._lblEnchant.transform.SetParent(Place("EnchantBG", 0, 0, slot.transform).transform, false);
+        foreach (UILabel enchant in Object.FindObjectsOfType<PvpTeamHeroSlot>().Select(s => s._label_Enchant).Concat(Object.FindObjectsOfType<PartyHeroSlot>().Select(s => s._lblEnchant)))
+            enchant.transform.SetParent(Place("EnchantBG", 0, 0, enchant.transform.parent).transform, false);
         // A friend slot's "with" toggle picks its friend as the helper.
         AdvFriendSlotUI friendSlot = Find<AdvFriendListUI>()._advFriendSlotUIRes.GetComponent<AdvFriendSlotUI>();
         friendSlot._withButton.onChange.Add(new EventDelegate(friendSlot, "OnToggleClick"));

@@ -37,8 +37,7 @@ public class BattleTests
     // is held still meanwhile, or its fast frames could end the battle before the back comes.
     static void Back(GameRun run)
     {
-        while (Time.realtimeSinceStartup <= 3.5f)
-            System.Threading.Thread.Sleep(10);
+        run.HoldUntil(3.5f);
         run.Do("click AdvQuestUI.OnBackButtonClick");
     }
 

@@ -24,6 +24,13 @@ public sealed class GameRun : IDisposable
     // Runs frames (faster than real time) until the condition holds, at most the given real seconds.
     public bool Until(Func<bool> condition, float seconds = 180) => Engine.RunUntil(condition, seconds);
 
+    // Lets real time pass with the game held still (no frames run), up to the given real seconds since the start.
+    public void HoldUntil(float realSeconds)
+    {
+        while (Time.realtimeSinceStartup <= realSeconds)
+            System.Threading.Thread.Sleep(10);
+    }
+
     public bool InLobby() => Until(() => MainLobbyUI.Instance && MainLobbyUI.Instance.gameObject.activeInHierarchy);
 
     // Player commands; returns what they printed.

@@ -165,8 +165,7 @@ public class TownTests
             Assert.True(CastleLobbyUI.Instance.gameObject.activeSelf && TopInfoUI.Instance._state == TopInfoUI.TopInfoUIState.kCastleLobby);
             run.Do(Mission, Target, "click CastleMissionEnemyInfoUI.OnClickMissionStart");
             Assert.True(run.Until(() => TownBattleManager.Instance.DestroyObjectCount() >= 5));
-            while (UnityEngine.Time.realtimeSinceStartup <= 3.5f) // the back asks only 3 real seconds after the start
-                System.Threading.Thread.Sleep(10);
+            run.HoldUntil(3.5f); // the back asks only 3 real seconds after the start
             run.Do("click TownBattleUI.OnBackButtonClick", "click ExitMessageBoxUI.OnOkButtonClick");
             Assert.True(run.Until(() => CastleMissionRewardUI.Instance.gameObject.activeSelf));
             string screen = run.Do("screen");
