@@ -3719,6 +3719,7 @@ public class Character : MonoBehaviour
                     _barUI.AddDamageEffect(-damage, isFixDamage);
                 }
 
+                int hpBeforeHit = (int)_hp;
                 _hp -= damage;
                 if ((int)_hp < 0)
                 {
@@ -3730,10 +3731,10 @@ public class Character : MonoBehaviour
                     if (attacker != null && attacker._isHero)
                     {
                         // The raid score counts only the damage that actually removed HP. Overkill
-                        // is trimmed to the HP left after the clamp.
-                        if ((int)_hp < damage)
+                        // is trimmed to the HP it had before the hit.
+                        if (hpBeforeHit < damage)
                         {
-                            damage = (int)_hp;
+                            damage = hpBeforeHit;
                         }
                         BossRaidbattleUI.Instance.setScore(damage);
                         attacker._totalDamage += damage;

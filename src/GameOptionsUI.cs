@@ -794,7 +794,7 @@ public class GameOptionsUI : UIWindow
 
             label_Vibrate_OnOff.text = InGameMessageTable.GetPropertyFromLanguage("_txtOptionOn");
         }
-        else
+        else if (!_toggleOptionType[TOGGLE_ENDBATTLE].value)
         {
             // saved player settings
             _playerAlertEndBattle = SET_OFF;

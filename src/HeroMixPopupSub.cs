@@ -271,7 +271,7 @@ public class HeroMixPopupSub : MonoBehaviour
 							{
 								if(sl.Count > i)
 								{
-									SkillOrderInfo skillOrderInfo = sl.GetSkillInfoFromIdx(i);
+									SkillOrderInfo skillOrderInfo = sl.GetSkillInfoFromIdx(i + 1);
 									// Any slot without a valid ordered skill falls through to
 									// SetEmpty below.
 									if(skillOrderInfo != null && skillOrderInfo.skill_id > 0)

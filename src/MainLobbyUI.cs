@@ -6,7 +6,7 @@ using System.Collections.Generic;
 public class MainLobbyUI : MonoBehaviour
 {
 	#region Signs
-	const int SIGN_ALL_TYPE = 6;
+	const int SIGN_ALL_TYPE = 7;
 	const int SIGN_MAIL = 0;
 	const int SIGN_ACHIEVEMENT = 1;
 	const int SIGN_MAIL_EXIST = 2;
@@ -983,9 +983,7 @@ public class MainLobbyUI : MonoBehaviour
 			int newSign = _prLobbyNewSign.newSign;
 
 			bool newChange = false;
-			// _newSigns has SIGN_ALL_TYPE (6) entries, so bits 0 to 5 are read. SIGN_GUILD_SUPPORT
-			// is 6 and is never reached by this loop, so the guild support badge is not updated
-			// here.
+			// _newSigns has SIGN_ALL_TYPE (7) entries, so bits 0 to 6 are read.
 			for (int i = 0; i < _newSigns.Length; i++)
 			{
 				// Bit i of the server's newSign mask drives badge i. Example: newSign = 0b100010

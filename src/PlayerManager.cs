@@ -115,7 +115,7 @@ public class PlayerManager : MonoBehaviour
 			{
 				// In quests a hero whose party slot is still on its wait cooldown does not
 				// recover, and nothing recovers while the quest is paused.
-				if ( AdvQuestUI.Instance.IsPartyHeroWaitCoolTime(i) == false )
+				if ( AdvQuestUI.Instance.IsPartyHeroWaitCoolTime(i) == true )
 					continue;
 				
 				if ( QuestManager.Instance.IsPause == true )
@@ -126,7 +126,7 @@ public class PlayerManager : MonoBehaviour
 			{
 				// In town battles the same slot cooldown rule applies, but there is no pause
 				// check.
-				if ( TownBattleUI.Instance.IsPartyHeroWaitCoolTime(i) == false )
+				if ( TownBattleUI.Instance.IsPartyHeroWaitCoolTime(i) == true )
 					continue;	
 			}
 			// 쿨타임이 끝난 영웅들만 HP회복 end

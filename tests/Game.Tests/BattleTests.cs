@@ -232,6 +232,29 @@ public class BattleTests
         }
     }
 
+    // Recovery ticks on real time and the slot's cooldown on game time, so a held game lets a tick
+    // come due while the cooldown still runs.
+    [Fact]
+    public void ABenchedHeroRecoversHPOnlyOnceHisSlotsCooldownIsOver()
+    {
+        using (GameRun run = new GameRun())
+        {
+            Fight(run, 3);
+            Character knight = PlayerManager.Instance.GetPlayCharacter();
+            int half = (int)knight._maxHp / 2;
+            knight._hp = half;
+            run.Do("click PartyHeroSlot.OnHeroSlotClick 2");
+            run.HoldUntil(Time.realtimeSinceStartup + knight._recoverTime + 0.5f);
+            run.Do("wait 0.1");
+            Assert.True(AdvQuestUI.Instance.IsPartyHeroWaitCoolTime(0));
+            Assert.Equal(half, (int)knight._hp);
+            Assert.True(run.Until(() => !AdvQuestUI.Instance.IsPartyHeroWaitCoolTime(0)));
+            run.HoldUntil(Time.realtimeSinceStartup + knight._recoverTime + 0.5f);
+            run.Do("wait 0.1");
+            Assert.True((int)knight._hp > half);
+        }
+    }
+
     static void Tower(GameRun run)
     {
         AdventureLobby(run);
@@ -293,8 +316,11 @@ public class BattleTests
             Assert.Equal(2f, Time.timeScale);
             Assert.True(run.Until(() => BossRaidbattleUI.Instance._score > 0));
             Assert.Contains("BossHpBar", run.Do("screen"));
+            Character boss = CharacterManager.Instance.GetCharacters().First(c => c._isBoss);
             Assert.True(run.Until(() => !BossRaidbattleUI.Instance.gameObject.activeSelf));
             Assert.DoesNotContain(CharacterManager.Instance.GetCharacters(), c => c._isBoss && !c.IsDead);
+            // The boss falls to the heroes' hits alone: the score is the HP they took from it.
+            Assert.Equal((int)boss._maxHp, (int)BossRaidbattleUI.Instance._score);
         }
     }
 }

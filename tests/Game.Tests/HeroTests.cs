@@ -95,6 +95,7 @@ public class HeroTests
     {
         using (GameRun run = new GameRun())
         {
+            run.Do("account skill_orders [{\"hero_table_id\":106,\"skill_order_info_list\":[{\"skill_id\":2006,\"skill_idx\":1},{\"skill_id\":2001,\"skill_idx\":2}]}]");
             Manage(run);
             Act(run, "click UIRoot/HeroManageUI/_slotRoot/1ManageHeroCard", "click HeroManageUI.OnClickHeroMix");
             Assert.True(Shows(run, "HeroMixUI/_btnMix: button(disabled)"));
@@ -102,6 +103,9 @@ public class HeroTests
             Assert.True(Shows(run, "_firstPopupRoot/_subPopupPrefab/_lblName: \"Mage\""));
             Act(run, "click HeroMixPopupUI.OnClickRemix", "click MessageBoxUI.OnOkButtonClick");
             Assert.True(Shows(run, "_secondPopupRoot/_subPopupPrefab/_lblName: \"Paladin\""));
+            string paladin = run.Do("screen");
+            Assert.Contains("_secondPopupRoot/_subPopupPrefab/_skillInfoSlots0/_imgSkill: sprite=skill_holy_shield", paladin);
+            Assert.Contains("_secondPopupRoot/_subPopupPrefab/_skillInfoSlots1/_imgSkill: sprite=skill_power_strike", paladin);
             Act(run, "click HeroMixPopupUI.OnClickSelectSecond", "click MessageBoxUI.OnOkButtonClick");
             Assert.Equal(9, run.Account["heroes"].Count());
             int[] tids = run.Account["heroes"].Select(h => (int)h["hero_table_id"]).ToArray();

@@ -88,7 +88,9 @@ public class StartTests
             run.Account["new_sign"] = 1 << 5;
             Assert.True(run.InLobby());
             MainLobbyUI lobby = MainLobbyUI.Instance;
-            Assert.True(run.Until(() => lobby._spriteNewFriends[0].gameObject.activeSelf));
+            Assert.True(run.Until(() => FriendUI.Instance.GetNewSign(FriendUI.NewSignType.kFriendNew)));
+            Assert.True(lobby._spriteNewFriends[0].gameObject.activeSelf);
+            Assert.False(lobby._spriteNewGuildSupport.gameObject.activeSelf);
             Assert.True(lobby._sprite_get_month_item.gameObject.activeSelf);
             run.Do("click UIRoot/MainLobbyUI/tgl_shop");
             Assert.True(lobby.obj_shop_sub_menu.activeSelf);
@@ -152,6 +154,8 @@ public class StartTests
             Assert.Equal(new[] { 0, 0, -2, 25 }, new[] { SoundManager.Instance.m_musicOnOff, SoundManager.Instance.m_soundOnOff, Screen.sleepTimeout, Application.targetFrameRate });
             Assert.Equal(new[] { 0, 0, -2, 2, 25 }, new[] { "BGM", "SoundOnOff", "ScreenSleep", "Quality", "TargetFPS" }.Select(k => PlayerPrefs.GetInt(k)));
             Assert.Equal(StoveGameListener.PushStateEnum.kOff, StoveGameListener.Instance.PushState);
+            Assert.Equal(InGameMessageTable.GetPropertyFromLanguage("_txtOptionOn"), GameOptionsUI.Instance.label_Vibrate_OnOff.text);
+            Assert.Equal(1, PlayerPrefs.GetInt("AlertEndBattle"));
             run.Do("click GameOptionsUI.OnClickedPushAllamOnOff", "click GameOptionsUI.OnClickedCountrySetting",
                 "click UIRoot/GameOptionsUI/_msgBoxObjType2/table_Country/GameOptionsUI.pref_CountryObj/_toggleSlot 3", "click GameOptionsUI.OnClickedCountryChange");
             Assert.Equal(StoveGameListener.PushStateEnum.kOn, StoveGameListener.Instance.PushState);
@@ -172,6 +176,11 @@ public class StartTests
             Assert.True(run.Until(() => LoginMain.Instance));
             Assert.True(run.InLobby());
             Assert.Equal(LanguageEnum.kKorean, LanguageManager.GetLanguage());
+            run.Do("click MainLobbyUI.OnStartGameOption", "click UIRoot/GameOptionsUI/_toggleMainOptions0");
+            Assert.Equal(InGameMessageTable.GetPropertyFromLanguage("_txtOptionOn"), GameOptionsUI.Instance.label_Vibrate_OnOff.text);
+            run.Do(w + "_toggleOptionType3");
+            Assert.Equal(InGameMessageTable.GetPropertyFromLanguage("_txtOptionOff"), GameOptionsUI.Instance.label_Vibrate_OnOff.text);
+            Assert.Equal(0, PlayerPrefs.GetInt("AlertEndBattle"));
         }
     }
 }
