@@ -1105,9 +1105,9 @@ public class AchieveStorage : MonoBehaviour
                             
                             // The platform achievement is only reported on the change from not
                             // rewardable to rewardable, and never for the store id "0".
-                            if(recvInfo.reward && !localInfo.reward && recvInfo.Data != null && !recvInfo.Data.StoreAchievementID.Equals("0")) 
+                            if(recvInfo.reward && !localInfo.reward && !localInfo.Data.StoreAchievementID.Equals("0")) 
                             {
-                                SocialManager.Instance.AchievementFinish(recvInfo.Data.StoreAchievementID, 100.0); 
+                                SocialManager.Instance.AchievementFinish(localInfo.Data.StoreAchievementID, 100.0); 
                             }                            
 
                             localInfo.reward = recvInfo.reward;

@@ -529,7 +529,7 @@ public class AdvQuestResultUI : MonoBehaviour
 		}
 	
 		//주간미션
-		if (getItemCount > 0 && AdvQuestUI.Instance._advClear.eventGartherItemCount > 0 && getItemCount == 0)
+		if (AdvQuestUI.Instance._advClear.eventGartherItemCount > 0)
 		{
 			GatherEventInfo gatherInfo = UserInfo.Instance.GetGatherEventInfo(EventGatherType.kAdventure);
 			_getItem[getItemCount].Show ("item", gatherInfo.gather_item_table_id, AdvQuestUI.Instance._advClear.eventGartherItemCount);

@@ -1866,8 +1866,8 @@ public class HeroInven : MonoBehaviour
         CPacket packet = new CPacket();
 
         C2S_Hero_Inven_Extend data = new C2S_Hero_Inven_Extend();
-        packet.AddBsonPacket(data, PacketType.Hero_Inven_Extend);
         data.inven_id = buyInvenId;
+        packet.AddBsonPacket(data, PacketType.Hero_Inven_Extend);
 
         ClientSocket.Instance.SendPacketWaitRequest(packet);
         _afterRecvData = data;

@@ -167,12 +167,12 @@ public class MakeNicknameUI : MonoBehaviour {
                     break;
                 case MakeNicknameResult.kAlreadyMakeNickname:
                     {
-                        MessageBoxUI.Instance.PushMessageBox(InGameSystemMessage.GetPropertyFromLanguage("kSameNickname"));
+                        MessageBoxUI.Instance.PushMessageBox(InGameSystemMessage.GetPropertyFromLanguage("kAlreadyMakeNickname"));
                     }
                     break;
                 case MakeNicknameResult.kSameNickname:
                     {
-                        MessageBoxUI.Instance.PushMessageBox(InGameSystemMessage.GetPropertyFromLanguage("kAlreadyMakeNickname"));
+                        MessageBoxUI.Instance.PushMessageBox(InGameSystemMessage.GetPropertyFromLanguage("kSameNickname"));
                     }
                     break;
                 default:

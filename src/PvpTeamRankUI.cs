@@ -13,7 +13,7 @@ public class PvpTeamRankUI : MonoBehaviour
     {
         ALL,
         GROUP,
-        SERVER,
+        SERVER = GROUP, // PvpTeamUI's name for the group view
     }
 
     public enum ViewType

@@ -9,7 +9,8 @@
 // account gets the clear's EXP too and levels up while it reaches its level's AccountLevelTable
 // NeedExp; PvP's only other player is the "rival" entry: team battles are fought against its heroes
 // (a win adds its win_trophy to the season points), the arena as ArenaHandlers says, ranks list the
-// player alone and seasons end without rewards.
+// player alone and seasons end without rewards; each cleared stage gathers one of the item of the
+// account's adventure gather event, while it lists one ("gather_events", gather_type 1).
 using System;
 using System.Linq;
 using Newtonsoft.Json.Linq;
@@ -223,6 +224,12 @@ namespace GameServer
             }
             else
                 Repeats[advIdx.ToString()] = RepeatCount(advIdx) + 1;
+            JObject gather = Account.Find("gather_events", (int)EventGatherType.kAdventure, "gather_type");
+            if (gather != null)
+            {
+                gather["gather_count"] = (int)gather["gather_count"] + 1;
+                reply.eventGartherItemCount = 1;
+            }
             JObject area = (JObject)((JArray)User["adv_area_info"])[stage.AreaType - 1];
             JObject grade = (JObject)(area["levelGetStarCount"][stage.DifficultyGrade.ToString()] ?? (area["levelGetStarCount"][stage.DifficultyGrade.ToString()] = new JObject()));
             grade[advIdx.ToString()] = Math.Max((int?)grade[advIdx.ToString()] ?? 0, Math.Min(stars, stage.GetClearPoint));

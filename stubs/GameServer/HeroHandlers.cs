@@ -71,7 +71,7 @@ namespace GameServer
             });
             On(PacketType.Hero_Inven_Extend, p =>
             {
-                // The next step after the purchases made (the client fills inven_id only after sending).
+                // The next step after the purchases made, by the stand-in's own count.
                 JObject info = (JObject)User["accountInfo"];
                 HeroItemInvenTableData row = Table<HeroItemInvenTableData>.GetProperty((int)info["HeroInvenBuyCount"] + 1);
                 if (row == null)

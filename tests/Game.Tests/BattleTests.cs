@@ -109,6 +109,8 @@ public class BattleTests
             Assert.NotNull(PlayerManager.Instance.FriendHero._baseAttackSkillProproperty[0]);
             Assert.True(Shown(run, AdvQuestResultUI.Instance, 60));
             Assert.Contains("_label_Success_CurrentArea: \"Wolf Den\"", run.Do("screen"));
+            Assert.True(Shows(run, "AdvQuestResultUI/_getItem1/_icon: sprite=icon_ore"));
+            Assert.Equal(1, (int)run.Account["gather_events"][0]["gather_count"]);
             Assert.Equal(101003, (int)run.Account["user"]["adv_clear_index"]);
             Assert.Equal(3, (int)run.Account["user"]["adv_area_info"][0]["levelGetStarCount"]["0"]["101003"]);
             run.Do("click QuestClearRewardUI.Hide");
@@ -132,6 +134,7 @@ public class BattleTests
             Assert.True(Shown(run, AdvQuestResultUI.Instance));
             string screen = run.Do("screen");
             Assert.Contains("_label_ResultTiele: \"Adventure quest result fail title\"", screen);
+            Assert.Equal(0, (int)run.Account["gather_events"][0]["gather_count"]);
             Assert.Contains("_result_Tip_UI/_label_Tip_Title: \"", screen);
             Assert.Contains("_detailTipUI/_label_Tip_Title: \"Level up your heroes\"", run.Do("click AdvQuestTipUI.OnClickTip", "screen"));
             run.Do("click AdvQuestUI.OnReplayGameClick");
