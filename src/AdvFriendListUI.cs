@@ -133,9 +133,9 @@ public class AdvFriendListUI : MonoBehaviour
 				
 				for(int i=0;i<_friendList.Count;i++)
 				{
-					// After recycling, slots are placed at i * -125 with no _friendStartY offset,
-					// unlike the layout built when the list first arrives.
-					_friendList[i].transform.localPosition	= new Vector3(0.0f, i*-125, 0.0f);
+					// After recycling, slots are placed at _friendStartY + i * -125, matching the
+					// layout built when the list first arrives.
+					_friendList[i].transform.localPosition	= new Vector3(0.0f, _friendStartY + i*-125, 0.0f);
 				}
 			}
 		}
@@ -144,7 +144,7 @@ public class AdvFriendListUI : MonoBehaviour
 		// the previous entry and the camera moves down by 125 to match.
 		if(0 < _friendCurStartSlot)
 		{
-			if(_friendDraggableCamera.transform.localPosition.y >= -125  )
+			if(_friendDraggableCamera.transform.localPosition.y > 0  )
 			{
 				_friendDraggableCamera.transform.localPosition = new Vector3(2000.0f, _friendDraggableCamera.transform.localPosition.y-125, 0);
 				
@@ -164,7 +164,7 @@ public class AdvFriendListUI : MonoBehaviour
 				
 				for(int i=0;i<_friendList.Count;i++)
 				{
-					_friendList[i].transform.localPosition	= new Vector3(0.0f, i*-125, 0.0f);
+					_friendList[i].transform.localPosition	= new Vector3(0.0f, _friendStartY + i*-125, 0.0f);
 				}
 			}
 		}
