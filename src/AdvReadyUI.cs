@@ -554,7 +554,7 @@ public static AdvReadyUI Instance;
 	public void SetRewardItemData( int[] reward_items, int table_type )
 	{
 		// 삭제
-		if(obj_reward_item_list_root.transform.childCount > 0)
+		if(table_type == 0 && obj_reward_item_list_root.transform.childCount > 0)
 		{
 			tempItemInfoSlot = obj_reward_item_list_root.GetComponentsInChildren<AdvReadyRewardItemSlot>(true);
 			for ( int i = 0 ; i < tempItemInfoSlot.Length ; ++i )
