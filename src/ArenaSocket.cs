@@ -71,7 +71,10 @@ public class ArenaSocket : MonoBehaviour
 
     void OnDestroy()
     {
-        Instance = null;
+        if (Instance == this)
+        {
+            Instance = null;
+        }
     }
 
     IEnumerator Start()
@@ -88,10 +91,11 @@ public class ArenaSocket : MonoBehaviour
     {
         _serverIP = ip;
         _serverPort = port;
-        // _waitConnect is set after Connect starts, so Update treats the completed connect as the
-        // one it is waiting for and then sends the battle-ready request.
-        Connect(ip, port);
+        // _waitConnect is set before Connect starts, so Update treats the completed connect as the
+        // one it is waiting for and then sends the battle-ready request, and a connect that fails
+        // at once clears it again.
         _waitConnect = true;
+        Connect(ip, port);
         ConnectUI.Instance.Show();
     }
 
@@ -164,6 +168,7 @@ public class ArenaSocket : MonoBehaviour
                 }
                 else
                 {
+                    _waitConnect = false;
                     Shutdown();
                 }
                 break;
@@ -325,14 +330,14 @@ public class ArenaSocket : MonoBehaviour
             return;
         }
 
-        if (sock != null && sock.Connected && sock.Available > 0)
+        if (sock != null && sock.Connected && (sock.Available > 0 || sock.Poll(0, SelectMode.SelectRead)))
         {
             int remainBuffSize = MAX_PACKET_BUFFER_SIZE - _recvPos;
             int recvedSize = 0;
 
-            // Reads into the free space after the unparsed bytes. If a partial packet fills the
-            // whole buffer, the size passed is 0.
-            recvedSize = sock.Receive(recvBuffer, _recvPos, remainBuffSize, SocketFlags.None);
+            // Reads into the free space after the unparsed bytes; a closed or reset connection
+            // reads 0 bytes. If a partial packet fills the whole buffer, the size passed is 0.
+            try { recvedSize = sock.Receive(recvBuffer, _recvPos, remainBuffSize, SocketFlags.None); } catch (SocketException) { }
             if (recvedSize > 0)
             {
                 _recvPos += recvedSize;
@@ -340,6 +345,7 @@ public class ArenaSocket : MonoBehaviour
             else
             {
                 Debug.LogError("disconnect");
+                Shutdown();
             }
 
             if (recvedSize > 0)
