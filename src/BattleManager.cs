@@ -18,7 +18,8 @@ public class BattleManager : MonoBehaviour {
     }
 
     void OnDestroy() {
-        Instance = null;
+        if ( Instance == this )
+            Instance = null;
     }
 
     public void StartBattle( BattleTypeEnum battleType ) {
