@@ -78,7 +78,10 @@ public class BossRaidManager : MonoBehaviour {
     /// </summary>
     void OnDestroy()
     {
-        Instance = null;
+        if (Instance == this)
+        {
+            Instance = null;
+        }
     }
 
 	// Update is called once per frame
@@ -94,7 +97,7 @@ public class BossRaidManager : MonoBehaviour {
                 // boss is checked; if no boss was spawned _boss is null here.
                 EndBattle();
             }
-            else if(_boss.IsDead == true)
+            else if(_boss == null || _boss.IsDead == true)
             {
                 EndBattle();
             }
@@ -104,7 +107,7 @@ public class BossRaidManager : MonoBehaviour {
     void LateUpdate()
     {
         // 레이드 카메라 이동
-        if (_isBossRaidStart == true &&  _isRaidCameraMove == true && _mainCamTrans.animation.isPlaying == false)
+        if (_isBossRaidStart == true &&  _isRaidCameraMove == true && (_mainCamTrans.animation == null || _mainCamTrans.animation.isPlaying == false))
         {
             _mainCamTrans.position = _cameraPos.position;
             _mainCamTrans.rotation = _cameraPos.rotation;
@@ -166,16 +169,22 @@ public class BossRaidManager : MonoBehaviour {
             _playerParty[i].SetAutoSkill(true);
         }
 
-        _boss.ChangeState(CharacterStateType.eIdle);
-        _boss.SetAutoSkill(true);
+        if (_boss != null)
+        {
+            _boss.ChangeState(CharacterStateType.eIdle);
+            _boss.SetAutoSkill(true);
+        }
 
         // The flag is set only after everyone is set to Idle, so the end checks in Update do not
         // run during the intro.
         _isBossRaidStart = true;
 
         BossRaidbattleUI.Instance.Show();
-        _boss._bossHpBar.Show();
-        _boss._bossHpBar.SetCharacter(_boss);
+        if (_boss != null)
+        {
+            _boss._bossHpBar.Show();
+            _boss._bossHpBar.SetCharacter(_boss);
+        }
 
         yield break;
     }
@@ -229,7 +238,7 @@ public class BossRaidManager : MonoBehaviour {
 
                 if (prefab != null)
                 {
-                    newObj = Instantiate(prefab, pos.gameObject.transform.localPosition, Quaternion.Euler(new Vector3(0, 90, 0))) as GameObject;
+                    newObj = Instantiate(prefab, pos.gameObject.transform.position, Quaternion.Euler(new Vector3(0, 90, 0))) as GameObject;
 
                     //클래스 생성 & 정보 대입
                     hero = newObj.AddComponent<HeroCharacter>();
