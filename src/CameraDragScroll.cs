@@ -98,7 +98,7 @@ public class CameraDragScroll : MonoBehaviour
                 if (_cameraTrans.localPosition.x < _cameraLastPos)
                 {
                     _cameraLastPos = _cameraLastPos - (slot_Grab * multiple);
-                    _camPos.x = _cameraLastPos + (slot_Grab * multiple);
+                    _camPos.x = _cameraTrans.localPosition.x;
                     _camPos.y = _cameraTrans.localPosition.y;
                     _cameraTrans.localPosition = _camPos;
 
@@ -144,7 +144,7 @@ public class CameraDragScroll : MonoBehaviour
                 {
                     _cameraLastPos = _cameraLastPos + (slot_Grab * multiple);
                     _camPos.x = _cameraTrans.localPosition.x;
-                    _camPos.y = _cameraLastPos - (slot_Grab * multiple);
+                    _camPos.y = _cameraTrans.localPosition.y;
                     _cameraTrans.localPosition = _camPos;
 
                     if (_lastSlotNum > 1)//first 슬롯은 2까지 처리
