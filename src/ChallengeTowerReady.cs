@@ -72,7 +72,6 @@ public class ChallengeTowerReady : MonoBehaviour
 	{
 		if(Instance != null)
 		{
-			Instance = null;
 			Destroy(gameObject);
 		}
 		else
