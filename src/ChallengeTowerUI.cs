@@ -62,7 +62,6 @@ public class ChallengeTowerUI : MonoBehaviour
         //싱글톤 체크
         if (Instance)
         {
-            Instance = null;
             Destroy(gameObject);
             return;
         }
