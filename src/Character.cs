@@ -2298,7 +2298,10 @@ public class Character : MonoBehaviour
 
         // The buff is added to the list before the speed recalculation below, so the recalculation
         // already sees it.
-        _buffList.Add(buff);
+        if (!_buffList.Contains(buff))
+        {
+            _buffList.Add(buff);
+        }
         if (buff._optionType_1 == OptionTypeEnum.kATTACK_SPEED_RATE)
         {
             SetAttackSpeed();
@@ -2326,7 +2329,7 @@ public class Character : MonoBehaviour
                         AdvQuestUI.Instance._partyHeroSlot[0]._buff_Slot.GetComponent<UITable>().repositionNow = true;
                         buffObj.SetBuff(skill, _skillType);
 
-                        PlayerManager.Instance._buffSloteDic.Add(skill.ID + _skillType.option_Type.ToString(), buffObj);
+                        PlayerManager.Instance._buffSloteDic[skill.ID + _skillType.option_Type.ToString()] = buffObj;
                     }
                     else
                     {
@@ -2445,9 +2448,9 @@ public class Character : MonoBehaviour
         if (buff != null)
         {
             _buffList.Remove(buff);
-            // Only run-speed buffs trigger a speed recalculation on removal. Attack speed is
-            // recalculated for every removal.
-            if (buff._optionType_1 == OptionTypeEnum.kRUN_SPEED_RATE )
+            // Only run-speed and root buffs trigger a move-speed recalculation on removal. Attack
+            // speed is recalculated for every removal.
+            if (buff._optionType_1 == OptionTypeEnum.kRUN_SPEED_RATE || buff._optionType_1 == OptionTypeEnum.kNOTMOVE)
             {
                 SetMoveSpeed(_runSpeed);
             }
@@ -3594,6 +3597,7 @@ public class Character : MonoBehaviour
     }
 
     private float hitStartTime = 0f;
+    private Dictionary<SkinnedMeshRenderer, Material> _hitOriginMaterials = new Dictionary<SkinnedMeshRenderer, Material>();
 
     IEnumerator UpdateHitShader()
     {
@@ -3616,16 +3620,17 @@ public class Character : MonoBehaviour
             Shader s = Shader.Find("Custom/HitShader");
             foreach (SkinnedMeshRenderer smr in _skins)
             {
-                // A new material is created for each renderer on every flash, whether or not it is
-                // used.
-                Material m = new Material(s);
+                // A new material is created only for renderers that are swapped, and the material
+                // it replaces is remembered so ResetHitShader can restore it.
                 // Only materials using the wrapped-diffuse shader are swapped to the hit shader,
                 // and ResetHitShader swaps only hit-shader materials back. Any other shader is
                 // never touched.
                 if (smr != null && smr.sharedMaterial != null && smr.sharedMaterial.shader.name.Equals("Custom/Diffuse Wrapped"))
                 {
+                    Material m = new Material(s);
                     m.CopyPropertiesFromMaterial(smr.sharedMaterial);
                     m.shader = s;
+                    _hitOriginMaterials[smr] = smr.sharedMaterial;
                     smr.sharedMaterial = m;
                 }
             }
@@ -3644,12 +3649,23 @@ public class Character : MonoBehaviour
         {
             foreach (SkinnedMeshRenderer smr in _skins)
             {
-                Material m = new Material(s);
                 if (smr != null && smr.sharedMaterial != null && smr.sharedMaterial.shader.name.Equals("Custom/HitShader"))
                 {
-                    m.CopyPropertiesFromMaterial(smr.sharedMaterial);
-                    m.shader = s;
-                    smr.sharedMaterial = m;
+                    Material hit = smr.sharedMaterial;
+                    Material origin;
+                    if (_hitOriginMaterials.TryGetValue(smr, out origin) && origin != null)
+                    {
+                        smr.sharedMaterial = origin;
+                        _hitOriginMaterials.Remove(smr);
+                        Destroy(hit);
+                    }
+                    else
+                    {
+                        Material m = new Material(s);
+                        m.CopyPropertiesFromMaterial(smr.sharedMaterial);
+                        m.shader = s;
+                        smr.sharedMaterial = m;
+                    }
                 }
             }
         }
@@ -4284,11 +4300,11 @@ public class Character : MonoBehaviour
             return;
         }
 
-        // The knockback proceeds only from the dead, knockback or skill states, or when there is
-        // no state. Every other state returns here.
-        if (_currentState != null && _currentState.StateType != CharacterStateType.eDead &&
-            _currentState.StateType != CharacterStateType.eKnockBack &&
-            _currentState.StateType != CharacterStateType.eSkill)
+        // The knockback is skipped in the dead, knockback or skill states. Every other state, or
+        // no state, proceeds.
+        if (_currentState != null && (_currentState.StateType == CharacterStateType.eDead ||
+            _currentState.StateType == CharacterStateType.eKnockBack ||
+            _currentState.StateType == CharacterStateType.eSkill))
         {
             return;
         }
