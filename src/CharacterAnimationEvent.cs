@@ -157,6 +157,7 @@ public class CharacterAnimationEvent : MonoBehaviour
                         // taken from this object's localPosition so that both sit in the same
                         // parent space.
                         parentPosition = gameObject.transform.localPosition;
+                        effectInst.transform.localPosition = parentPosition;
                     }
                     else
                     {
@@ -164,7 +165,7 @@ public class CharacterAnimationEvent : MonoBehaviour
                     }
                 }
 
-                // Attached effects keep the local placement given by AddChild or the reparenting,
+                // Attached effects keep the local placement given by AddChild or set at the reparenting,
                 // and only detached ones are moved to the bone or object position and given this
                 // object's rotation and layer.
                 if (effectInst != null && attach == false)
