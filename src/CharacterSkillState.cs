@@ -195,6 +195,7 @@ public class CharacterSkillState : CharacterState
                     CharacterObj.ChangeState(CharacterStateType.eIdle);
                     return;
                 }
+                return;
             }
         }
         else
