@@ -324,14 +324,8 @@ public class ClientSocket : MonoBehaviour
                         Debug.LogError("OnConnect Error : " + e.SocketError);
                         Shutdown();
 
-                        if(Application.internetReachability == NetworkReachability.NotReachable)
-                        {
-                            ExitMessageBoxUI.Instance.PushMessageBox(InGameSystemMessage.GetPropertyFromLanguage("NetworkNotReachable"),gameObject,"InternetCheck","확인");
-                        }
-                        else
-                        {
-                            ExitMessageBoxUI.Instance.PushMessageBox("서버와의 연결이 해제되었습니다. 다시 연결 하시겠습니까", gameObject, "ReConnect", "확인");
-                        }
+                        // Update shows the same prompt on the main thread.
+                        _isNetworkException = true;
                     }
 
                     break;
