@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Xml.Serialization;
 using UnityEngine;
 
@@ -41,8 +42,8 @@ public class ConstellationStarPosTableData : BaseProperty
         set
         {
             string[] items_val = value.ToString().Split(',');
-            float.TryParse(items_val[0], out Posistion[0].x);
-            float.TryParse(items_val[1], out Posistion[0].y);
+            float.TryParse(items_val[0], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out Posistion[0].x);
+            float.TryParse(items_val[1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out Posistion[0].y);
         }
     }
 
@@ -57,8 +58,8 @@ public class ConstellationStarPosTableData : BaseProperty
         set
         {
             string[] items_val = value.ToString().Split(',');
-            float.TryParse(items_val[0], out Posistion[1].x);
-            float.TryParse(items_val[1], out Posistion[1].y);
+            float.TryParse(items_val[0], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out Posistion[1].x);
+            float.TryParse(items_val[1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out Posistion[1].y);
         }
     }
 
@@ -73,8 +74,8 @@ public class ConstellationStarPosTableData : BaseProperty
         set
         {
             string[] items_val = value.ToString().Split(',');
-            float.TryParse(items_val[0], out Posistion[2].x);
-            float.TryParse(items_val[1], out Posistion[2].y);
+            float.TryParse(items_val[0], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out Posistion[2].x);
+            float.TryParse(items_val[1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out Posistion[2].y);
         }
     }
 
@@ -89,8 +90,8 @@ public class ConstellationStarPosTableData : BaseProperty
         set
         {
             string[] items_val = value.ToString().Split(',');
-            float.TryParse(items_val[0], out Posistion[3].x);
-            float.TryParse(items_val[1], out Posistion[3].y);
+            float.TryParse(items_val[0], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out Posistion[3].x);
+            float.TryParse(items_val[1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out Posistion[3].y);
         }
     }
 
@@ -105,8 +106,8 @@ public class ConstellationStarPosTableData : BaseProperty
         set
         {
             string[] items_val = value.ToString().Split(',');
-            float.TryParse(items_val[0], out Posistion[4].x);
-            float.TryParse(items_val[1], out Posistion[4].y);
+            float.TryParse(items_val[0], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out Posistion[4].x);
+            float.TryParse(items_val[1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out Posistion[4].y);
         }
     }
 
@@ -121,8 +122,8 @@ public class ConstellationStarPosTableData : BaseProperty
         set
         {
             string[] items_val = value.ToString().Split(',');
-            float.TryParse(items_val[0], out Posistion[5].x);
-            float.TryParse(items_val[1], out Posistion[5].y);
+            float.TryParse(items_val[0], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out Posistion[5].x);
+            float.TryParse(items_val[1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out Posistion[5].y);
         }
     }
 
@@ -137,8 +138,8 @@ public class ConstellationStarPosTableData : BaseProperty
         set
         {
             string[] items_val = value.ToString().Split(',');
-            float.TryParse(items_val[0], out Posistion[6].x);
-            float.TryParse(items_val[1], out Posistion[6].y);
+            float.TryParse(items_val[0], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out Posistion[6].x);
+            float.TryParse(items_val[1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out Posistion[6].y);
         }
     }
 
@@ -153,8 +154,8 @@ public class ConstellationStarPosTableData : BaseProperty
         set
         {
             string[] items_val = value.ToString().Split(',');
-            float.TryParse(items_val[0], out Posistion[7].x);
-            float.TryParse(items_val[1], out Posistion[7].y);
+            float.TryParse(items_val[0], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out Posistion[7].x);
+            float.TryParse(items_val[1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out Posistion[7].y);
         }
     }
 
@@ -169,8 +170,8 @@ public class ConstellationStarPosTableData : BaseProperty
         set
         {
             string[] items_val = value.ToString().Split(',');
-            float.TryParse(items_val[0], out Posistion[8].x);
-            float.TryParse(items_val[1], out Posistion[8].y);
+            float.TryParse(items_val[0], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out Posistion[8].x);
+            float.TryParse(items_val[1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out Posistion[8].y);
         }
     }
 
@@ -185,8 +186,8 @@ public class ConstellationStarPosTableData : BaseProperty
         set
         {
             string[] items_val = value.ToString().Split(',');
-            float.TryParse(items_val[0], out Posistion[9].x);
-            float.TryParse(items_val[1], out Posistion[9].y);
+            float.TryParse(items_val[0], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out Posistion[9].x);
+            float.TryParse(items_val[1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out Posistion[9].y);
         }
     }
 }
