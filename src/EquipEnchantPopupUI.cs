@@ -310,17 +310,17 @@ public class EquipEnchantPopupUI : MonoBehaviour {
 			_objSuccess.SetActive(true);
 			_objFail.SetActive(false);
 
-			// iOption is shared by prefix, main and sub options, so more than seven shown lines
+			// iOption is shared by prefix, main and sub options, so more than six shown lines
 			// would index past the row arrays.
-			int iOption = 0;
+			int iOption = 1;
 			int iValue = 0;
 			OptionTableData optionData = null;
 
-			// All option rows start hidden; only rows filled below are shown again, so rows from
-			// an earlier result do not linger.
+			// All option rows but the enchant row (row 0) start hidden; only rows filled below are
+			// shown again, so rows from an earlier result do not linger.
 			for(int i = 0; i < OPTION_MAX; i++) {
-				_OptionAs[i][OPTION_TITLE].gameObject.SetActive(false);
-				_OptionBs[i][OPTION_TITLE].gameObject.SetActive(false);
+				_OptionAs[i][OPTION_TITLE].gameObject.SetActive(i == 0);
+				_OptionBs[i][OPTION_TITLE].gameObject.SetActive(i == 0);
 				_OptionBs[i][OPTION_INCRE].gameObject.SetActive(false);
 			}
 			
@@ -369,7 +369,7 @@ public class EquipEnchantPopupUI : MonoBehaviour {
 			}
 
 			// B
-			iOption = 0;
+			iOption = 1;
 			iValue = 0;
 			bool bIsSetBonusOption = false;
 			_lblEnchantB[OPTION_VALUE].text = string.Format("+{0}", equipB.enchant);
