@@ -76,6 +76,7 @@ public class GuildAppointUI : MonoBehaviour
 		_user_uid = user_id;
 		_nickname = nickname;
 		_grade = grade;
+		click_grade = grade;
 
 		this.gameObject.SetActive(true);
 		for(int i = 0; i < _btn_checks.Length; ++i)
