@@ -139,8 +139,8 @@ public class GuildBattleEnemyInfoUI : MonoBehaviour
 
 		
 		
-		// Each support hero needs a matching supportHero slot. Slots past the hero count keep
-		// whatever they showed last time.
+		// Each support hero needs a matching supportHero slot. Slots past the hero count are
+		// hidden.
 		if(TownBattleManager.Instance._guildBattleStart.support_hero.Length > 0)
 		{
 			for(int i = 0; i < TownBattleManager.Instance._guildBattleStart.support_hero.Length; ++i)
@@ -170,6 +170,16 @@ public class GuildBattleEnemyInfoUI : MonoBehaviour
 					}
 				}
 
+			}
+
+			for(int i = TownBattleManager.Instance._guildBattleStart.support_hero.Length; i < supportHero.Length; ++i)
+			{
+				supportHero[i].heroIcon.gameObject.SetActive(false);
+				supportHero[i].label_grade.gameObject.SetActive(false);
+				supportHero[i].sp_star.gameObject.SetActive(false);
+				supportHero[i].sp_trans.gameObject.SetActive(false);
+				supportHero[i].sp_bg.gameObject.SetActive(false);
+				supportHero[i].static_label_ui.gameObject.SetActive(false);
 			}
 
 		}
@@ -229,9 +239,10 @@ public class GuildBattleEnemyInfoUI : MonoBehaviour
 		CPacket send_packet = new CPacket();
 		C2S_Guild_Battle_Town_PlayStart data = new C2S_Guild_Battle_Town_PlayStart();
 		data.portion_uids = portion_uids;
-		// Unlike the potion lookup, this read has no null guard on
-		// HeroUIStateGuildBattle.Instance.
-		data.is_auto_skill = HeroUIStateGuildBattle.Instance.IsAutoSkill;
+		// Like the potion lookup, this read is skipped when
+		// HeroUIStateGuildBattle.Instance is null.
+		if(HeroUIStateGuildBattle.Instance != null)
+			data.is_auto_skill = HeroUIStateGuildBattle.Instance.IsAutoSkill;
 
 		send_packet.AddBsonPacket(data, PacketType.Guild_Battle_Town_PlayStart);
 		ClientSocket.Instance.SendPacketWaitRequest(send_packet);
