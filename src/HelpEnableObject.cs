@@ -16,7 +16,7 @@ public class HelpEnableObject : MonoBehaviour {
             else
                 HelpUI.Instance.Show(1100, 1101);
         }
-        else
+        else if(HelpUI.Instance != null)
             HelpUI.Instance.Show(1100, 1101);
     }
 }
