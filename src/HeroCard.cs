@@ -178,7 +178,8 @@ public class HeroCard : MonoBehaviour
                     if (attribute == null)
                     {
                         EquipItemTableData equipTable = Table<EquipItemTableData>.GetProperty(info.attribute_id);
-                        attribute = Table<AttributeTableData>.GetProperty(equipTable.AttributeID); 
+                        if (equipTable != null)
+                            attribute = Table<AttributeTableData>.GetProperty(equipTable.AttributeID); 
                     }
 
                     if (attribute != null)
@@ -645,18 +646,14 @@ public class HeroCard : MonoBehaviour
             }
             else if (IsTeamMember() == true)
             {
-                // The leader sprite is only switched on here, never off inside the range branch. A
-                // card reused for a non-leader in teams 0 to 2 relies on other paths having
-                // cleared it.
+                // Inside the range branch the leader sprite follows whether this hero leads the
+                // party.
                 _backPartyImg.gameObject.SetActive(true);
 
                 // 리더는.
                 if(0 <= _isPlaced && _isPlaced < 3)
                 {
-                    if (_heroInfo.IsPartyLeader(_isPlaced) == true)
-                    {
-                        _spriteTeamLeader.gameObject.SetActive(true);
-                    }
+                    _spriteTeamLeader.gameObject.SetActive(_heroInfo.IsPartyLeader(_isPlaced) == true);
                 }                
                 else if (_spriteTeamLeader.gameObject.activeSelf == true)
                 {
