@@ -185,9 +185,9 @@ public class HeroCharacter : Character
 		
 		hpPlus += GetItemOptionPoint(OptionTypeEnum.kMAX_HP_PLUS);
 		hpPlus += GetCostumeOption(OptionTypeEnum.kMAX_HP_PLUS);
-		// The flat HP constellation bonus is gated on ConstellationUI.Instance, while every other
-		// constellation lookup checks _constellationBuff.
-		if (ConstellationUI.Instance != null)
+		// The flat HP constellation bonus is gated on _constellationBuff, like every other
+		// constellation lookup.
+		if (_constellationBuff != null)
 		{
 			hpPlus += GetConstellationBuff(OptionTypeEnum.kMAX_HP_PLUS);
 		}
