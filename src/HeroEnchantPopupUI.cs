@@ -257,9 +257,11 @@ public class HeroEnchantPopupUI : MonoBehaviour
                                 {
                                     // Uses the hero's skill order list. GetSkillInfoFromIdx is
                                     // 1-based, so slot idx shows order entry idx + 1.
+                                    _skillInfos.Clear();
                                     for (; idx < skillOrderList.skill_order_info_list.Length; idx++)
                                     {
                                         var orderInfo = skillOrderList.GetSkillInfoFromIdx(idx + 1);
+                                        _skillInfos.Add(null);
                                         if (orderInfo != null && idx < _imgSkill.Length && _imgSkill[idx] != null && _lblSkill[idx] != null && _lblSkillLv[idx] != null)
                                         {
                                             var originSkillInfo = Table<SkillInfoTableData>.GetProperty(orderInfo.skill_id);
@@ -279,6 +281,7 @@ public class HeroEnchantPopupUI : MonoBehaviour
                                                 }
                                             }
 
+                                            _skillInfos[idx] = originSkillInfo;
                                             if (originSkillInfo != null)
                                             {
                                                 SkillInfoTableData prevSkillInfo = null;
@@ -288,7 +291,7 @@ public class HeroEnchantPopupUI : MonoBehaviour
                                                 foreach (KeyValuePair<int, int> iter in oldSkillList)
                                                 {
                                                     var skillData = Table<SkillInfoTableData>.GetProperty(iter.Key);
-                                                    if (skillData.SkillGroup.Equals(originSkillInfo.SkillGroup))
+                                                    if (skillData != null && skillData.SkillGroup.Equals(originSkillInfo.SkillGroup))
                                                     {
                                                         prevSkillInfo = skillData;
                                                         break;
@@ -359,7 +362,7 @@ public class HeroEnchantPopupUI : MonoBehaviour
                                                 foreach (KeyValuePair<int, int> iter in oldSkillList)
                                                 {
                                                     var skillInfo2nd = Table<SkillInfoTableData>.GetProperty(iter.Key);
-                                                    if (skillInfo2nd.SkillGroup.Equals(skillInfo.SkillGroup))
+                                                    if (skillInfo2nd != null && skillInfo2nd.SkillGroup.Equals(skillInfo.SkillGroup))
                                                     {
                                                         prevSkillInfo = skillInfo2nd;
                                                         break;
