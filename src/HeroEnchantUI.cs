@@ -673,7 +673,14 @@ public class HeroEnchantUI : ManagementBase
 				
 				// The after values and the after labels change only when at least one step is
 				// gained. Otherwise any after labels still showing from an earlier preview are
-				// left as they were.
+				// hidden.
+				if( _criteria.BaseEnchantStep >= _criteria.RiseEnchantStep)
+				{
+					if( _lblEnchantStepAfter != null && _lblEnchantStepAfter.gameObject.activeSelf) _lblEnchantStepAfter.gameObject.SetActive( false);
+					if( _lblAttackAfter != null && _lblAttackAfter.gameObject.activeSelf) _lblAttackAfter.gameObject.SetActive( false);
+					if( _lblDefenseAfter != null && _lblDefenseAfter.gameObject.activeSelf) _lblDefenseAfter.gameObject.SetActive( false);
+					if( _lblHealthAfter != null && _lblHealthAfter.gameObject.activeSelf) _lblHealthAfter.gameObject.SetActive( false);
+				}
 				if( _criteria.BaseEnchantStep < _criteria.RiseEnchantStep)
 				{
 					HeroInfo baseHero = HeroInven.Instance.GetHeroInfo( _baseCard.Uid);
