@@ -472,7 +472,7 @@ public class HeroListUI : MonoBehaviour {
 						_curStartHeroSlot = tmpStart;
 					}
 					else if (tmpLast > _heroList.Count) {
-						_curStartHeroSlot = tmpStart;
+						_curStartHeroSlot = Math.Max(tmpStart, 0);
 					}
 				} while (tmpStart >= 0 && tmpLast > _heroList.Count);
 			}
