@@ -3025,7 +3025,7 @@ public class HeroManageUI : ManagementBase
         {
             do
             {
-                startIdx -= MAX_ITEM_SLOT_X;
+                startIdx = Math.Max(0, startIdx - MAX_ITEM_SLOT_X);
                 endIdx = startIdx + (MAX_ITEM_SLOT_Y * MAX_ITEM_SLOT_X);
 
                 if (endIdx == _equipItemList.Count)
@@ -3042,7 +3042,7 @@ public class HeroManageUI : ManagementBase
                     _curStartItemSlot = startIdx;
                 }
             }
-            while (startIdx >= 0 && endIdx > _equipItemList.Count);
+            while (startIdx > 0 && endIdx > _equipItemList.Count);
         }
 
         // The fill loop below pre-increments, so one before the start means the first card shows
