@@ -123,6 +123,9 @@ public class HeroMixPopupUI : MonoBehaviour
 			if(_secondPopupRoot != null && _secondPopupRoot.activeSelf)
 				_secondPopupRoot.SetActive(false);
 
+			if(_secondBtnRoot != null && _secondBtnRoot.activeSelf)
+				_secondBtnRoot.SetActive(false);
+
 			if(_firstPopup != null)
 			{
 				_firstPopup.Setup(uid, tid);
