@@ -196,7 +196,7 @@ public class HeroUIStateTeam : HeroUIStateBase
 
             if (HeroInven.Instance != null)
             {
-                int heroUID = party[selectParty][0];
+                int heroUID = party[0][0];
 
                 if (heroUID <= 0)
                 {
