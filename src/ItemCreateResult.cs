@@ -53,6 +53,7 @@ public class ItemCreateResult : MonoBehaviour {
         switch ((MailUI.TableType)data.table_type) {
             case MailUI.TableType.kHero: {
                     HeroTableData table = Table<HeroTableData>.GetProperty(data.make_item_table_id);
+                    _itemSprite.gameObject.SetActive(true);
                     _itemSprite.atlas = LinkObjects.Instance.HeroAtlas;
                     icon = table.IconID;
                     name = table.Name;
