@@ -363,7 +363,10 @@ public class ItemCreateUI : MonoBehaviour {
 
             // Also returns when no town building is selected; the old selection stays highlighted.
             if (data == null || _select_TownObject == null)
+            {
+                data = null;
                 return;
+            }
 
             if (_select_MakeItem != null)
                 _select_MakeItem._selectEffect.SetActive(false);
