@@ -28,7 +28,7 @@ public class LoginLoadingUI : MonoBehaviour {
     }
 
     void OnDestroy() {
-        _instance = null;
+        if ( _instance == this ) _instance = null;
     }
 
     void Awake() {
