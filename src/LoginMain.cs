@@ -303,6 +303,11 @@ public class LoginMain : MonoBehaviour {
                     _loginNoticeObj.SetActive(true);
                     _loginNoticeSprite.SetTexture(loginNotice.img_url[loginNoticeCount][(int)CountryManager.GetCountry()], new Vector2(1280, 720));
                 }
+                else
+                {
+                    loginNoticeCount++;
+                    ShowNotice();
+                }
             }
         }
     }
