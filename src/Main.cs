@@ -60,7 +60,10 @@ public class Main : MonoBehaviour
 
     void OnDestroy()
     {
-        Instance = null;
+        if (Instance == this)
+        {
+            Instance = null;
+        }
     }
 
     bool _bDownloadOK = false;
