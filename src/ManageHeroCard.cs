@@ -726,11 +726,10 @@ public class ManageHeroCard : MonoBehaviour
                     return;
                 }
 
-                for (int i = 0; i < HeroInven.Instance.HeroInvenData.party.Length; i++)
+                for (int i = 0; i < HeroInven.Instance.HeroInvenData.party[((int)FormationManageUI.Instance.GetAdvTeam) - 1].Length; i++)
                 {
                     // The party is indexed by GetAdvTeam minus 1, so team enums start at 1. The
-                    // loop bound is the number of parties, not the number of slots in the chosen
-                    // party.
+                    // loop bound is the number of slots in the chosen party.
                     if (HeroInven.Instance.HeroInvenData.party[((int)FormationManageUI.Instance.GetAdvTeam) - 1][i] == 0)
                     {
                         // The array from GetAdvTeamMembers is written into in place before it is
