@@ -296,7 +296,7 @@ public class ManagementPopupUI : MonoBehaviour
 	/// </summary>
 	public void ShopToHide()
 	{
-		_isShopState = true;
+		_isShopState = gameObject.activeSelf;
 
 		gameObject.SetActive(false);
 	}
