@@ -33,9 +33,10 @@ public class MapTestSceneMain : MonoBehaviour
         {
             Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
             RaycastHit hit = new RaycastHit();
-            Physics.Raycast(ray, out hit);
-
-            _navMeshAgent.destination = hit.point;
+            if (Physics.Raycast(ray, out hit))
+            {
+                _navMeshAgent.destination = hit.point;
+            }
         }
 
         if (Input.GetMouseButtonDown(1))
