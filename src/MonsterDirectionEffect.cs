@@ -104,8 +104,11 @@ public class MonsterDirectionEffect : MonoBehaviour
             {
                 if (BattleManager.Instance != null && BattleManager.Instance.GetCurrentBattleType() != BattleTypeEnum.kPvpArena)
                 {
+                    if (_effect.activeSelf)
+                    {
+                        ShowCount--;
+                    }
                     Destroy(_effect);
-                    ShowCount--;
                 }
                 else if (_effect.activeSelf)
                 {
@@ -146,7 +149,7 @@ public class MonsterDirectionEffect : MonoBehaviour
         }
         else if (BattleManager.Instance != null && BattleManager.Instance.GetCurrentBattleType() != BattleTypeEnum.kPvpArena)
         {
-            if (_effect != null && distance <= kShowDistance && _effect.activeSelf)
+            if (_effect != null && (distance <= kShowDistance || (_owner._currentState != null && (_owner._currentState.StateType == CharacterStateType.eHide || _owner._currentState.StateType == CharacterStateType.eDead))) && _effect.activeSelf)
             {
                 _effect.SetActive(false);
                 ShowCount--;
