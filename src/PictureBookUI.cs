@@ -1253,6 +1253,7 @@ public class PictureBookUI : MonoBehaviour
 
     public void PrcGetHeroYesNo()
     {
+        AssessmentUI.Instance._isHaveHero = false;
         if (_getHeroData[(int)_state].Count > 0)
         {
             for (int i = 0; i < _getHeroData[(int)_state].Count; i++)
