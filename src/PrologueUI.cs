@@ -212,6 +212,7 @@ public class PrologueUI : MonoBehaviour {
 
             if ( _groupStartID.ContainsKey( nextGroup ) ) {
                 _curID = _groupStartID[ nextGroup ];
+                StopCoroutine( "NextPlayWait" );
                 Play();
             }
             else {
@@ -220,6 +221,7 @@ public class PrologueUI : MonoBehaviour {
 
                 if ( _groupStartID.ContainsKey( nextGroup ) ) {
                     _curID = _groupStartID[ nextGroup ];
+                    StopCoroutine( "NextPlayWait" );
                     Play();
                 }
             }
