@@ -129,8 +129,9 @@ public class PvpTeamBattleUI : MonoBehaviour {
 		}
 
 		_label_PlayerNickname.text = UserInfo.Instance.UserInfoData.nickname;
-		// Unlike the block above, this reads _pvpTeamStart without a null check.
-		_label_EnemmyNickname.text = PvpTeamManager.Instance._pvpTeamStart.match_user_nickname;
+		// Like the block above, this reads _pvpTeamStart only when it is set.
+		if(PvpTeamManager.Instance._pvpTeamStart != null)
+			_label_EnemmyNickname.text = PvpTeamManager.Instance._pvpTeamStart.match_user_nickname;
 
 		HideBuffToolTip();
 
