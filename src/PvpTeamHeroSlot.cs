@@ -78,9 +78,9 @@ public class PvpTeamHeroSlot : MonoBehaviour {
 				if( null == attributeData )
 				{
 					EquipItemTableData equipData = Table<EquipItemTableData>.GetProperty((int)heroCharacter._attributeID);
-					if( null != equipData )
+					AttributeTableData eqAttributeData = (null != equipData) ? Table<AttributeTableData>.GetProperty(equipData.AttributeID) : null;
+					if( null != eqAttributeData )
 					{
-						AttributeTableData eqAttributeData = Table<AttributeTableData>.GetProperty(equipData.AttributeID);
 						_heroAttributeIcon.spriteName = eqAttributeData.IconID;
 						_heroAttributeBack.spriteName = EquipItemTableData.AttrIconBackName(eqAttributeData.AttackAttributeGrade);
 					}
