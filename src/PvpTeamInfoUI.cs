@@ -137,7 +137,7 @@ public class PvpTeamInfoUI : MonoBehaviour
             float myRank = 0.0f;
 			// Percentile is rank over total players times 100, e.g. rank 25 of 1000 gives 2.50. A
 			// total of zero would give infinity or NaN.
-			if ( PvpTeamRankUI.Instance._state == PvpTeamRankUI.RANKSTATE.ALL ) {
+			if ( PvpTeamRankUI.Instance != null && PvpTeamRankUI.Instance._state == PvpTeamRankUI.RANKSTATE.ALL ) {
 				myRank = (float)PvpTeamManager.Instance._pvpTeamInfo.cur_season_rank / (float)PvpTeamManager.Instance._pvpTeamInfo.
 					cur_season_total_user_count * 100f;
 				_label_PvpTeamMyRank.text = string.Format(InGameMessageTable.GetPropertyFromLanguage("Label_PvpTeam_Rank"),
@@ -148,7 +148,7 @@ public class PvpTeamInfoUI : MonoBehaviour
 					myRank, 0);
 				_label_RankReward.text = string.Format("{0} {1}", Table<ItemTableData>.GetProperty(reward.RewardItemID_1).Name,
 					reward.RewardItemCount_1);
-            } else if (PvpTeamRankUI.Instance._state == PvpTeamRankUI.RANKSTATE.GROUP) {
+            } else if (PvpTeamRankUI.Instance != null && PvpTeamRankUI.Instance._state == PvpTeamRankUI.RANKSTATE.GROUP) {
                 myRank = (float)PvpTeamManager.Instance._pvpTeamInfo.cur_season_group_rank / (float)PvpTeamManager.Instance._pvpTeamInfo.
                     cur_season_group_total_user_count * 100f;
                 _label_PvpTeamMyRank.text = string.Format(InGameMessageTable.GetPropertyFromLanguage("Label_PvpTeam_Rank"),
