@@ -163,7 +163,7 @@ public class PvpTeamMyReward : MonoBehaviour
 				}
 				
 				// for text
-				if(i == 1)
+				if(i == 1 && tableId != 0)
 				{
 					_allRewardCardGradeMin.gameObject.SetActive(true);
 					_allRewardCardGradeMax.gameObject.SetActive(true);
@@ -201,7 +201,7 @@ public class PvpTeamMyReward : MonoBehaviour
 				
 				// Same layout as the total rewards: the second group entry is the card, with its
 				// grade range.
-				if(j == 1)
+				if(j == 1 && tableId != 0)
 				{
 					_groupRewardCardGradeMin.gameObject.SetActive(true);
 					_groupRewardCardGradeMax.gameObject.SetActive(true);
