@@ -150,7 +150,7 @@ public class PvpTeamRewardPopup : MonoBehaviour
         // enough to show it.
         if (teamReward == null && arenaReward == null)
         {
-        	this.gameObject.SetActive(false);
+        	Hide();
         	return;
         }
         
