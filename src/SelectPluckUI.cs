@@ -165,12 +165,12 @@ public class SelectPluckUI : MonoBehaviour
 			// Cells are created only for offered ids, capped at MAX_SLOT. Positions fill left to
 			// right, and after column 2 they wrap to the next row.
 			for (int i = 0; i < MAX_SLOT; i++) {
-				if (i < _pluckTableData._SelectItemIDs.Length) {
+				if (i < _pluckTableData._SelectItemIDs.Length && i >= _listItem.Count) {
 					GameObject obj = NGUITools.AddChild (obj_list_root, obj_list_slot);
 					obj.name = string.Format ("{0}_SelectPluckItem", i);
 
 					SelectPluckItem item = obj.GetComponent<SelectPluckItem> ();				
-					item.transform.localPosition = new Vector3 (transform_firstSlotPos.localPosition.x + _iHoriCardGap * horizontal, transform_firstSlotPos.localPosition.y + _iVerCardGap * vertical, transform_firstSlotPos.localPosition.z);
+					item.transform.localPosition = new Vector3 (transform_firstSlotPos.localPosition.x + _iHoriCardGap * (i % 3), transform_firstSlotPos.localPosition.y + _iVerCardGap * (i / 3), transform_firstSlotPos.localPosition.z);
 					
 					if (horizontal == 2) {
 						vertical++;
@@ -274,7 +274,7 @@ public class SelectPluckUI : MonoBehaviour
 
 		// Scrolls up only when at least one full row lies above the window (start slot 3 or more).
 		if (_icurStartSlot > 2) {
-			if (_draggable_camera.transform.localPosition.y >= _iVerCardGap) {
+			if (_draggable_camera.transform.localPosition.y >= -_iVerCardGap) {
 				if (springpos_draggable != null) {
 					springpos_draggable.enabled = false;
 				}
@@ -335,8 +335,8 @@ public class SelectPluckUI : MonoBehaviour
 	/// </summary>
 	private void UpdateScroll ()
 	{
-		// Cells are created once. Later shows reuse them even if the table changes.
-		if (_listItem.Count == 0) { 
+		// Existing cells are reused; missing ones are created when a table offers more ids.
+		if (_listItem.Count < MAX_SLOT) { 
 			CreateListItem (); 
 		}
 
@@ -495,11 +495,11 @@ public class SelectPluckUI : MonoBehaviour
 				heroInfoLayout.sprite_skills [k].gameObject.SetActive (false);
 			}
 			
-			// Skill ids with no table row are skipped and add no entry to the list.
+			// Skill ids with no table row keep a null entry, so list positions match skill positions.
 			for (int k = 0; k < _heroTableData.SkillID.Length; k++) {
 				_tempSkillData = Table<SkillInfoTableData>.GetProperty (_heroTableData.SkillID [k]);
+				_listSkillData.Add (_tempSkillData);
 				if (_tempSkillData != null) {
-					_listSkillData.Add (_tempSkillData);
 					
 					if (heroInfoLayout.sprite_skills [k] != null) {
 						heroInfoLayout.sprite_skills [k].gameObject.SetActive (true);
