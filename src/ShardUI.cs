@@ -76,6 +76,7 @@ public class ShardUI : MonoBehaviour
 	
 	ShardTableData shardData;
 	int[] _myShardCount;
+	int _areaShardIdx;
 	bool _isUpdate;
 	private bool _isFirstShow = true;
 
@@ -369,7 +370,7 @@ public class ShardUI : MonoBehaviour
 		// 진행도 표시
 		SettingShardCount();
 		
-		if(this._label_shard_get_boss != null)
+		if(this._label_shard_get_boss != null && null != bossData)
 		{	
 			this._label_shard_get_boss.text = string.Format(InGameMessageTable.GetPropertyFromLanguage("TextShardUIGradeBossStage"), bossData.Grade);
 		}
@@ -779,6 +780,7 @@ public class ShardUI : MonoBehaviour
 			if(UserInfo.Instance.UserInfoData.areaBossShard[i].areaIndex == this._area_Num)
 			{
 				isCheck = true;
+				_areaShardIdx = i;
 				break;
 			}
 		}
@@ -815,12 +817,12 @@ public class ShardUI : MonoBehaviour
 		}
 		else
 		{
-			// In this branch the user data array is indexed directly by _area_Num.
-			_TextMyNormalCount.text = string.Format("{0}  /",UserInfo.Instance.UserInfoData.areaBossShard[_area_Num].getCountNormal.ToString());
-			_TextMyBossCount.text = string.Format("{0}  /",UserInfo.Instance.UserInfoData.areaBossShard[_area_Num].getCountBoss.ToString());
+			// In this branch the user data array is indexed by the position found in the search.
+			_TextMyNormalCount.text = string.Format("{0}  /",UserInfo.Instance.UserInfoData.areaBossShard[_areaShardIdx].getCountNormal.ToString());
+			_TextMyBossCount.text = string.Format("{0}  /",UserInfo.Instance.UserInfoData.areaBossShard[_areaShardIdx].getCountBoss.ToString());
 			
 			// The complete mark appears only when the get count exactly equals the table maximum.
-			if(UserInfo.Instance.UserInfoData.areaBossShard[_area_Num].getCountNormal == shardData.MonsterGetCount)
+			if(UserInfo.Instance.UserInfoData.areaBossShard[_areaShardIdx].getCountNormal == shardData.MonsterGetCount)
 			{
 				_ImageNormalComplete.gameObject.SetActive(true);
 			}
@@ -829,7 +831,7 @@ public class ShardUI : MonoBehaviour
 				_ImageNormalComplete.gameObject.SetActive(false);
 			}
 			
-			if(UserInfo.Instance.UserInfoData.areaBossShard[_area_Num].getCountBoss == shardData.BossGetCount)
+			if(UserInfo.Instance.UserInfoData.areaBossShard[_areaShardIdx].getCountBoss == shardData.BossGetCount)
 			{
 				_ImageBossComplete.gameObject.SetActive(true);
 			}
@@ -843,16 +845,16 @@ public class ShardUI : MonoBehaviour
 			if(QuestStagePanel.Instance._state == QuestStagePanel.QuestStageState.NORMAL)
 			{
 				if(_TextMapShardCount != null)
-					_TextMapShardCount.text = UserInfo.Instance.UserInfoData.areaBossShard[_area_Num].shardCount.ToString();
+					_TextMapShardCount.text = UserInfo.Instance.UserInfoData.areaBossShard[_areaShardIdx].shardCount.ToString();
 			}
 			else if(QuestStagePanel.Instance._state == QuestStagePanel.QuestStageState.SHARDPANEL)
 			{	
-				_TextMyShardCount.text = UserInfo.Instance.UserInfoData.areaBossShard[_area_Num].shardCount.ToString();
+				_TextMyShardCount.text = UserInfo.Instance.UserInfoData.areaBossShard[_areaShardIdx].shardCount.ToString();
 			}
 
 			// A cooldown of zero or below shows the count display. A positive cooldown shows the
 			// progress bar instead.
-			if(UserInfo.Instance.UserInfoData.areaBossShard[_area_Num].next_boss_time <= 0)
+			if(UserInfo.Instance.UserInfoData.areaBossShard[_areaShardIdx].next_boss_time <= 0)
 			{
 				_Boss_Progress.gameObject.SetActive(false);
 				_BossCountObj.SetActive(true);
@@ -864,7 +866,7 @@ public class ShardUI : MonoBehaviour
 				setBossCoolTimeLabel();
 			}
 
-			if(UserInfo.Instance.UserInfoData.areaBossShard[_area_Num].next_normal_time <= 0)
+			if(UserInfo.Instance.UserInfoData.areaBossShard[_areaShardIdx].next_normal_time <= 0)
 			{
 				_Normal_Progress.gameObject.SetActive(false);
 				_NormalCountObj.SetActive(true);
@@ -877,7 +879,7 @@ public class ShardUI : MonoBehaviour
 			}
 			
 			//일반몬스터 조각, 보스 몬스터 조각 모음 버튼 처리
-			if(UserInfo.Instance.UserInfoData.areaBossShard[_area_Num].next_boss_time > 0 || UserInfo.Instance.UserInfoData.areaBossShard[_area_Num].shardCount < shardData.BossShardCount)
+			if(UserInfo.Instance.UserInfoData.areaBossShard[_areaShardIdx].next_boss_time > 0 || UserInfo.Instance.UserInfoData.areaBossShard[_areaShardIdx].shardCount < shardData.BossShardCount)
 			{
 				_getBossShardButton_sprite.color = Color.gray;
 				_label_shard_boss_button.alpha = 0.5f;
@@ -888,7 +890,7 @@ public class ShardUI : MonoBehaviour
 				_label_shard_boss_button.alpha = 1.0f;
 			}
 
-			if(UserInfo.Instance.UserInfoData.areaBossShard[_area_Num].next_normal_time > 0 || UserInfo.Instance.UserInfoData.areaBossShard[_area_Num].shardCount < shardData.MonsterShardCount)
+			if(UserInfo.Instance.UserInfoData.areaBossShard[_areaShardIdx].next_normal_time > 0 || UserInfo.Instance.UserInfoData.areaBossShard[_areaShardIdx].shardCount < shardData.MonsterShardCount)
 			{
 				_getNormalShardButton_sprite.color = Color.gray;
 				_label_shard_monster_button.alpha = 0.5f;
@@ -903,7 +905,7 @@ public class ShardUI : MonoBehaviour
 
 	void setBossCoolTimeLabel()
 	{
-		int value = UserInfo.Instance.UserInfoData.areaBossShard[_area_Num].next_boss_time;
+		int value = UserInfo.Instance.UserInfoData.areaBossShard[_areaShardIdx].next_boss_time;
 		// The bar shows the remaining share of the cooldown, so it drains toward zero. For
 		// example, 1800 left of a 3600 BossBuyCoolTime gives 0.5.
 		_Boss_Progress.value = (float)value / (float)shardData.BossBuyCoolTime;
@@ -913,7 +915,7 @@ public class ShardUI : MonoBehaviour
 
 	void setNormalCoolTimeLabel()
 	{
-		int value = UserInfo.Instance.UserInfoData.areaBossShard[_area_Num].next_normal_time;
+		int value = UserInfo.Instance.UserInfoData.areaBossShard[_areaShardIdx].next_normal_time;
 		// This is the remaining share of the normal cooldown, for example 600 left of 2400 gives
 		// 0.25.
 		_Normal_Progress.value = (float)value / (float)shardData.MonsterBuyCoolTime;
