@@ -692,7 +692,7 @@ public class ShopUI : MonoBehaviour
 							if (_slotObjList[j].GetComponent<ShopUIAosSlot>()._slotData.ID == _prShopUI.cooltime_datas[i].id &&
 							    _slotObjList[j].GetComponent<ShopUIAosSlot>().gameObject.activeSelf == true)
 							{
-								_slotObjList[j].GetComponent<ShopUIAosSlot>().SetupCooltimeData(_prShopUI.cooltime_datas[i].cool_time, _prShopUI.override_datas[i].buy_count);
+								_slotObjList[j].GetComponent<ShopUIAosSlot>().SetupCooltimeData(_prShopUI.cooltime_datas[i].cool_time, GetOverrideBuyCount(_prShopUI.cooltime_datas[i].id));
 							}
 						}
 					}
@@ -727,6 +727,22 @@ public class ShopUI : MonoBehaviour
 			
 			SlotReposition();
 		}
+	}
+
+	private int GetOverrideBuyCount(int id)
+	{
+		if (_prShopUI.override_datas != null)
+		{
+			for (int k = 0; k < _prShopUI.override_datas.Length; ++k)
+			{
+				if (_prShopUI.override_datas[k] != null && _prShopUI.override_datas[k].id == id)
+				{
+					return _prShopUI.override_datas[k].buy_count;
+				}
+			}
+		}
+
+		return 0;
 	}
 
 	/// <summary>
