@@ -296,7 +296,7 @@ public class ShopUIIosSlot : MonoBehaviour
 					_iconAddImage.spriteName = _slotData.Add_Text;
 				}
 			}
-			else
+			else if (_iconAddImage != null)
 			{
 				_iconAddImage.enabled = false;
 			}
