@@ -342,8 +342,7 @@ public class SomeoneHeroInfo : MonoBehaviour
 		
 
 		if(_leaderSkill != null){
-			// If there is no leader skill id, the slot is not cleared and keeps showing the
-			// previous hero's leader skill.
+			// If there is no leader skill id, the slot is cleared.
 			if(_heroInfo.hero_data.LeaderSkillID > 0){
 				SkillInfoTableData _skill = Table<SkillInfoTableData>.GetProperty(_heroInfo.hero_data.LeaderSkillID);
 				if( _skill != null ){
@@ -351,6 +350,8 @@ public class SomeoneHeroInfo : MonoBehaviour
 				}else{
 					_leaderSkill.SetEmpty();
 				}
+			}else{
+				_leaderSkill.SetEmpty();
 			}
 		}
 
