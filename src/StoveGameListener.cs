@@ -312,6 +312,7 @@ public class StoveGameListener : StoveSDK.IStoveSDKListener
         }
 
         _pushState = pushState;
+        IsUpdate = true;
 
         // 게임 설정에서 바꾸면 UI가 초기값으로 세팅되어서 여기서도 체크
         if (GameOptionsUI.Instance != null)
@@ -332,7 +333,7 @@ public class StoveGameListener : StoveSDK.IStoveSDKListener
 
         // A device-level off cannot be changed from the game, and kUnknown is not a target, so
         // both cases finish at once without calling the SDK. On this early exit the connect
-        // indicator shown above stays visible.
+        // indicator shown above is hidden again.
         if (_pushState != PushStateEnum.kDeviceOff && pushState != PushStateEnum.kUnknown)
         {
             Dictionary<string, object> values = new Dictionary<string, object>();
@@ -353,6 +354,10 @@ public class StoveGameListener : StoveSDK.IStoveSDKListener
         else // 갱신할 필요성이 없으면 그냥
         {
             IsUpdate = true;
+            if (ConnectUI.Instance != null)
+            {
+                ConnectUI.Instance.Hide();
+            }
         }
     }
 
