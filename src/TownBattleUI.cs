@@ -704,6 +704,7 @@ public class TownBattleUI : MonoBehaviour
     public void InitMissionPoint()
     {
         _totalMissionPoint = 0;
+        System.Array.Clear(arrGetPoint, 0, arrGetPoint.Length);
         if (_label_mission_place_point != null)
         {
             _label_mission_place_point.text = string.Format("{0}/{1}", 0, 0);
