@@ -61,9 +61,9 @@ public class UVAnimation : MonoBehaviour
         _frameInterval = 1.0f / FramePerSec;
         // Starts on a random frame so several copies do not animate in step.
         _curFrame = Random.Range(0, TotalFrame);
-        // Frames per texture row; this multiplies pixel width by the frame size, e.g. 256 * 0.25 =
-        // 64.
-        _horizBound = (int)(_material.mainTexture.width * Size.x);
+        // Frames per texture row; this divides the whole UV width by the frame size, e.g. 1 / 0.25 =
+        // 4.
+        _horizBound = Mathf.RoundToInt(1.0f / Size.x);
         SetFrame(_curFrame);
     }
 
