@@ -37,11 +37,9 @@ public class ChallengeResult : MonoBehaviour
 
 	private void Awake()
 	{
-		// A second copy destroys itself and clears Instance, so neither copy is registered
-		// afterwards.
+		// A second copy destroys itself; the first stays registered.
 		if(Instance != null)
 		{
-			Instance = null;
 			Destroy(gameObject);
 		}
 		else

@@ -584,7 +584,10 @@ public class ClientSocket : MonoBehaviour
 
     void OnDestroy()
     {
-        ClientSocket.Instance = null;
+        if (ClientSocket.Instance == this)
+        {
+            ClientSocket.Instance = null;
+        }
     }
 
     void ReStartGame()

@@ -980,12 +980,13 @@ public class PlayerManager : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Clears the singleton even if this instance was the duplicate destroyed in Awake, which would
-	/// drop the live instance reference.
+	/// Clears the singleton only when this instance is the one registered, not the duplicate
+	/// destroyed in Awake.
 	/// </summary>
 	void OnDestroy()
 	{		
-		Instance = null;
+		if ( Instance == this )
+			Instance = null;
 	}
 	
 	bool _isFriendUse = false;
