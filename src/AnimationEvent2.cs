@@ -78,8 +78,8 @@ public class AnimationEvent2 : MonoBehaviour
 				GameObject effect = null;
 				// With a bone, attach parents the effect under the bone. Otherwise the effect goes
 				// under this object's parent at the bone's world position and rotation. Without a
-				// bone, it always goes under this object's parent, and only the non-attach case is
-				// moved to this object's world position.
+				// bone, it always goes under this object's parent: the attach case at this object's
+				// local position, the non-attach case at its world position.
 				GameObject bone = SystemUtil.FindChild(transform, info.Bone);
 				Vector3 position = new Vector3(0.0f, 0.0f, 0.0f);
 				if (bone != null)
@@ -99,6 +99,7 @@ public class AnimationEvent2 : MonoBehaviour
 					{
 						effect.transform.parent = this.transform.parent;
 						position = this.gameObject.transform.localPosition;
+						effect.transform.localPosition = position;
 					}
 					else
 					{
@@ -106,7 +107,7 @@ public class AnimationEvent2 : MonoBehaviour
 					}
 				}
 				
-				// Attached effects keep the placement given by AddChild or by reparenting; only
+				// Attached effects keep the placement given by AddChild or set at the reparenting; only
 				// free effects are moved here.
 				if (effect != null && !info.attach)
 				{

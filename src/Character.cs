@@ -1504,8 +1504,9 @@ public class Character : MonoBehaviour
                     {
                         effectObject.transform.parent = transform.parent;
                         // Attached effects without a bone take the parent's space, so the local
-                        // position is used. Note that it is only applied when attach is false.
+                        // position is used.
                         worldPosition = gameObject.transform.localPosition;
+                        effectObject.transform.localPosition = worldPosition;
                     }
                     else
                     {
@@ -1620,6 +1621,7 @@ public class Character : MonoBehaviour
                     {
                         effectObject.transform.parent = transform.parent;
                         worldPosition = gameObject.transform.localPosition;
+                        effectObject.transform.localPosition = worldPosition;
                     }
                     else
                     {
@@ -1713,6 +1715,7 @@ public class Character : MonoBehaviour
                             effectObject.transform.parent = transform.parent;
                         }
                         worldPosition = gameObject.transform.localPosition;
+                        effectObject.transform.localPosition = worldPosition;
                     }
                     else
                     {
