@@ -66,7 +66,10 @@ public class BattleTests
         using (GameRun run = new GameRun())
         {
             Ready(run, 2);
-            Assert.Contains("label_stage_name: \"Goblin Camp\"", run.Do("screen"));
+            string screen = run.Do("screen");
+            Assert.Contains("label_stage_name: \"Goblin Camp\"", screen);
+            Assert.Contains("obj_reward_item_list_slot/_label_Name: \"Archer\"", screen);
+            Assert.Contains("obj_reward_item_list_slot/_label_Name: \"Iron Sword\"", screen);
             run.Do("click AdvReadyUI.OnCleanUpButton_1");
             Assert.True(Shows(run, "_labelMessage: \"Adventure sweep play lock: 3\""));
             run.Do("click MessageBoxUI.OnOkButtonClick", "click TopInfoUI.OnBackButtonClick", "click QuestLobbyUI.OnClickArea0", "click AdvStageSllot.OnCliCkQuestButton 1");

@@ -45,6 +45,7 @@ public class EquipTests
             Assert.Contains("_txtEnchantBtnDeSelect: \"Enchant de select\"", screen);
             HeroTests.Act(run, "click UIRoot/EquipEnchantUI/_equipListUI/_slotItemRoot/1ManageItemCard", "click EquipEnchantUI.OnClickEnchant");
             Assert.True(Shows(run, "_objEquipCardPrefab/_lblEnchant: \"+1\""));
+            Assert.Contains("_equipEnchantPopupUI/_lblEnchantB1: \"+1\"", run.Do("screen"));
             Assert.Equal(1, (int)Equip(run, 11)["enchant"]);
             Assert.Null(Equip(run, 12));
             Assert.Equal(49800, (int)run.Account["user"]["gold"]);

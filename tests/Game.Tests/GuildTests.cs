@@ -51,6 +51,18 @@ public class GuildTests
         }
     }
 
+    [Fact]
+    public void AppointConfirmedWithoutAPickedRankAsksForTheMembersOwnRank()
+    {
+        using (GameRun run = new GameRun())
+        {
+            run.Account["guild"]["members"][1]["grade"] = 1;
+            string screen = Guild(run, () => run.Do("screen").Contains("label_guild_name: \"Loopback\""),
+                "click GuildUI+GuildMemberSlot.OnClickAppoint 2", "click GuildAppointUI.OnClickAppoint", "screen");
+            Assert.Contains("_labelMessage: \"Ask guild member appoint: Friend1 Sub master\"", screen);
+        }
+    }
+
     // The shop opened over the guild returns to the guild's main screen with its bar; the next back
     // leaves the guild for the lobby.
     [Fact]

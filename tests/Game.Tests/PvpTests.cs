@@ -31,6 +31,17 @@ public class PvpTests
     }
 
     [Fact]
+    public void AnArenaServerThatRefusesTheConnectionIsReported()
+    {
+        using (GameRun run = new GameRun())
+        {
+            Mode(run, "Arena");
+            run.Do("send Pvp_Arena_Battle_Join {\"result\":0,\"arena_ip\":\"127.0.0.1\",\"arena_port\":1}");
+            Assert.True(Shows(run, "_labelMessage: \"" + InGameMessageTable.GetPropertyFromLanguage("TextPvpArenaDisConnect") + "\""));
+        }
+    }
+
+    [Fact]
     public void ArenaMatchRunsToItsEndWithDeathRebirthAndKills()
     {
         using (GameRun run = new GameRun())

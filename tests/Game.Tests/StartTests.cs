@@ -41,6 +41,16 @@ public class StartTests
     }
 
     [Fact]
+    public void ALoginNoticeWithNoLinkForThePlayersCountryIsPassedOver()
+    {
+        using (GameRun run = new GameRun())
+        {
+            run.Account["notice"] = JObject.Parse("{isActive:true,img_url:[{'82':'http://127.0.0.1/n.png'}],link_url:[{'82':'http://127.0.0.1/n.html'}]}");
+            Assert.True(run.InLobby());
+        }
+    }
+
+    [Fact]
     public void NewAccountNamesItselfAfterRefusals()
     {
         using (GameRun run = new GameRun())
