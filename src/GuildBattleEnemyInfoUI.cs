@@ -139,8 +139,7 @@ public class GuildBattleEnemyInfoUI : MonoBehaviour
 
 		
 		
-		// Each support hero needs a matching supportHero slot. Slots past the hero count are
-		// hidden.
+		// Each support hero needs a matching supportHero slot.
 		if(TownBattleManager.Instance._guildBattleStart.support_hero.Length > 0)
 		{
 			for(int i = 0; i < TownBattleManager.Instance._guildBattleStart.support_hero.Length; ++i)
@@ -172,29 +171,19 @@ public class GuildBattleEnemyInfoUI : MonoBehaviour
 
 			}
 
-			for(int i = TownBattleManager.Instance._guildBattleStart.support_hero.Length; i < supportHero.Length; ++i)
-			{
-				supportHero[i].heroIcon.gameObject.SetActive(false);
-				supportHero[i].label_grade.gameObject.SetActive(false);
-				supportHero[i].sp_star.gameObject.SetActive(false);
-				supportHero[i].sp_trans.gameObject.SetActive(false);
-				supportHero[i].sp_bg.gameObject.SetActive(false);
-				supportHero[i].static_label_ui.gameObject.SetActive(false);
-			}
-
 		}
-		else
+
+		// Slots past the hero count are hidden; with no support hero that is every slot, and the
+		// no-hero text shows.
+		for(int i = TownBattleManager.Instance._guildBattleStart.support_hero.Length; i < supportHero.Length; ++i)
 		{
-			for(int i = 0; i < supportHero.Length; ++i)
-			{
-				_txtNoSupportHero.gameObject.SetActive(true);
-				supportHero[i].heroIcon.gameObject.SetActive(false);
-				supportHero[i].label_grade.gameObject.SetActive(false);
-				supportHero[i].sp_star.gameObject.SetActive(false);
-				supportHero[i].sp_trans.gameObject.SetActive(false);
-				supportHero[i].sp_bg.gameObject.SetActive(false);
-				supportHero[i].static_label_ui.gameObject.SetActive(false);
-			}
+			_txtNoSupportHero.gameObject.SetActive(TownBattleManager.Instance._guildBattleStart.support_hero.Length == 0);
+			supportHero[i].heroIcon.gameObject.SetActive(false);
+			supportHero[i].label_grade.gameObject.SetActive(false);
+			supportHero[i].sp_star.gameObject.SetActive(false);
+			supportHero[i].sp_trans.gameObject.SetActive(false);
+			supportHero[i].sp_bg.gameObject.SetActive(false);
+			supportHero[i].static_label_ui.gameObject.SetActive(false);
 		}
 
 		for(int i = 0; i < _sprite_stars.Length; ++i)
