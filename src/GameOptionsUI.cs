@@ -39,7 +39,7 @@ public class GameOptionsUI : UIWindow
     public GameObject _uiObj;
 
     public UIToggle[]   _toggleMainOptions;    // Game Option, Game Info
-    public UIToggle[]   _toggleOptionGraphic;  // High, Medium, Low
+    public UIToggle[]   _toggleOptionGraphic;  // Low, Medium, High
     public UIToggle[]   _toggleOptionFrame;
     public UIToggle[]   _toggleOptionType;     // Bgm, SoundEffect, ScreenOff, EndbattleAlert, info etc.. On/Off
     public int          _mainOptionState;      
@@ -105,7 +105,7 @@ public class GameOptionsUI : UIWindow
     [Header("Option")]
     public UILabel label_Graphic;
     public UILabel label_Frame;
-    public UILabel[] labels_Graphic_Option;     // High, Medium, Low
+    public UILabel[] labels_Graphic_Option;     // Low, Medium, High
     public UILabel[] labels_Frame_Option;
     // BGM, Sound effect, Screen sleep, End battle alert, 국가설정, 언어설정 등 Toggle ON/OFF
     public UILabel label_Bgm;
@@ -241,13 +241,13 @@ public class GameOptionsUI : UIWindow
         lable_Stove.text            = InGameMessageTable.GetPropertyFromLanguage("_txt_STOVE_GameOption");
         label_Version.text          = InGameMessageTable.GetPropertyFromLanguage("_lblGameOptionVersion");
 
-        labels_Graphic_Option[0].text = InGameMessageTable.GetPropertyFromLanguage("_txtOptionHigh");
+        labels_Graphic_Option[0].text = InGameMessageTable.GetPropertyFromLanguage("_txtOptionLow");
         labels_Graphic_Option[1].text = InGameMessageTable.GetPropertyFromLanguage("_txtOptionMedium");
-        labels_Graphic_Option[2].text = InGameMessageTable.GetPropertyFromLanguage("_txtOptionLow");
+        labels_Graphic_Option[2].text = InGameMessageTable.GetPropertyFromLanguage("_txtOptionHigh");
 
-        labels_Frame_Option[0].text = InGameMessageTable.GetPropertyFromLanguage("_txtOptionHigh");
+        labels_Frame_Option[0].text = InGameMessageTable.GetPropertyFromLanguage("_txtOptionLow");
         labels_Frame_Option[1].text = InGameMessageTable.GetPropertyFromLanguage("_txtOptionMedium");
-        labels_Frame_Option[2].text = InGameMessageTable.GetPropertyFromLanguage("_txtOptionLow");
+        labels_Frame_Option[2].text = InGameMessageTable.GetPropertyFromLanguage("_txtOptionHigh");
 
     	label_GameNews.text		   = InGameMessageTable.GetPropertyFromLanguage("label_GameNews");
     	label_StoveRegister.text   = InGameMessageTable.GetPropertyFromLanguage("label_StoveRegister");
