@@ -422,8 +422,6 @@ public class MainLobbyUI : MonoBehaviour
 
 		SetLobbyHeroObj ();
 
-		CheckMyCastleAttack ();
-
 		if(_lobbyMainCamera == null)
 		{
 			if(Camera.main != null)
@@ -451,8 +449,11 @@ public class MainLobbyUI : MonoBehaviour
         
 		// This stops every running coroutine, including lock notices, the castle attack timer and
 		// pending waits. Anything started before this line in Show has to be started again after
-		// it. CheckMyCastleAttack above is cut off by this.
+		// it, as the castle attack timer is here; the guild button's stopped wait is let go.
 		StopAllCoroutines ();
+
+		CheckMyCastleAttack ();
+		isGuildMenuClick = false;
 
 		SetEventSprite ();
 
@@ -1488,9 +1489,9 @@ public class MainLobbyUI : MonoBehaviour
         {
             _ch_Position_Group = GameObject.Find("CH_Position_Group");
 
-            // The slot transforms are CH01 to CH03 under the group, and are looked up only after
-            // the array was cleared.
-            if (_ch_Position == null)
+            // The slot transforms are CH01 to CH03 under the group, and are looked up while the
+            // array is cleared or still holds no slot.
+            if (_ch_Position == null || _ch_Position[0] == null)
             {
                 _ch_Position = new Transform[_ch_Position_Max];
                 for (int i = 0; i < _ch_Position_Max; ++i)

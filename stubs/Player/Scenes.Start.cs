@@ -11,6 +11,9 @@ public static partial class Scenes
         SetPrefab(Find<LootedHistoryUI>(), typeof(LootedHistoryUI).GetField("_slotRes"), typeof(TownBattleDefenceSlotUI));
         MainLobbyUI l = Find<MainLobbyUI>();
         On(new[] { l.tgl_shop, l.tgl_castle, l._subMenuToggle }, 0, l.OnClickToggleShop, l.OnClickToggleCastle, l.OnSubMenuToggle);
+        // The hero places are the lobby map's (CH_Position_Group), which this scene cannot point at,
+        // so the field is left empty once the wiring has run.
+        Engine.Post(() => l._ch_Position_Group = null);
         GameOptionsUI o = Find<GameOptionsUI>();
         UIToggle[] tab = o._toggleMainOptions, gfx = o._toggleOptionGraphic, fps = o._toggleOptionFrame, type = o._toggleOptionType;
         On(tab, 21, o.OnClickGameOption, o.OnClickInfoOption);
