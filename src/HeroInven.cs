@@ -587,7 +587,7 @@ public class HeroInven : MonoBehaviour
             {
                 if (_heroInven.party[i][j] > 0)
                 {
-                    _heroInfo = _infoLists[_heroInven.party[i][j]];
+                    _infoLists.TryGetValue(_heroInven.party[i][j], out _heroInfo);
 
                     if (_heroInfo != null && _heroInfo.hero_table_id == hero_table_id)
                         return true;
@@ -615,7 +615,7 @@ public class HeroInven : MonoBehaviour
             {
                 if (_placementHeros[tmpI, tmpJ] > 0)
                 {
-                    _heroInfo = _infoLists[_placementHeros[tmpI, tmpJ]];
+                    _infoLists.TryGetValue(_placementHeros[tmpI, tmpJ], out _heroInfo);
                     if (_heroInfo != null && _heroInfo.hero_table_id == hero_table_id &&
                         GetTypeFromBuildingUid(_heroInfo.town_object_seq) != PlacementEnum.kCastle)
                     {
@@ -1377,9 +1377,6 @@ public class HeroInven : MonoBehaviour
                     FormationManageUI.Instance.RefreshHeroList();
                     FormationManageUI.Instance.RefreshPlunderToggle();
                 }
-
-                isWaitPlunderTeam = false;
-
             }
             else if (result.result == 1)
             {
@@ -1389,6 +1386,7 @@ public class HeroInven : MonoBehaviour
             {
                 MessageBoxUI.Instance.PushMessageBox(InGameMessageTable.GetPropertyFromLanguage("HeroPlaceErrCode11"));
             }
+            isWaitPlunderTeam = false;
         }
         _afterRecvPacket = null;
     }
@@ -1468,7 +1466,6 @@ public class HeroInven : MonoBehaviour
                     FormationManageUI.Instance.RefreshHeroList();
                     FormationManageUI.Instance.RefreshPvpTeamBattleToggle();
                 }
-                isWaitTeamBattleMember = false;
             }
             else if (result.result == 1)
             {
@@ -1490,7 +1487,9 @@ public class HeroInven : MonoBehaviour
                 MessageBoxUI.Instance.PushMessageBox(string.Format("Server Err : Code{0}", result.result));
                 FormationManageUI.Instance.HideFormationClickTeams();
             }
+            isWaitTeamBattleMember = false;
         }
+        _afterRecvPacket = null;
     }
 
 
@@ -2252,16 +2251,16 @@ public class HeroInven : MonoBehaviour
                 
                 StopCoroutine("CoWaitHeroInvenPacket");
                 StartCoroutine("CoWaitHeroInvenPacket", result);
-
-                isWaitPlunderDefence = false;
             }
             else if (result.result == 10)
             {
                 MessageBoxUI.Instance.PushMessageBox(InGameMessageTable.GetPropertyFromLanguage("HeroPlaceErrCode10"));
+                _afterRecvPacket = null;
             }
             else if (result.result == 99)
             {
                 MessageBoxUI.Instance.PushMessageBox("Server Err Code : 99");
+                _afterRecvPacket = null;
             }
             else
             {
@@ -2290,7 +2289,9 @@ public class HeroInven : MonoBehaviour
                 }
                 MessageBoxUI.Instance.PushMessageBox(
                     string.Format(InGameMessageTable.GetPropertyFromLanguage("Msg_FormationManage_Err"), placeStr));
+                _afterRecvPacket = null;
             }
+            isWaitPlunderDefence = false;
         }
     }
 
