@@ -860,8 +860,9 @@ public class AchieveStorage : MonoBehaviour
 
         RemoveExpireList();
 
-        // _infoDatas keeps the previous layout and is only filled from _infoList when it is still
-        // null; it is used to know how many old rows exist beyond the new count.
+        // _infoDatas holds the saved layout (filled from _infoList when it is still null, and
+        // replaced after each full save); it is used to know how many old rows exist beyond the
+        // new count.
         if (_infoDatas == null)
             _infoDatas = _infoList.ToArray();
 
@@ -914,6 +915,7 @@ public class AchieveStorage : MonoBehaviour
                 PlayerPrefs.SetString(KEY_UPTIME, _updateTime.ToString());
 
                 PlayerPrefs.Save();
+                _infoDatas = _infoList.ToArray();
 
                 if (LoginMain.Instance != null)
                     LoginMain.Instance.OnRecvLoginInfo(LoginMain.LoginRecvInfoType.kAchieve);
@@ -945,9 +947,9 @@ public class AchieveStorage : MonoBehaviour
         if (achieveData != null)
         {
             int index = 0;
-            // Array.FindIndex throws if _infoDatas is null, and the lambda dereferences each
-            // element, so a null slot in _infoDatas throws here.
-            index = Array.FindIndex<AchieveInfo>(_infoDatas, infoData => infoData.id == achieveData.id);
+            // Array.FindIndex throws if _infoDatas is null; a null slot left by a failed load is
+            // passed over.
+            index = Array.FindIndex<AchieveInfo>(_infoDatas, infoData => infoData != null && infoData.id == achieveData.id);
             
             if (0 <= index)
             {
@@ -1114,7 +1116,7 @@ public class AchieveStorage : MonoBehaviour
                             localInfo.update_time = recvInfo.update_time;
 
                             int index = 0;
-                            index = Array.FindIndex<AchieveInfo>(_infoDatas, infoaData => infoaData.id == recvInfo.id);
+                            index = Array.FindIndex<AchieveInfo>(_infoDatas, infoaData => infoaData != null && infoaData.id == recvInfo.id);
 
                             if (0 <= index)
                             {
@@ -1231,11 +1233,10 @@ public class AchieveStorage : MonoBehaviour
 
         string strEdate = string.Empty;
 
-        // Every entry must already have Data assigned; a null Data here throws before anything is
-        // removed.
+        // An entry with no Data yet has no end date and is kept; CheckData then rejects the save.
         for (int i = 0; i < _infoList.Count; i++)
         {
-            strEdate = _infoList[i].Data.Edate;
+            strEdate = _infoList[i].Data != null ? _infoList[i].Data.Edate : null;
 
             if (!string.IsNullOrEmpty(strEdate) && strEdate.Length == 12)
             {
