@@ -37,6 +37,7 @@ public class AdvQuestResultGetItem : MonoBehaviour
 			PetTableData data = Table<PetTableData>.GetProperty (itemID);
 			if (data != null)
 			{
+				_icon.atlas = LinkObjects.Instance.HeroAtlas;
 				_icon.spriteName = data.IconID;
 				grade = data.Grade;
 			}

@@ -176,13 +176,13 @@ public class GuardianCharacter : Character
                     // BeginSkillNo sets how many times the skill may fire; -1 means unlimited (see
                     // SkillAI).
                     _skillUseCount[i] = _data2.BeginSkillNo;
-                }
 
-                // One cooldown component is added per skill slot, in the same order as
-                // _skillProperty.
-                SkillCoolTime tempTime = gameObject.AddComponent<SkillCoolTime>();
-                tempTime.SetCoolTime(_data2.CoolTime / 100f);
-                _skillCoolTime.Add(tempTime);
+                    // One cooldown component is added per skill found, in the same order as
+                    // _skillProperty.
+                    SkillCoolTime tempTime = gameObject.AddComponent<SkillCoolTime>();
+                    tempTime.SetCoolTime(_data2.CoolTime / 100f);
+                    _skillCoolTime.Add(tempTime);
+                }
             }
         }
     }

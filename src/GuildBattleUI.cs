@@ -331,7 +331,6 @@ public class GuildBattleUI : MonoBehaviour
         else if (_deployState == GuildBattleUIDeployState.kEnemyGuild)
         {
             _deployState = GuildBattleUIDeployState.kMyGuild;
-            // GuildBattleTownInfo is read without a null check on this path.
             Send_C2S_Guild_Battle_Deploy_List(UserInfo.Instance.UserInfoData.guild_id);
         }
         // Runs right away, so the labels change before the castle list reply comes back.

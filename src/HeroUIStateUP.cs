@@ -105,13 +105,12 @@ public class HeroUIStateUP : HeroUIStateBase
             {
                 if (i == stageNum)
                 {
-                    // A stage already active is left as is and SetupStage is not sent again, so
-                    // _stageNum stays -1 in that case.
+                    _stageNum = i;
+
+                    // A stage already active is left as is and SetupStage is not sent again.
                     if (_stages[i].activeSelf == false)
                     {
                         _stages[i].SetActive(true);
-
-                        _stageNum = i;
 
                         // SendMessage reaches SetupStage by name; renaming that method breaks this
                         // call without a compile error.
@@ -167,8 +166,8 @@ public class HeroUIStateUP : HeroUIStateBase
 
             CPacket packet = new CPacket();
             C2S_Hero_Enchant _C2S_Hero_Enchant = new C2S_Hero_Enchant();
-            // The message is sent with no fields set; the hero ids stored above go only into
-            // _uidHeroCards.
+            _C2S_Hero_Enchant.base_uid = baseHero;
+            _C2S_Hero_Enchant.material_uids = new int[] { materialHero };
             packet.AddBsonPacket(_C2S_Hero_Enchant, PacketType.Hero_Enchant);
             ClientSocket.Instance.SendPacketWaitRequest(packet);
         }

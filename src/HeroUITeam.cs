@@ -276,8 +276,7 @@ public class HeroUITeam : MonoBehaviour
 
     public void SwitchTeamState (HeroUIConst.StateTypeTeam state)
     {
-        // kNormal is never stored, so calling with kNormal keeps the current team type unchanged.
-        if (state != HeroUIConst.StateTypeTeam.kNormal)
+        if (_teamType != state)
         {
             _teamType = state;
         }

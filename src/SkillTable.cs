@@ -140,9 +140,7 @@ public class SkillInfoTableData : BaseProperty
     [XmlIgnore]
     public bool UseDashCheck
     {
-        // UseDash 0 gives true here, even though the table legend lists 0 as unused; callers rely
-        // on this mapping as it is.
-        get { return UseDash.Equals(0) ? true : false; }
+        get { return UseDash.Equals(1) ? true : false; }
     }
     
     /// <summary>
