@@ -102,6 +102,9 @@ public class StartTests
             Assert.True(lobby._spriteNewFriends[0].gameObject.activeSelf);
             Assert.False(lobby._spriteNewGuildSupport.gameObject.activeSelf);
             Assert.True(lobby._sprite_get_month_item.gameObject.activeSelf);
+            Assert.Equal(1, GameObject.Find("CH01").transform.childCount);
+            lobby.OnClickMenuGuild();
+            lobby.Show();
             run.Do("click UIRoot/MainLobbyUI/tgl_shop");
             Assert.True(lobby.obj_shop_sub_menu.activeSelf);
             run.Do("click UIRoot/MainLobbyUI/tgl_castle");
@@ -159,6 +162,8 @@ public class StartTests
             string w = "click UIRoot/GameOptionsUI/_windowMainOptions0/";
             run.Do("click MainLobbyUI.OnStartGameOption", "click UIRoot/GameOptionsUI/_toggleMainOptions0", w + "_toggleOptionType0", w + "_toggleOptionType1",
                 w + "_toggleOptionType2", w + "_toggleOptionGraphic2", w + "_toggleOptionFrame0", "click GameOptionsUI.OnClickedPushAllamOnOff");
+            Assert.Equal(new[] { "_txtOptionHigh", "_txtOptionLow" }.Select(InGameMessageTable.GetPropertyFromLanguage),
+                new[] { GameOptionsUI.Instance.labels_Graphic_Option[2].text, GameOptionsUI.Instance.labels_Frame_Option[0].text });
             Assert.Equal(InGameMessageTable.GetPropertyFromLanguage("_txtGameOptionTitle"), GameOptionsUI.Instance.label_mainTitle.text);
             Assert.Equal(ClientSocket.Instance._loginResult.userID, GameOptionsUI.Instance.label_PlayerID.text);
             Assert.Equal(new[] { 0, 0, -2, 25 }, new[] { SoundManager.Instance.m_musicOnOff, SoundManager.Instance.m_soundOnOff, Screen.sleepTimeout, Application.targetFrameRate });
