@@ -276,10 +276,7 @@ public class HeroUITeam : MonoBehaviour
 
     public void SwitchTeamState (HeroUIConst.StateTypeTeam state)
     {
-        if (_teamType != state)
-        {
-            _teamType = state;
-        }
+        _teamType = state;
     }
 
     public HeroUIConst.StateTypeTeam StateGet()
